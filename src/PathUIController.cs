@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows the travel countdown text.
+/// </summary>
+public class PathUIController : MonoBehaviour
+{
+    [SerializeField]
+    private Text _timer;
+
+    public void UpdateTimer(System.TimeSpan span)
+    {
+        // Cuts off fractional seconds from the TimeSpan text.
+        _timer.text = span.ToString().Split('.')[0];
+    }
+    public void SetActive(bool state)
+    {
+        _timer.enabled = state;
+    }
+}

@@ -11,7 +11,7 @@ namespace Start
     /// Builds the game's scene as the engine would load it: the objects, the game's components,
     /// and the inspector fields that the jobs need. Tests build the game through the same method.
     /// </summary>
-    public static class GameScene
+    public static partial class GameScene
     {
         public const string Name = "Game";
 

@@ -65,6 +65,21 @@ namespace Start
             }
         }
 
+        /// <summary>Sets an inspector field, [SerializeField] private ones included.</summary>
+        public static void Set(object component, string field, object value)
+        {
+            for (System.Type t = component.GetType(); t != null; t = t.BaseType)
+            {
+                var info = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                if (info != null)
+                {
+                    info.SetValue(component, value);
+                    return;
+                }
+            }
+            throw new System.MissingFieldException(component.GetType().Name, field);
+        }
+
         /// <summary>A new object under the parent.</summary>
         public static GameObject Child(Transform parent, string name)
         {

@@ -92,7 +92,7 @@ namespace GALMEZA.StoreSale
             }
 
             this._textConfig = www.text;
-            this._config = JsonUtility.FromJson<SaleConfigStorage>(this._textConfig);
+            this._config = Newtonsoft.Json.JsonConvert.DeserializeObject<SaleConfigStorage>(this._textConfig);
             // Stores the raw downloaded text, not a re-serialised object, so the cache holds
             // exactly what the server sent.
             this.WriteConfig();
@@ -111,7 +111,7 @@ namespace GALMEZA.StoreSale
             var strConfig = PlayerPrefs.GetString(SALE_CFG, string.Empty);
             if (!string.IsNullOrEmpty(strConfig))
             {
-                this._config = JsonUtility.FromJson<SaleConfigStorage>(strConfig);
+                this._config = Newtonsoft.Json.JsonConvert.DeserializeObject<SaleConfigStorage>(strConfig);
                 this.RaiseOnLoadedConfig();
             }
         }

@@ -23,7 +23,7 @@ namespace UnityEngine.UI
 
     public class MaskableGraphic : Graphic { }
 
-    public class Text : MaskableGraphic
+    public partial class Text : MaskableGraphic
     {
         [SerializeField] private string m_Text = "";
         public virtual string text
@@ -50,7 +50,7 @@ namespace UnityEngine.UI
         public bool preserveAspect { get; set; }
     }
 
-    public class Selectable : EventSystems.UIBehaviour
+    public partial class Selectable : EventSystems.UIBehaviour
     {
         [SerializeField] private bool m_Interactable = true;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }

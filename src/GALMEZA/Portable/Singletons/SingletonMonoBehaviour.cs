@@ -23,5 +23,17 @@ namespace GALMEZA.Portable.Singletons
         }
 
         public static bool HasInstance => Instance != null;
+
+        private void Awake()
+        {
+            OnAwake();
+        }
+
+        /// <summary>
+        /// The subclass's part of Awake.
+        /// </summary>
+        protected virtual void OnAwake()
+        {
+        }
     }
 }

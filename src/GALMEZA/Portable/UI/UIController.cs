@@ -7,6 +7,15 @@ namespace GALMEZA.Portable.UI
     /// </summary>
     public class UIController : MonoBehaviour
     {
+        /// <summary>
+        /// The name a parent switches to; None unless the controller reports its own.
+        /// </summary>
+        public virtual ControllerNames Name => ControllerNames.None;
+
+        public virtual void Initialize()
+        {
+        }
+
         public virtual void SetActive(bool state)
         {
             gameObject.SetActive(state);

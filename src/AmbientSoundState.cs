@@ -1,0 +1,7 @@
+/// <summary>
+/// The ambient sound that a sound zone selects.
+/// </summary>
+public enum AmbientSoundState
+{
+    None = 0
+}

@@ -1,0 +1,10 @@
+namespace GALMEZA.Portable.UI
+{
+    /// <summary>
+    /// The names under which a parent switches its UI controllers.
+    /// </summary>
+    public enum ControllerNames
+    {
+        None = 0
+    }
+}

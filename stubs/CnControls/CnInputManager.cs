@@ -1,0 +1,59 @@
+// Stand-in for CN Controls, the on-screen controls: the virtual buttons that the game reads by
+// name, and the on-screen button that a touch presses (Touch, stand-in only, presses it at a
+// screen position for some seconds). Shaped to the game's calls: GetButtonPossition gives where
+// the button is touched.
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+namespace CnControls
+{
+    public class VirtualButton
+    {
+        int _releasedFrame = -1;
+        public string Name { get; }
+        public bool GetButton { get; private set; }
+        public bool GetButtonUp => _releasedFrame == Time.frameCount - 1;
+        public Vector3 Position { get; private set; }
+        public VirtualButton(string name) { Name = name; }
+        public void Press(Vector3 position) { GetButton = true; Position = position; }
+        public void Release() { GetButton = false; _releasedFrame = Time.frameCount; }
+    }
+
+    public static class CnInputManager
+    {
+        static readonly Dictionary<string, VirtualButton> _buttons = new Dictionary<string, VirtualButton>();
+
+        public static VirtualButton Button(string name)
+        {
+            if (!_buttons.TryGetValue(name, out var button)) _buttons[name] = button = new VirtualButton(name);
+            return button;
+        }
+
+        public static bool GetButton(string name) => Button(name).GetButton;
+        public static bool GetButtonUp(string name) => Button(name).GetButtonUp;
+        public static Vector3 GetButtonPossition(string name) => Button(name).Position;
+    }
+
+    public class SimpleButton : MonoBehaviour
+    {
+        public string ButtonName = "Jump";
+
+        /// <summary>Stand-in only: "x y seconds", a touch at (x, y) held for that long.</summary>
+        public void Touch(string touch)
+        {
+            string[] values = touch.Split(' ');
+            float F(int i) => float.Parse(values[i], CultureInfo.InvariantCulture);
+            StartCoroutine(Hold(new Vector3(F(0), F(1), 0), F(2)));
+        }
+
+        IEnumerator Hold(Vector3 position, float seconds)
+        {
+            VirtualButton button = CnInputManager.Button(ButtonName);
+            button.Press(position);
+            yield return new WaitForSeconds(seconds);
+            button.Release();
+        }
+    }
+}

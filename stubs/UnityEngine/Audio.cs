@@ -1,0 +1,16 @@
+// Stand-in for the Unity engine (UnityEngine): audio. A source keeps what it plays; nothing sounds.
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        /// <summary>The last clip played as a one-shot.</summary>
+        public AudioClip lastOneShot { get; private set; }
+        public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
+    }
+}

@@ -15,14 +15,14 @@ public class PlayerNameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Shows the cloud snapshot title as the name, or a connection message when loading fails.
+    /// Shows the name stored in the cloud snapshot, or a connection message when loading fails.
     /// </summary>
     void LoadResult(GP_SpanshotLoadResult result) {
         GooglePlaySavedGamesManager.ActionGameSaveResult -= LoadResult;
        
         Debug.Log("ActionGameSaveResult: " + ((GooglePlayResult)result).Message);
         if (((GooglePlayResult)result).isSuccess) {
-            InputField.text = result.Snapshot.meta.Title;
+            InputField.text = Encoding.Default.GetString(result.Snapshot.bytes);
         } else {
            InputField.text = "BAD CONNECTION";
 

@@ -45,15 +45,8 @@ public class GooglePlayResult
     public string Message;
 }
 
-public class GP_SnapshotMeta
-{
-    public string Title;
-    public string Description;
-}
-
 public class GP_Snapshot
 {
-    public GP_SnapshotMeta meta = new GP_SnapshotMeta();
     public byte[] bytes;
 }
 
@@ -73,7 +66,7 @@ public class GooglePlaySavedGamesManager : SA.Common.Pattern.Singleton<GooglePla
         Directory.CreateDirectory(Folder);
         File.WriteAllBytes(Path.Combine(Folder, name), data);
         Debug.Log($"[GooglePlaySavedGamesManager] -> Saved {name}: {data.Length} bytes");
-        ActionGameSaveResult?.Invoke(Result(name, description, data));
+        ActionGameSaveResult?.Invoke(Result(data));
     }
 
     public void LoadSpanshotByName(string name)
@@ -81,7 +74,7 @@ public class GooglePlaySavedGamesManager : SA.Common.Pattern.Singleton<GooglePla
         string file = Path.Combine(Folder, name);
         Debug.Log($"[GooglePlaySavedGamesManager] -> Load {name}: {(File.Exists(file) ? "found" : "not found")}");
         ActionGameSaveResult?.Invoke(File.Exists(file)
-            ? Result(name, "", File.ReadAllBytes(file))
+            ? Result(File.ReadAllBytes(file))
             : new GP_SpanshotLoadResult { isSuccess = false, Message = "Snapshot not found: " + name });
     }
 
@@ -91,10 +84,6 @@ public class GooglePlaySavedGamesManager : SA.Common.Pattern.Singleton<GooglePla
         Debug.Log($"[GooglePlaySavedGamesManager] -> {title}: {string.Join(", ", names)}");
     }
 
-    static GP_SpanshotLoadResult Result(string name, string description, byte[] data) => new GP_SpanshotLoadResult
-    {
-        isSuccess = true,
-        Message = "Success",
-        Snapshot = new GP_Snapshot { meta = new GP_SnapshotMeta { Title = name, Description = description }, bytes = data }
-    };
+    static GP_SpanshotLoadResult Result(byte[] data)
+        => new GP_SpanshotLoadResult { isSuccess = true, Message = "Success", Snapshot = new GP_Snapshot { bytes = data } };
 }

@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Firebase.Messaging;
+using GALMEZA.Services.Analytics;
+using PG.Mastermind;
+using UnityEngine;
+
+namespace Start
+{
+    /// <summary>
+    /// Plays the part of the game's callers that are not in the build yet (the shop, crafting, the
+    /// player's sound and attack, the quiz, the push service): typed lines reach the game's static
+    /// API through it, and it logs the game's events that have no listener in the build.
+    /// </summary>
+    public class Callers : MonoBehaviour
+    {
+        public GameObject QuestionPrefab;
+
+        void OnEnable()
+        {
+            UserControl.OnClicked += LogClicked;
+            UserControl.OnLongClick += LogLongClick;
+            SettingsController.OnSensitivityChange += LogSensitivity;
+            Wallet.OnCurrencyChanged += LogCurrency;
+            GenderChooseUIContoller.OnSetGender += LogGender;
+        }
+
+        void OnDisable()
+        {
+            UserControl.OnClicked -= LogClicked;
+            UserControl.OnLongClick -= LogLongClick;
+            SettingsController.OnSensitivityChange -= LogSensitivity;
+            Wallet.OnCurrencyChanged -= LogCurrency;
+            GenderChooseUIContoller.OnSetGender -= LogGender;
+        }
+
+        void LogClicked(Vector3 position) => Debug.Log($"[Callers] -> OnClicked {position}");
+        void LogLongClick(Vector3 position) => Debug.Log($"[Callers] -> OnLongClick {position}");
+        void LogSensitivity(int value) => Debug.Log($"[Callers] -> OnSensitivityChange {value}");
+        void LogCurrency(string code) => Debug.Log($"[Callers] -> OnCurrencyChanged {code} {Wallet.GetCurrency(code)}");
+        void LogGender(Gender gender) => Debug.Log($"[Callers] -> OnSetGender {gender}");
+
+        static string[] Words(string text) => text.Split(' ');
+
+        /// <summary>"GOLD 10"</summary>
+        public void AddCurrency(string currency) => Wallet.AddCurrency(Words(currency)[0], int.Parse(Words(currency)[1]));
+
+        /// <summary>"GOLD 10"</summary>
+        public void Spend(string currency)
+            => Debug.Log($"[Callers] -> Spend {currency}: {Wallet.Spend(Words(currency)[0], int.Parse(Words(currency)[1]))}");
+
+        /// <summary>"category action label"</summary>
+        public void SendEvent(string text) => AnalyticsService.SendEvent(Words(text)[0], Words(text)[1], Words(text)[2]);
+
+        /// <summary>"category action 5"</summary>
+        public void SendValue(string text) => AnalyticsService.SendEvent(Words(text)[0], Words(text)[1], int.Parse(Words(text)[2]));
+
+        public void SendScreen(string screen) => AnalyticsService.SendScreen(screen);
+
+        /// <summary>"page provider"</summary>
+        public void SendPage(string text) => AnalyticsService.SendPage(Words(text)[0], Words(text)[1]);
+
+        public void Push(string body)
+            => FirebaseMessaging.Deliver(new FirebaseMessage { MessageId = "1", CollapseKey = "game", Notification = new FirebaseNotification { Body = body, Badge = "1" } });
+
+        public void PushToken(string token) => FirebaseMessaging.DeliverToken(token);
+
+        /// <summary>"question:cost question:cost ..."</summary>
+        public void Questions(string text)
+        {
+            IEnumerable<QuestionStruct> questions = Words(text).Select(w => new QuestionStruct { Question = w.Split(':')[0], Cost = int.Parse(w.Split(':')[1]) });
+            QuestionsInterface.Instance.InitQuestions(default(QuestionStruct), QuestionPrefab, questions.ToList());
+        }
+
+        /// <summary>"x y z"</summary>
+        public void SoundZoneAt(string text)
+        {
+            float[] p = Words(text).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
+            SoundZone zone = SoundZoneManager.Instance.GetZone(new Vector3(p[0], p[1], p[2]));
+            Debug.Log($"[Callers] -> SoundZone at {text}: {(zone ? zone.name : "none")}");
+        }
+    }
+}

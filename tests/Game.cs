@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
@@ -12,6 +13,9 @@ namespace Tests
     {
         public string DataFolder { get; } = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
+        /// <summary>Environment variables of the started program (e.g. GAME_SERVER).</summary>
+        public Dictionary<string, string> Variables { get; } = new Dictionary<string, string>();
+
         public string Play(params string[] lines)
         {
             var info = new ProcessStartInfo("dotnet")
@@ -23,6 +27,7 @@ namespace Tests
             info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "start.dll"));
             info.ArgumentList.Add("--data");
             info.ArgumentList.Add(DataFolder);
+            foreach (var variable in Variables) info.Environment[variable.Key] = variable.Value;
             using var process = Process.Start(info);
             process.StandardInput.Write(string.Join("\n", lines) + "\n");
             process.StandardInput.Close();

@@ -12,11 +12,9 @@ namespace CnControls
     public class VirtualButton
     {
         int _releasedFrame = -1;
-        public string Name { get; }
         public bool GetButton { get; private set; }
         public bool GetButtonUp => _releasedFrame == Time.frameCount - 1;
         public Vector3 Position { get; private set; }
-        public VirtualButton(string name) { Name = name; }
         public void Press(Vector3 position) { GetButton = true; Position = position; }
         public void Release() { GetButton = false; _releasedFrame = Time.frameCount; }
     }
@@ -27,7 +25,7 @@ namespace CnControls
 
         public static VirtualButton Button(string name)
         {
-            if (!_buttons.TryGetValue(name, out var button)) _buttons[name] = button = new VirtualButton(name);
+            if (!_buttons.TryGetValue(name, out var button)) _buttons[name] = button = new VirtualButton();
             return button;
         }
 

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         static int _level = 2;
         public static void SetQualityLevel(int index) => _level = index;
-        public static int GetQualityLevel() => _level;
     }
 
     public class Shader : Object
@@ -34,7 +33,6 @@ namespace UnityEngine
         public bool SetPass(int pass) => pass >= 0 && pass < passCount && GetShaderPassEnabled(GetPassName(pass));
         public void SetInt(string name, int value) => _values[name] = value;
         public void SetFloat(string name, float value) => _values[name] = value;
-        public float GetFloat(string name) => _values.TryGetValue(name, out var v) ? v : 0f;
     }
 
     public class Renderer : Component

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using CnControls;
 using GALMEZA.Plugins.Firebase.Push;
 using GALMEZA.Portable.UI;
@@ -73,10 +72,10 @@ namespace Start
             var button = sale.AddComponent<ShowSaleButton>();
             var view = Child(sale.transform, "View");
             view.SetActive(false);
-            SetField(button, "_view", view);
-            SetField(button, "_contentRoot", Child(view.transform, "Content").AddComponent<RectTransform>());
-            SetField(button, "_timer", Child(sale.transform, "Timer").AddComponent<Text>());
-            SetField(button, "_enableIfConfigAvailable", true);
+            Set(button, "_view", view);
+            Set(button, "_contentRoot", Child(view.transform, "Content").AddComponent<RectTransform>());
+            Set(button, "_timer", Child(sale.transform, "Timer").AddComponent<Text>());
+            Set(button, "_enableIfConfigAvailable", true);
         }
 
         /// <summary>The panel's buttons call SetGender(0) and SetGender(1).</summary>
@@ -113,10 +112,10 @@ namespace Start
             var slot = go.AddComponent<SimpleUISlot>();
             slot._button = go.AddComponent<Button>();
             slot.SlotImage = Child(go.transform, "Icon").AddComponent<Image>();
-            SetField(slot, "SlotText", Child(go.transform, "Text").AddComponent<Text>());
-            SetField(slot, "BackgroundImage", Child(go.transform, "Background").AddComponent<Image>());
+            Set(slot, "SlotText", Child(go.transform, "Text").AddComponent<Text>());
+            Set(slot, "BackgroundImage", Child(go.transform, "Background").AddComponent<Image>());
             var border = go.AddComponent<BorderUIModule>();
-            SetField(border, "_border", Child(go.transform, "Border").AddComponent<Image>());
+            Set(border, "_border", Child(go.transform, "Border").AddComponent<Image>());
             var description = go.AddComponent<DescriptionUIModule>();
             description.Description = Child(go.transform, "Description").AddComponent<Text>();
             slot.Modules = new SimpleUIModule[] { border, description };
@@ -151,22 +150,7 @@ namespace Start
             var open = Child(canvas, "AdminButton");
             open.AddComponent<Button>().onClick.AddListener(() => panel.SetActive(true));
             open.AddComponent<GameButton>();
-            SetField(Child(go.transform, "GameAdminManager").AddComponent<GameAdminManager>(), "_uiController", panel);
-        }
-
-        /// <summary>Sets a [SerializeField] private field, as the inspector does.</summary>
-        static void SetField(object target, string field, object value)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo info = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
+            Set(Child(go.transform, "GameAdminManager").AddComponent<GameAdminManager>(), "_uiController", panel);
         }
     }
 }

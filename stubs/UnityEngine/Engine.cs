@@ -49,10 +49,10 @@ namespace UnityEngine
             while (Time.time < end - 1e-4f && !QuitRequested) Frame();
         }
 
-        /// <summary>Destroys every object, as when the process ends, and clears the loop's state.</summary>
+        /// <summary>Destroys every object, the last made first, as when the process ends, and clears the loop's state.</summary>
         public static void Reset()
         {
-            foreach (var go in Live.Where(g => g.transform.parent == null)) DestroyNow(go);
+            foreach (var go in Live.Where(g => g.transform.parent == null).Reverse()) DestroyNow(go);
             _objects.Clear(); _routines.Clear(); _timers.Clear(); _pendingDestroy.Clear();
             SceneManagement.SceneManager.Reset();
             PlayerPrefs.Reset();
@@ -114,6 +114,7 @@ namespace UnityEngine
                 foreach (var c in go._components.ToArray()) DestroyComponent(c, active);
                 go._destroyed = true;
                 go.transform.Detach();
+                _objects.Remove(go);
             }
             else if (obj is Transform t) DestroyNow(t.gameObject);
             else if (obj is Component c)

@@ -42,6 +42,7 @@ namespace Start
 
             var canvas = Root("Canvas");
             BuildServerChoose(canvas.transform);
+            BuildBase(Root, canvas.transform);
 
             foreach (var root in roots)
             {

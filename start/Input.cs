@@ -9,9 +9,11 @@ namespace Start
 {
     /// <summary>
     /// One typed line is the call that a tapped control makes through its inspector-wired event:
-    /// <c>&lt;object path&gt; &lt;Component&gt;.&lt;Method&gt; [argument]</c> calls the method (an argument
-    /// <c>@&lt;object path&gt;</c> passes that object's component of the parameter's type);
-    /// <c>&lt;object path&gt; &lt;Component&gt;.&lt;member&gt;=&lt;value&gt;</c> sets a control's state;
+    /// <c>&lt;object path&gt; &lt;Component&gt;.&lt;Method&gt; [arguments]</c> calls the method and shows what it
+    /// gives back (an argument <c>@&lt;object path&gt;</c> passes that object's component of the
+    /// parameter's type, <c>(x, y, z)</c> a position);
+    /// <c>&lt;object path&gt; &lt;Component&gt;.&lt;member&gt;=&lt;value&gt;</c> sets a control's state, and the
+    /// member alone shows its value;
     /// <c>wait &lt;seconds&gt;</c> lets game time pass.
     /// </summary>
     public static class Input
@@ -51,7 +53,7 @@ namespace Start
             try
             {
                 if (rest.Contains('=') && (rest.IndexOf(' ') < 0 || rest.IndexOf('=') < rest.IndexOf(' '))) Set(component, rest);
-                else Call(component, rest);
+                else Call(component, words[0] + " " + componentName, rest);
             }
             catch (TargetInvocationException ex)
             {
@@ -88,26 +90,43 @@ namespace Start
             field.SetValue(component, Convert(text, field.FieldType));
         }
 
-        static void Call(Component component, string call)
+        /// <summary>
+        /// Calls the method, each word of the argument a parameter (a method of one parameter takes
+        /// the whole text), and shows what it gives back; a field or property named alone shows its value.
+        /// </summary>
+        static void Call(Component component, string target, string call)
         {
             string[] parts = call.Split(new[] { ' ' }, 2);
             string name = parts[0];
             string argument = parts.Length > 1 ? parts[1].Trim() : null;
-            int count = argument == null ? 0 : 1;
-            MethodInfo method = component.GetType().GetMethods(Members)
-                .Where(m => m.Name == name)
-                .Where(m => m.GetParameters().Length >= count && m.GetParameters().Skip(count).All(p => p.IsOptional))
-                .OrderBy(m => m.GetParameters().Length)
-                .FirstOrDefault(m => count == 0 || CanConvert(argument, m.GetParameters()[0].ParameterType));
+            MemberInfo value = component.GetType().GetMember(name, Members).FirstOrDefault(m => m is FieldInfo || m is PropertyInfo);
+            if (argument == null && value != null)
+            {
+                Debug.Log($"[Input] -> {target}.{name} = {(value is FieldInfo f ? f.GetValue(component) : ((PropertyInfo)value).GetValue(component))}");
+                return;
+            }
+            string[] arguments = argument == null ? new string[0] : argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            MethodInfo method = Find(component, name, arguments);
+            if (method == null && arguments.Length > 1) method = Find(component, name, arguments = new[] { argument });
             if (method == null)
             {
                 Debug.Log($"[Input] -> {component.GetType().Name} has no {name} for {argument ?? "no argument"}");
                 return;
             }
             ParameterInfo[] parameters = method.GetParameters();
-            object[] values = parameters.Select((p, i) => i < count ? Convert(argument, p.ParameterType) : p.DefaultValue).ToArray();
+            object[] values = parameters.Select((p, i) => i < arguments.Length ? Convert(arguments[i], p.ParameterType) : p.DefaultValue).ToArray();
             object result = method.Invoke(component, values);
             if (result is IEnumerator routine && component is MonoBehaviour behaviour) behaviour.StartCoroutine(routine);
+            else if (method.ReturnType != typeof(void)) Debug.Log($"[Input] -> {target}.{call} = {result}");
+        }
+
+        static MethodInfo Find(Component component, string name, string[] arguments)
+        {
+            return component.GetType().GetMethods(Members)
+                .Where(m => m.Name == name)
+                .Where(m => m.GetParameters().Length >= arguments.Length && m.GetParameters().Skip(arguments.Length).All(p => p.IsOptional))
+                .OrderBy(m => m.GetParameters().Length)
+                .FirstOrDefault(m => arguments.Select((a, i) => CanConvert(a, m.GetParameters()[i].ParameterType)).All(ok => ok));
         }
 
         static bool CanConvert(string text, Type type)
@@ -131,6 +150,11 @@ namespace Start
                 return typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : throw new FormatException(text);
             }
             if (type == typeof(string)) return text;
+            if (type == typeof(Vector3))
+            {
+                float[] v = text.Trim('(', ')').Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+                return new Vector3(v[0], v[1], v[2]);
+            }
             if (type.IsEnum) return Enum.Parse(type, text, true);
             return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }

@@ -27,7 +27,7 @@ namespace GALMEZA.Game.Interact
             InitializeStateMachine();
             // Layer 29 is the layer both the trigger's overlap and the click raycast filter on;
             // without it the object is never found.
-            Base.SetLayerRecursive(gameObject, 29);
+            Patterns.Base.SetLayerRecursive(gameObject, 29);
         }
         public void InitializeStateMachine()
         {

@@ -13,7 +13,7 @@ namespace GALMEZA.Game.Tips
         public TipsUIController UIContoller;
 
         /// <summary>
-        /// Pending tips; a message already present is not added again.
+        /// Pending tips, highest priority first; a message already present is not added again.
         /// </summary>
         public List<GameTip> _tips = new List<GALMEZA.Game.Tips.GameTip>(1);
 
@@ -31,13 +31,16 @@ namespace GALMEZA.Game.Tips
             this.AddTip(new GameTip(message, expirationTime, priority));
         }
 
+        /// <param name="type">Its priority</param>
+        public void AddTip(string message, float expirationTime, TipsType type) => AddTip(message, expirationTime, (int)type);
+
         public void AddTip(GameTip tip)
         {
             if (this._tips.Any(x => x.Message == tip.Message))
                 return;
             // Unscaled time keeps tips expiring while the game is paused.
             tip.StartTime = Time.unscaledTime;
-            this._tips.Add(tip);
+            this._tips.Insert(this._tips.Count(x => x.Priority >= tip.Priority), tip);
         }
 
         /// <summary>

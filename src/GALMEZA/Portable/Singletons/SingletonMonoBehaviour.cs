@@ -23,5 +23,12 @@ namespace GALMEZA.Portable.Singletons
         }
 
         public static bool HasInstance => Instance != null;
+
+        /// <summary>
+        /// Subclasses that have their own Awake call this one first.
+        /// </summary>
+        public virtual void Awake()
+        {
+        }
     }
 }

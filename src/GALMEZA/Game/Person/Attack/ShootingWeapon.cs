@@ -53,7 +53,7 @@ namespace GALMEZA.Game.Person.Attack {
         public override bool CanStart(Animator animator) {
             var result = PlayerAttack.GetSupply(PlayerAttack.EquipedWeapon) != null;
             if(!result) {
-                AutoSingletonMonoBehaviour<TipsManager>.Instance.AddTip("Wrong Supply Equiped.", 3f, TipsManager.TipType.Spare);
+                AutoSingletonMonoBehaviour<TipsManager>.Instance.AddTip("Wrong Supply Equiped.", 3f, TipsType.Spare);
             }
             return result;
         }

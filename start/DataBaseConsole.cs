@@ -20,11 +20,20 @@ namespace Start
         {
             _balance = new UltimateDataService("BalanceUltimate.db");
             SaveController.OnSave += Write;
+            SaveController.OnSaveIdChange += ChangeSlot;
         }
 
         void OnDestroy()
         {
             SaveController.OnSave -= Write;
+            SaveController.OnSaveIdChange -= ChangeSlot;
+        }
+
+        /// <summary>Another slot has its own game database, opened when it is next used.</summary>
+        void ChangeSlot(int id)
+        {
+            _game?.CloseConnection();
+            _game = null;
         }
 
         void Write(int id)

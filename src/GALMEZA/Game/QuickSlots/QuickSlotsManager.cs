@@ -6,7 +6,7 @@ using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Person.Equip;
 using GALMEZA.Game.SaveLoadModule;
 using GALMEZA.Portable.Singletons;
-using GALMEZA.Patterns.Base;
+using static GALMEZA.Patterns.Base;
 
 namespace GALMEZA.Game.QuickSlots
 {

@@ -2,7 +2,6 @@
 namespace GALMEZA.Portable { }
 namespace GALMEZA.Portable.UI.UIElements { }
 namespace GALMEZA.Game { }
-namespace GALMEZA.Game.DataBase { }
 namespace GALMEZA.Game.Person { }
 namespace GALMEZA.Game.Fishing { }
 namespace GALMEZA.Game.UI.Windows.ListWindow { }
@@ -10,7 +9,6 @@ namespace GALMEZA.Game.Encounter.WindowAnimal { }
 namespace GALMEZA.Game.Encounter.CaughtFish { }
 namespace GALMEZA.Game.Encounter.Plant { }
 namespace GALMEZA.Game.Encounter.CaughtPlant { }
-namespace PG.Constants { }
 namespace PG.Constants.Prefab { }
 namespace PG.Constants.PostProcess { }
 namespace PG.Constants.Settings { }
@@ -31,3 +29,7 @@ namespace SA.Android.Utilities { }
 namespace GameAnalyticsSDK { }
 namespace UnityEngine.Networking { }
 namespace UnityEngine.PostProcessing { }
+namespace GALMEZA.Portable.Save { }
+namespace PG.Utils.Glow { }
+namespace PG.Constants.Events { }
+namespace UnityEngine.AI { }

@@ -43,6 +43,7 @@ namespace Start
             var canvas = Root("Canvas");
             BuildServerChoose(canvas.transform);
             BuildServices(Root, canvas.transform);
+            BuildBase(Root, canvas.transform);
 
             foreach (var root in roots)
             {

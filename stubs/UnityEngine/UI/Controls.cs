@@ -23,7 +23,7 @@ namespace UnityEngine.UI
 
     public class MaskableGraphic : Graphic { }
 
-    public partial class Text : MaskableGraphic
+    public class Text : MaskableGraphic
     {
         [SerializeField] private string m_Text = "";
         public virtual string text
@@ -37,6 +37,7 @@ namespace UnityEngine.UI
             }
         }
         public int fontSize { get; set; } = 14;
+        public TextAnchor alignment { get; set; }
     }
 
     public class Image : MaskableGraphic
@@ -50,12 +51,14 @@ namespace UnityEngine.UI
         public bool preserveAspect { get; set; }
     }
 
-    public partial class Selectable : EventSystems.UIBehaviour
+    public class Selectable : EventSystems.UIBehaviour
     {
         [SerializeField] private bool m_Interactable = true;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
         public Graphic targetGraphic;
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public Transition transition { get; set; } = Transition.ColorTint;
     }
 
     public class Button : Selectable
@@ -146,6 +149,8 @@ namespace UnityEngine.UI
 
 namespace UnityEngine
 {
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
     public class Sprite : Object
     {
         public Texture2D texture { get; internal set; }

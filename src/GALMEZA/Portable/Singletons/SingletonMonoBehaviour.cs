@@ -24,7 +24,10 @@ namespace GALMEZA.Portable.Singletons
 
         public static bool HasInstance => Instance != null;
 
-        private void Awake()
+        /// <summary>
+        /// Subclasses that have their own Awake call this one first.
+        /// </summary>
+        public virtual void Awake()
         {
             OnAwake();
         }

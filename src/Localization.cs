@@ -12,4 +12,20 @@ public static class Localization
     {
         return string.Empty;
     }
+
+    /// <summary>
+    /// The text of a key within a category (e.g. "Item." and "Axe"); in English, the key itself.
+    /// </summary>
+    public static string GetValueWithinCategory(string category, string key)
+    {
+        return key;
+    }
+
+    /// <summary>
+    /// The shown name of an item from its name in the data; in English, that name itself.
+    /// </summary>
+    public static string GetItemName(string itemName)
+    {
+        return GetValueWithinCategory("Item.", itemName);
+    }
 }

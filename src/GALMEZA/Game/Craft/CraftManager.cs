@@ -306,7 +306,7 @@ namespace GALMEZA.Game.Craft
         /// </summary>
         /// <param name="craftRecords"></param>
         /// <param name="multiplier"></param>
-        public static bool HasEnoughResources(CraftRecord[] craftRecords, int multiplier)
+        public static bool HasEnoughResources(CraftRecord[] craftRecords, int multiplier = 1)
         {
             foreach (var craftRecord in craftRecords)
             {
@@ -339,6 +339,23 @@ namespace GALMEZA.Game.Craft
                 }
             }
         }
+
+        public void StartCraft(CraftPivot[] pivots)
+        {
+            // Starts the selected recipe at the current multiplier: its resources are taken, the
+            // craft is stored, saved under the hand or workbench key, and run.
+            var records = DataBaseManager.BalanceDataBase.GetRecords<CraftRecord, CraftRecord>(x => x.RecepieId == pivots[0].RecepieId);
+            if (HasActiveCraft || !HasEnoughResources(records, CurrentMultiplier))
+            {
+                AutoSingletonMonoBehaviour<TipsManager>.Instance.AddTip(HasActiveCraft ? "Craft is in progress!" : "Not enought resources!");
+                return;
+            }
+            DiscardResources(records, CurrentMultiplier);
+            ActiveCraftingData = new CraftingData(pivots, CurrentMultiplier, TimeManager.CurrentDateTime, records);
+            SaveData(_activeWorkbench ? SAVE_DATA_KEY + _activeWorkbench.InstanceSave.HandlerId : SAVE_DATA_KEY, ActiveCraftingData);
+            StartCraftCoroutine(ActiveCraftingData);
+        }
+
         /// <summary>
         /// Проверяем, можно ли запускать крафт.
         /// Запускать в синглтоне, обрабатывает корутину для Workbenchей.

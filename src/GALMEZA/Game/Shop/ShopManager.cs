@@ -1,5 +1,7 @@
 using System;
+using GALMEZA.Game.Tips;
 using GALMEZA.Portable.Singletons;
+using UnityEngine;
 
 namespace GALMEZA.Game.Shop
 {
@@ -20,6 +22,32 @@ namespace GALMEZA.Game.Shop
                 UM_InAppPurchaseManager.Client.Connect();
             }
             onConnected?.Invoke(UM_InAppPurchaseManager.Client.IsConnected);
+        }
+
+        /// <summary>
+        /// Gives the rewards of an offer: each row adds its ItemCount of its currency with the row's
+        /// chance; then tells the listeners.
+        /// </summary>
+        public static void Activate(params ShopBalance[] balances)
+        {
+            foreach (var balance in balances)
+            {
+                if (UnityEngine.Random.value <= balance.Chance)
+                {
+                    Wallet.AddCurrency(balance.ShopKey, balance.ItemCount);
+                    Debug.Log($"[ShopManager] -> Activate: {balance.ShopKey} x{balance.ItemCount}");
+                }
+            }
+            OnShopActivate?.Invoke();
+        }
+
+        /// <summary>
+        /// Tells the player that the soft currency has run out.
+        /// </summary>
+        public static void SetSoftError()
+        {
+            Debug.Log("[ShopManager] -> Not enough SOFT");
+            AutoSingletonMonoBehaviour<TipsManager>.Instance.AddTip("Not enough coins!");
         }
     }
 }

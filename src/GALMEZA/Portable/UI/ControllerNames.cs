@@ -5,6 +5,17 @@ namespace GALMEZA.Portable.UI
     /// </summary>
     public enum ControllerNames
     {
-        None = 0
+        None = 0,
+        GameCanvasUIController,
+        PlayerMenu,
+        Pause,
+        Map,
+        GlobalMapUIController,
+        GameInventory,
+        InventoryUIController,
+        GameCraft,
+        BuildController,
+        Fishing,
+        GameOverUIController
     }
 }

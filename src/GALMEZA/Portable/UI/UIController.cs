@@ -16,9 +16,20 @@ namespace GALMEZA.Portable.UI
         {
         }
 
+        /// <summary>
+        /// Shows or hides the controller's object, then tells the controller through OnActivate.
+        /// </summary>
         public virtual void SetActive(bool state)
         {
             gameObject.SetActive(state);
+            OnActivate(state);
+        }
+
+        /// <summary>
+        /// Called each time the controller is shown (true) or hidden (false).
+        /// </summary>
+        public virtual void OnActivate(bool state)
+        {
         }
     }
 }

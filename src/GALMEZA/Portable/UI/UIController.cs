@@ -26,6 +26,14 @@ namespace GALMEZA.Portable.UI
         }
 
         /// <summary>
+        /// Shows the controller when the given name is its own, else hides it.
+        /// </summary>
+        public virtual void SetActive(ControllerNames name)
+        {
+            SetActive(name == Name);
+        }
+
+        /// <summary>
         /// Called each time the controller is shown (true) or hidden (false).
         /// </summary>
         public virtual void OnActivate(bool state)

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The store of the currencies: PlayerPrefs under the same keys.
+/// The store of the currencies and the experience: PlayerPrefs under the same keys.
 /// </summary>
 public static class SafePlayerPrefs
 {
@@ -13,5 +13,15 @@ public static class SafePlayerPrefs
     public static void SetInt(string key, int value)
     {
         PlayerPrefs.SetInt(key, value);
+    }
+
+    public static float GetFloat(string key, float defaultValue)
+    {
+        return PlayerPrefs.GetFloat(key, defaultValue);
+    }
+
+    public static void SetFloat(string key, float value)
+    {
+        PlayerPrefs.SetFloat(key, value);
     }
 }

@@ -1,6 +1,6 @@
-// Stand-in for CN Controls, the on-screen controls: the virtual buttons that the game reads by
-// name, and the on-screen button that a touch presses (Touch, stand-in only, presses it at a
-// screen position for some seconds). Shaped to the game's calls: GetButtonPossition gives where
+// Stand-in for CN Controls, the on-screen controls: the virtual buttons and axes that the game
+// reads by name, the on-screen button that a touch presses (Touch, stand-in only, presses it at a
+// screen position for some seconds) and the stick that a drag tilts (Drag, stand-in only). Shaped to the game's calls: GetButtonPossition gives where
 // the button is touched.
 using System.Collections;
 using System.Collections.Generic;
@@ -22,6 +22,7 @@ namespace CnControls
     public static class CnInputManager
     {
         static readonly Dictionary<string, VirtualButton> _buttons = new Dictionary<string, VirtualButton>();
+        static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
 
         public static VirtualButton Button(string name)
         {
@@ -32,6 +33,10 @@ namespace CnControls
         public static bool GetButton(string name) => Button(name).GetButton;
         public static bool GetButtonUp(string name) => Button(name).GetButtonUp;
         public static Vector3 GetButtonPossition(string name) => Button(name).Position;
+
+        /// <summary>The axis's value, -1 to 1; 0 while nothing tilts it.</summary>
+        public static float GetAxis(string name) => _axes.TryGetValue(name, out var value) ? value : 0f;
+        internal static void SetAxis(string name, float value) => _axes[name] = Mathf.Clamp(value, -1f, 1f);
     }
 
     public class SimpleButton : MonoBehaviour
@@ -52,6 +57,29 @@ namespace CnControls
             button.Press(position);
             yield return new WaitForSeconds(seconds);
             button.Release();
+        }
+    }
+
+    public class SimpleJoystick : MonoBehaviour
+    {
+        public string HorizontalAxisName = "Horizontal";
+        public string VerticalAxisName = "Vertical";
+
+        /// <summary>Stand-in only: "x y seconds", the stick held at (x, y) for that long.</summary>
+        public void Drag(string drag)
+        {
+            string[] values = drag.Split(' ');
+            float F(int i) => float.Parse(values[i], CultureInfo.InvariantCulture);
+            StartCoroutine(Hold(F(0), F(1), F(2)));
+        }
+
+        IEnumerator Hold(float x, float y, float seconds)
+        {
+            CnInputManager.SetAxis(HorizontalAxisName, x);
+            CnInputManager.SetAxis(VerticalAxisName, y);
+            yield return new WaitForSeconds(seconds);
+            CnInputManager.SetAxis(HorizontalAxisName, 0);
+            CnInputManager.SetAxis(VerticalAxisName, 0);
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): colliders, the physics queries (overlap box and
-// sphere, raycasts) against the colliders' world bounds, the editor's Gizmos (they draw nothing),
+// sphere, raycasts, sphere casts) against the colliders' world bounds, the editor's Gizmos (they draw nothing),
 // and the camera's screen ray. Nothing is simulated.
 using System;
 using System.Collections.Generic;
@@ -86,6 +86,30 @@ namespace UnityEngine
                     hits.Add(new RaycastHit { collider = c, distance = distance, point = ray.GetPoint(distance) });
             }
             return hits.ToArray();
+        }
+
+        /// <summary>A sphere swept along the ray meets the colliders whose bounds, grown by the radius, the ray enters.</summary>
+        public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (var c in Colliders(layerMask, queryTriggerInteraction))
+            {
+                var b = c.bounds;
+                b.extents += Vector3.one * radius;
+                if (Intersect(ray, b, out float distance) && distance <= maxDistance)
+                {
+                    var centre = ray.GetPoint(distance);
+                    hits.Add(new RaycastHit { collider = c, distance = distance, point = Vector3.Max(c.bounds.min, Vector3.Min(c.bounds.max, centre)) });
+                }
+            }
+            return hits.ToArray();
+        }
+
+        /// <summary>The nearest hit of SphereCastAll.</summary>
+        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        {
+            hitInfo = SphereCastAll(ray, radius, maxDistance, layerMask, queryTriggerInteraction).OrderBy(h => h.distance).FirstOrDefault();
+            return hitInfo.collider != null;
         }
 
         static float Distance(Bounds b, Vector3 p) => Vector3.Distance(p, Vector3.Max(b.min, Vector3.Min(b.max, p)));

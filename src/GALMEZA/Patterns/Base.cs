@@ -1,13 +1,22 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using System.Xml.Serialization;
 using UnityEngine;
 
 namespace GALMEZA.Patterns
 {
     /// <summary>
-    /// Helpers for objects, layers and positions.
+    /// Helpers for objects, layers, positions, numbers and text.
     /// </summary>
     public static class Base
     {
+        public static void SetLayer(GameObject gameObject, int layer)
+        {
+            gameObject.layer = layer;
+        }
+
         public static void SetLayerRecursive(GameObject gameObject, int layer)
         {
             gameObject.layer = layer;
@@ -39,6 +48,82 @@ namespace GALMEZA.Patterns
                 }
             }
             return closest;
+        }
+
+        /// <summary>
+        /// Reads a vector written as "(x, y, z)"; the fallback when the text is not one.
+        /// </summary>
+        public static Vector3 ToVector(this string text, Vector3 fallback = default(Vector3))
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return fallback;
+            }
+            var parts = text.Trim('(', ')', ' ').Split(',');
+            if (parts.Length != 3)
+            {
+                return fallback;
+            }
+            float x, y, z;
+            if (float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+                && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y)
+                && float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out z))
+            {
+                return new Vector3(x, y, z);
+            }
+            return fallback;
+        }
+
+        /// <summary>
+        /// The value rounded to the nearest multiple of the step.
+        /// </summary>
+        public static float Round(this float value, float step)
+        {
+            return Mathf.Round(value / step) * step;
+        }
+
+        /// <summary>
+        /// Puts the symbol before each capital letter inside the text: "AnimalFeed" gives "Animal Feed".
+        /// </summary>
+        public static string InsertSymbol(this string text, char symbol)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return text;
+            }
+            var result = new StringBuilder();
+            for (int i = 0; i < text.Length; i++)
+            {
+                if (i > 0 && char.IsUpper(text[i]) && text[i - 1] != symbol)
+                {
+                    result.Append(symbol);
+                }
+                result.Append(text[i]);
+            }
+            return result.ToString();
+        }
+
+        /// <summary>
+        /// Objects to XML text and back.
+        /// </summary>
+        public static class XmlSerial
+        {
+            public static string GetXML(object data)
+            {
+                using (var writer = new StringWriter(CultureInfo.InvariantCulture))
+                {
+                    new XmlSerializer(data.GetType()).Serialize(writer, data);
+                    return writer.ToString();
+                }
+            }
+
+            public static T GetObjectFromXML<T>(string xml)
+            {
+                using (var reader = new StringReader(xml))
+                {
+                    return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+                }
+            }
         }
     }
 }

@@ -13,17 +13,30 @@ namespace GALMEZA.Reusable
         public float MaxValue;
         [SerializeField] private float _value;
 
+        /// <summary>
+        /// Raised when the value reaches the minimum from above.
+        /// </summary>
+        public event Action OnBecomeMin;
+
         public RangedFloatValue(float minValue, float maxValue, float value)
         {
             MinValue = minValue;
             MaxValue = maxValue;
-            Value = value;
+            CurrentValue = value;
         }
 
-        public float Value
+        public float CurrentValue
         {
             get { return _value; }
-            set { _value = Mathf.Clamp(value, MinValue, MaxValue); }
+            set
+            {
+                var wasAboveMin = _value > MinValue;
+                _value = Mathf.Clamp(value, MinValue, MaxValue);
+                if (wasAboveMin && _value <= MinValue && OnBecomeMin != null)
+                {
+                    OnBecomeMin();
+                }
+            }
         }
 
         /// <summary>
@@ -32,7 +45,28 @@ namespace GALMEZA.Reusable
         public float Percents
         {
             get { return Mathf.InverseLerp(MinValue, MaxValue, _value); }
-            set { Value = Mathf.Lerp(MinValue, MaxValue, value); }
+            set { CurrentValue = Mathf.Lerp(MinValue, MaxValue, value); }
+        }
+
+        /// <summary>
+        /// A random value between the minimum and the maximum.
+        /// </summary>
+        public float RandomValue
+        {
+            get { return UnityEngine.Random.Range(MinValue, MaxValue); }
+        }
+
+        public void SetCurrentToMax()
+        {
+            CurrentValue = MaxValue;
+        }
+
+        /// <summary>
+        /// Adds without keeping the value in its range.
+        /// </summary>
+        public void AddUnclamped(float value)
+        {
+            _value += value;
         }
     }
 }

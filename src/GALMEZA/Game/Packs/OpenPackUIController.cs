@@ -91,7 +91,7 @@ namespace GALMEZA.Game.Packs
 
             Debug.Log(pack.JsonString);
 
-            name.text = Base.InsertSymbol(pack.Name, ' ');
+            name.text = Patterns.Base.InsertSymbol(pack.Name, ' ');
             icon.sprite = DataBaseManager.ToSprite(pack.Id);
 
             AutoSingletonMonoBehaviour<SmartPool>.Instance.DespawnAll(root);

@@ -25,6 +25,11 @@ namespace GALMEZA.Portable.Singletons
         public static bool HasInstance => Instance != null;
 
         /// <summary>
+        /// Whether an instance exists, for the subclasses' checks.
+        /// </summary>
+        protected static bool Singleton => HasInstance;
+
+        /// <summary>
         /// Subclasses that have their own Awake call this one first.
         /// </summary>
         public virtual void Awake()

@@ -16,14 +16,9 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => _parameters[name] = value;
         public bool GetBool(string name) => Get<bool>(name);
         public void SetInteger(string name, int value) => _parameters[name] = value;
-        public int GetInteger(string name) => Get<int>(name);
         public void SetFloat(string name, float value) => _parameters[name] = value;
-        public float GetFloat(string name) => Get<float>(name);
-        /// <summary>A trigger stays set until it is reset (no transition consumes it here).</summary>
-        public void SetTrigger(string name) => _parameters[name] = true;
-        public void ResetTrigger(string name) => _parameters.Remove(name);
 
-        /// <summary>Puts the layer into the named state, as the engine does.</summary>
+        /// <summary>Puts the layer into the named state (the start sets each layer's default state).</summary>
         public void Play(string stateName, int layer) => _states[layer] = stateName;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>

@@ -7,6 +7,7 @@ namespace GALMEZA.Game.Person
     /// CharacterController at the speed of its move state, the look delta turns the body and
     /// tilts the camera, and the animator gets the move parameters.
     /// </summary>
+    [RequireComponent(typeof(CharacterController))]
     public class PersonController : MonoBehaviour
     {
         public Animator _animator;

@@ -111,7 +111,7 @@ namespace UnityEngine
     }
 
     /// <summary>The editor's scene-view drawing; nothing is drawn here.</summary>
-    public static class Gizmos
+    public static partial class Gizmos
     {
         public static Color color { get; set; } = Color.white;
         public static void DrawCube(Vector3 center, Vector3 size) { }

@@ -24,7 +24,7 @@ namespace UnityEngine.SceneManagement
         public static bool operator !=(Scene a, Scene b) => !a.Equals(b);
     }
 
-    public static class SceneManager
+    public static partial class SceneManager
     {
         static readonly Dictionary<string, Action> _builders = new Dictionary<string, Action>();
         internal static readonly List<string> Loaded = new List<string>();

@@ -6,8 +6,8 @@ using UnityEngine;
 namespace GALMEZA.Portable.Pool
 {
     /// <summary>
-    /// Keeps copies of prefabs for reuse: Spawn gives an active copy, a despawned copy is hidden
-    /// under the pool until it is spawned again.
+    /// Keeps copies of prefabs for reuse: Spawn gives an active copy at the top of the hierarchy, as
+    /// Instantiate does; a despawned copy is hidden under the pool until it is spawned again.
     /// </summary>
     public class SmartPool : AutoSingletonMonoBehaviour<SmartPool>
     {
@@ -34,8 +34,32 @@ namespace GALMEZA.Portable.Pool
                 copy = Instantiate(prefab, transform);
                 _prefabOf[copy] = prefab;
             }
+            copy.transform.SetParent(null);
             copy.SetActive(true);
             return copy;
+        }
+
+        public GameObject Spawn(GameObject prefab, Vector3 position, Quaternion rotation)
+        {
+            GameObject copy = Spawn(prefab);
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
+            return copy;
+        }
+
+        /// <summary>
+        /// A copy of the prefab that Resources loads under that name; null, with an error, when
+        /// there is none.
+        /// </summary>
+        public GameObject Spawn(string prefabName)
+        {
+            GameObject prefab = Resources.Load<GameObject>(prefabName);
+            if (prefab == null)
+            {
+                Debug.LogError("[SmartPool] -> No prefab " + prefabName);
+                return null;
+            }
+            return Spawn(prefab);
         }
 
         public GameObject Spawn(GameObject prefab, Transform parent, Vector3 localScale)
@@ -47,13 +71,14 @@ namespace GALMEZA.Portable.Pool
         }
 
         /// <summary>
-        /// Hides a spawned copy under the pool; an object the pool did not spawn is destroyed.
+        /// Hides a spawned copy under the pool; an object the pool did not spawn, such as a drop
+        /// placed in the scene, is hidden where it is, so that it can come back.
         /// </summary>
         public void Despawn(GameObject go)
         {
             if (!_prefabOf.TryGetValue(go, out var prefab))
             {
-                Destroy(go);
+                go.SetActive(false);
                 return;
             }
             go.SetActive(false);
@@ -90,6 +115,14 @@ namespace GALMEZA.Portable.Pool
                 {
                     Despawn(child.gameObject);
                 }
+            }
+        }
+
+        public void DespawnAll(List<GameObject> spawned)
+        {
+            foreach (GameObject go in spawned)
+            {
+                Despawn(go);
             }
         }
     }

@@ -131,9 +131,14 @@ namespace GALMEZA.Game.AI
             _entity.Move.MoveTo(transform.position + away * Mathf.Max(_entity.Data.PatrolRadius, 1f), true);
         }
 
+        /// <summary>
+        /// Beyond the group's patrol radius the member goes back to its leader, until it is within
+        /// half of it.
+        /// </summary>
         private bool ShouldFollow()
         {
-            return _entity.IsGroupPart() && _entity.Group.Leader && DistanceTo(_entity.Group.Leader.position) > _entity.Data.GroupPatrolRadius;
+            float radius = CheckState(States.Follow) ? _entity.Data.GroupPatrolRadius / 2 : _entity.Data.GroupPatrolRadius;
+            return _entity.IsGroupPart() && _entity.Group.Leader && DistanceTo(_entity.Group.Leader.position) > radius;
         }
 
         /// <summary>

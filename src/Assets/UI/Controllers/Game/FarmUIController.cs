@@ -134,11 +134,10 @@ namespace GALMEZA.Game.Farm.UI {
 		}
 
 		/// <summary>
-		/// Despawns only the first slot, which matches the single slot SpawnSlot keeps; First
-		/// throws when the list is empty.
+		/// Despawns the slots, which SpawnSlot keeps to a single one; none at the first opening.
 		/// </summary>
 		public void ClearSlots() {
-			SmartPool.Instance.Despawn(inventorySlots.First().gameObject);
+			SmartPool.Instance.DespawnAll(inventorySlots.Select(x => x.gameObject).ToList());
 			inventorySlots.Clear();
 		}
 	}

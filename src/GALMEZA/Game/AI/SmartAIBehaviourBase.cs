@@ -123,12 +123,12 @@ namespace GALMEZA.Game.AI
         }
 
         /// <summary>
-        /// Runs straight away from the target, as far as the patrol radius.
+        /// Runs straight away from the target, out of its reaction radius.
         /// </summary>
         private void Flee()
         {
             Vector3 away = (transform.position - Target.transform.position).normalized;
-            _entity.Move.MoveTo(transform.position + away * Mathf.Max(_entity.Data.PatrolRadius, 1f), true);
+            _entity.Move.MoveTo(transform.position + away * _entity.Data.ReactionRadius, true);
         }
 
         /// <summary>

@@ -44,6 +44,7 @@ namespace Start
             BuildServerChoose(canvas.transform);
             BuildServices(Root, canvas.transform);
             BuildBase(Root, canvas.transform);
+            BuildCore(Root, canvas.transform);
 
             foreach (var root in roots)
             {

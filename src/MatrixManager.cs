@@ -131,9 +131,8 @@ public class MatrixManager : GALMEZA.Patterns.Singleton<MatrixManager>
         else
         {
             // The grid is not null-checked here; a root whose MatrixId matches no grid fails at
-            // InitialzeElement.
+            // ExpandMatrixWithElement.
             var matrix = FindMatrixById(rootItem.MatrixId);
-            InitialzeElement(matrix, placeItem, rootItem);
 
             //---------------------------------
             matrix.ExpandMatrixWithElement(
@@ -142,6 +141,7 @@ public class MatrixManager : GALMEZA.Patterns.Singleton<MatrixManager>
                 (int)dot.MatrixLocalDelta.z,
                 placeItem, rootItem
             );
+            InitialzeElement(matrix, placeItem, rootItem);
         }
     }
     public void InitialzeElement(Matrix<BuildObject> matrix, BuildObject element, BuildData root)
@@ -583,12 +583,10 @@ public class MatrixManager : GALMEZA.Patterns.Singleton<MatrixManager>
                         if (element == null)
                             continue;
 
-                        var instId = element.InstanceSave ? element.InstanceSave.HandlerId : 0;
+                        var instId = element.InstanceSave ? element.InstanceSave.HandlerId : element.GetInstanceID();
 
-                        // Duplicate check is by saved handler id, so an element covering several
-                        // cells is written once; every element without an InstanceSave shares id
-                        // 0, so only the first of those is written and each later one is logged
-                        // and dropped.
+                        // Duplicate check is by saved handler id (or instance id without an
+                        // InstanceSave), so an element covering several cells is written once.
                         if (fullMatrix.Any(data => data.InstanceId == instId))
                         {
                             Debug.LogError("[MatrixManager] The same Instance ID" + element.gameObject.name);

@@ -14,7 +14,7 @@ namespace Start
         UltimateDataService _balance;
         UltimateDataService _game;
 
-        UltimateDataService Game => _game ?? (_game = new UltimateDataService(SaveController.GlobalSaveId + "AndroidGameUltimate.db"));
+        UltimateDataService Game => DataBaseManager.GameDataBase;
 
         void Awake()
         {

@@ -34,7 +34,7 @@ namespace Start
                 Debug.Log($"[Input] -> Not understood: {line}");
                 return true;
             }
-            GameObject target = GameObject.Find(words[0]);
+            GameObject target = Find(words[0]);
             if (target == null)
             {
                 Debug.Log($"[Input] -> No active object {words[0]}");
@@ -60,6 +60,23 @@ namespace Start
                 Debug.LogException(ex.InnerException);
             }
             return true;
+        }
+
+        /// <summary>
+        /// The active object of the path; a path ending in "[n]" is the n-th (from 1) of the active
+        /// objects of that path, among its siblings in their order, or among the roots as they were made.
+        /// </summary>
+        static GameObject Find(string path)
+        {
+            int open = path.LastIndexOf('[');
+            if (!path.EndsWith("]") || open < 0) return GameObject.Find(path);
+            string name = path.Substring(0, open);
+            int n = int.Parse(path.Substring(open + 1, path.Length - open - 2), CultureInfo.InvariantCulture);
+            GameObject first = GameObject.Find(name);
+            var all = first == null ? new GameObject[0] : first.transform.parent == null
+                ? Engine.Objects.Where(go => go.transform.parent == null)
+                : first.transform.parent.Cast<Transform>().Select(t => t.gameObject);
+            return all.Where(go => go.activeInHierarchy && go.name == first.name).Skip(n - 1).FirstOrDefault();
         }
 
         static bool IsNamed(Type type, string name)
@@ -145,7 +162,7 @@ namespace Start
         {
             if (text.StartsWith("@"))
             {
-                GameObject go = GameObject.Find(text.Substring(1));
+                GameObject go = Find(text.Substring(1));
                 if (go == null || type == typeof(GameObject)) return go;
                 return typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : throw new FormatException(text);
             }

@@ -147,11 +147,12 @@ namespace UnityEngine
                 var map = new Dictionary<object, object>();
                 GameObject copy = CloneTree(source, map);
                 copy.name = source.name + "(Clone)";
+                foreach (var pair in map.ToArray())
+                    if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
+                // After the fields, which would give the copy the original's parent and place.
                 copy.transform.SetParent(parent, false);
                 if (position.HasValue) copy.transform.position = position.Value;
                 if (rotation.HasValue) copy.transform.rotation = rotation.Value;
-                foreach (var pair in map.ToArray())
-                    if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
                 if (copy.activeInHierarchy) ActivationChanged(copy, true);
                 return (Object)map[original];
             }

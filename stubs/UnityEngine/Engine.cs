@@ -149,7 +149,8 @@ namespace UnityEngine
                 copy.name = source.name + "(Clone)";
                 foreach (var pair in map.ToArray())
                     if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
-                // After the fields, which would give the copy the original's parent and place.
+                // After the fields, which give the copy the original's parent and place.
+                copy.transform.Detach();
                 copy.transform.SetParent(parent, false);
                 if (position.HasValue) copy.transform.position = position.Value;
                 if (rotation.HasValue) copy.transform.rotation = rotation.Value;

@@ -24,6 +24,7 @@ namespace Start
             SettingsController.OnSensitivityChange += LogSensitivity;
             Wallet.OnCurrencyChanged += LogCurrency;
             GenderChooseUIContoller.OnSetGender += LogGender;
+            GALMEZA.Game.Boating.GlobalMap.PathManager.OnTravelFinished += LogTravelFinished;
         }
 
         void OnDisable()
@@ -33,6 +34,7 @@ namespace Start
             SettingsController.OnSensitivityChange -= LogSensitivity;
             Wallet.OnCurrencyChanged -= LogCurrency;
             GenderChooseUIContoller.OnSetGender -= LogGender;
+            GALMEZA.Game.Boating.GlobalMap.PathManager.OnTravelFinished -= LogTravelFinished;
         }
 
         void LogClicked(Vector3 position) => Debug.Log($"[Callers] -> OnClicked {position}");
@@ -40,6 +42,7 @@ namespace Start
         void LogSensitivity(int value) => Debug.Log($"[Callers] -> OnSensitivityChange {value}");
         void LogCurrency(string code) => Debug.Log($"[Callers] -> OnCurrencyChanged {code} {Wallet.GetCurrency(code)}");
         void LogGender(Gender gender) => Debug.Log($"[Callers] -> OnSetGender {gender}");
+        void LogTravelFinished(GALMEZA.Game.Boating.GlobalMap.IslandInfo.IslandData island) => Debug.Log($"[Callers] -> OnTravelFinished {island.DisplayName}");
 
         static string[] Words(string text) => text.Split(' ');
 

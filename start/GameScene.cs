@@ -13,7 +13,7 @@ namespace Start
     /// </summary>
     public static partial class GameScene
     {
-        public const string Name = "Game";
+        public const string Name = "GameScene";
 
         /// <summary>Registers the scenes that the game loads by name.</summary>
         public static void Register()
@@ -45,6 +45,7 @@ namespace Start
             BuildServices(Root, canvas.transform);
             BuildBase(Root, canvas.transform);
             BuildCore(Root, canvas.transform);
+            BuildBoating(Root);
 
             foreach (var root in roots)
             {

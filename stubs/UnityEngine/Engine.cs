@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the player loop that the engine runs and the start program drives.
 // It keeps the engine's lifecycle (Awake and OnEnable when a component is added to an active object,
-// Start before its first Update, Update and LateUpdate each frame, OnDisable and OnDestroy),
+// OnApplicationPause(false) just after Awake, Start before its first Update, Update and LateUpdate
+// each frame, OnDisable and OnDestroy),
 // coroutines, Invoke and deferred Destroy. Messages are found by name, private ones declared on a
 // base class included.
 using System;
@@ -85,9 +86,22 @@ namespace UnityEngine
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
         }
 
+        /// <summary>OnApplicationPause(paused), which the engine sends just after Awake with false.</summary>
+        static void SendPause(MonoBehaviour mb, bool paused)
+        {
+            for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                var m = t.GetMethod("OnApplicationPause", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(bool) }, null);
+                if (m == null) continue;
+                try { m.Invoke(mb, new object[] { paused }); }
+                catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
+                return;
+            }
+        }
+
         internal static void Wake(MonoBehaviour mb)
         {
-            if (!mb._awoken) { mb._awoken = true; Send(mb, "Awake"); }
+            if (!mb._awoken) { mb._awoken = true; Send(mb, "Awake"); SendPause(mb, false); }
             if (mb.enabled && !mb._destroyed && mb.gameObject.activeInHierarchy) Send(mb, "OnEnable");
         }
 

@@ -7,7 +7,7 @@ namespace UnityEngine.AI
     /// Walks toward the destination by speed × deltaTime each frame and turns to face where it goes.
     /// The stand-in's player loop drives it like a script, which is why it is a MonoBehaviour here.
     /// </summary>
-    public class NavMeshAgent : MonoBehaviour
+    public partial class NavMeshAgent : MonoBehaviour
     {
         public float speed { get; set; } = 3.5f;
         public float radius { get; set; } = 0.5f;
@@ -30,7 +30,7 @@ namespace UnityEngine.AI
 
         void Update()
         {
-            if (!hasPath || remainingDistance <= stoppingDistance) return;
+            if (!hasPath || !updatePosition || remainingDistance <= stoppingDistance) return;
             Vector3 way = destination - transform.position;
             transform.position = Vector3.MoveTowards(transform.position, destination, speed * Time.deltaTime);
             if (new Vector3(way.x, 0f, way.z).sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(new Vector3(way.x, 0f, way.z));

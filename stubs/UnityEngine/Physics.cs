@@ -43,7 +43,7 @@ namespace UnityEngine
         public Transform transform => collider ? collider.transform : null;
     }
 
-    public static class Physics
+    public static partial class Physics
     {
         public static bool queriesHitTriggers { get; set; } = true;
 

@@ -18,7 +18,7 @@ namespace UnityEngine
         public static Shader Find(string name) => new Shader { name = name };
     }
 
-    public class Material : Object
+    public partial class Material : Object
     {
         readonly HashSet<string> _disabledPasses = new HashSet<string>();
         readonly Dictionary<string, float> _values = new Dictionary<string, float>();

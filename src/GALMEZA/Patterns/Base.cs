@@ -35,6 +35,14 @@ namespace GALMEZA.Patterns
         }
 
         /// <summary>
+        /// The value kept within the box from root to root + size.
+        /// </summary>
+        public static Vector3 Clamp(Vector3 value, Vector3 root, Vector3 size)
+        {
+            return Vector3.Max(root, Vector3.Min(root + size, value));
+        }
+
+        /// <summary>
         /// The item nearest to the point, or null when there is none.
         /// </summary>
         public static T Closest<T>(this Vector3 point, IEnumerable<T> items) where T : Component
@@ -117,8 +125,12 @@ namespace GALMEZA.Patterns
                 }
             }
 
+            /// <summary>
+            /// Default for no text.
+            /// </summary>
             public static T GetObjectFromXML<T>(string xml)
             {
+                if (string.IsNullOrEmpty(xml)) return default(T);
                 using (var reader = new StringReader(xml))
                 {
                     return (T)new XmlSerializer(typeof(T)).Deserialize(reader);

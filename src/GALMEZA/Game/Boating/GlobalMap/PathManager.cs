@@ -27,6 +27,7 @@ namespace GALMEZA.Game.Boating.GlobalMap
             public float RemainDistance;
             public bool Passive;
             public Vector3[] Path;
+            [System.Xml.Serialization.XmlIgnore]
             public IslandInfo Destination;
         }
         public PathData Data;
@@ -126,6 +127,7 @@ namespace GALMEZA.Game.Boating.GlobalMap
                 Path = BoatManager.Instance.boatController._agent.path.corners
             };
             Debug.Log("[PathManager] -> SetActive.");
+            Save();
             _timeContoller.SetActive(BoatManager.Instance.boatController._agent);
             _visualContoller.SetActive(BoatManager.Instance.boatController._agent);
             // Assumes IslandDatas is not null; only the length is checked.
@@ -165,11 +167,29 @@ namespace GALMEZA.Game.Boating.GlobalMap
             if (Data == null)
             {
                 Data = Load();
+                if (Data != null) StartCoroutine(Resume());
             }
             else
             {
                 return;
             }
+        }
+
+        /// <summary>
+        /// A saved trip goes on to its last corner once a boat is in use; its destination is the
+        /// island nearest that corner.
+        /// </summary>
+        IEnumerator Resume()
+        {
+            while (!BoatManager.Instance.boatController)
+            {
+                yield return null;
+            }
+            Vector3 last = Data.Path[Data.Path.Length - 1];
+            Data.Destination = GALMEZA.Patterns.Base.Closest(last, FindObjectsOfType<IslandInfo>());
+            BoatManager.Instance.boatController._agent.SetDestination(last);
+            Debug.Log("[PathManager] -> Resume to " + Data.Destination.name);
+            SetActive(BoatManager.Instance.boatController._agent);
         }
 
         [ContextMenu("Nav mesh Move")]

@@ -63,10 +63,11 @@ namespace GALMEZA.Game.Boating.GlobalMap
                 // Hull wear scales with speed, so faster travel costs durability faster.
                 BoatManager.Instance.boatController._durability.CurrentValue -= BoatManager.Instance.boatController._agent.desiredVelocity.magnitude * Time.deltaTime;
 
-                // Arrival disables this controller.
+                // Arrival disables this controller and finishes the trip.
                 if (BoatManager.Instance.boatController._agent.remainingDistance < BoatManager.Instance.boatController._agent.stoppingDistance)
                 {
                     SetActive(null);
+                    OnTimeFinished?.Invoke();
                 }
             }
 

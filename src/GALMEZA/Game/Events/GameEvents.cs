@@ -1,0 +1,11 @@
+namespace GALMEZA.Game.Events
+{
+    /// <summary>
+    /// The names of the game's events.
+    /// </summary>
+    public enum GameEvents
+    {
+        None,
+        GlobalMap
+    }
+}

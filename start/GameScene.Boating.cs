@@ -9,7 +9,6 @@ using GALMEZA.Game.Interact;
 using GALMEZA.Game.Person;
 using GALMEZA.Game.ShipWreck;
 using GALMEZA.Game.UI;
-using GALMEZA.Portable.UI;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;

@@ -1,9 +1,11 @@
 using System;
+using CnControls;
 using GALMEZA.Game.CrossHair;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Environment;
 using GALMEZA.Game.Interact;
 using GALMEZA.Game.Person;
+using GALMEZA.Game.Person.AnimatorEvents;
 using GALMEZA.Game.Person.Attack;
 using GALMEZA.Game.Person.Equip;
 using GALMEZA.Game.Person.Level;
@@ -48,6 +50,14 @@ namespace Start
             spawn.transform.position = new Vector3(0, 1, 0);
             BuildPlayer(root, spawn.transform);
             BuildUI(root, prefabs.transform);
+            root("Items").AddComponent<Items>();
+
+            // A rock in reach in front of the player, to hit.
+            var rock = root("Boulder");
+            rock.transform.position = new Vector3(0, 1.5f, 2.5f);
+            rock.transform.localScale = new Vector3(1, 3, 1);
+            rock.AddComponent<BoxCollider>();
+            Set(rock.AddComponent<EnvironmentObject>(), "_sourceName", "Rock");
         }
 
         /// <summary>
@@ -61,6 +71,7 @@ namespace Start
             Player.tag = "Player";
             Player.transform.position = spawn.position;
             var animator = Player.AddComponent<Animator>();
+            animator.runtimeAnimatorController = AttackController();
             animator.Play("Default", 2);
 
             var eye = Child(Player.transform, "Camera");
@@ -68,6 +79,7 @@ namespace Start
             eye.transform.localPosition = new Vector3(0, 1.6f, 0);
             var camera = eye.AddComponent<Camera>();
             var hand = Child(eye.transform, "Hand");
+            Child(hand.transform, "WoodenAxe").SetActive(false);
 
             var controller = Player.AddComponent<PersonController>();
             controller._animator = animator;
@@ -98,6 +110,37 @@ namespace Start
         }
 
         /// <summary>
+        /// The attack layer (2) of the player's animator: "Default" goes to "Attack" while IsAttack is
+        /// set; the attack clip's events begin the blow, open and close the combo window, strike at
+        /// its peak and end it; at the clip's end the layer goes back to "Default", whose behaviour
+        /// tells AttackAnimatorEvents.
+        /// </summary>
+        static RuntimeAnimatorController AttackController()
+        {
+            var controller = new RuntimeAnimatorController();
+            controller.states.Add(new AnimatorState
+            {
+                name = "Default", layer = 2,
+                behaviours = new StateMachineBehaviour[] { ScriptableObject.CreateInstance<AttackAnimatorEvents>() },
+                transitions = new[] { new AnimatorStateTransition { destination = "Attack", parameter = "IsAttack" } }
+            });
+            controller.states.Add(new AnimatorState
+            {
+                name = "Attack", layer = 2, length = 0.8f,
+                events = new[]
+                {
+                    new AnimationEvent { time = 0.1f, functionName = "OnAttackBegin" },
+                    new AnimationEvent { time = 0.2f, functionName = "OnComboStart" },
+                    new AnimationEvent { time = 0.4f, functionName = "OnAttackPeak" },
+                    new AnimationEvent { time = 0.6f, functionName = "OnComboEnd" },
+                    new AnimationEvent { time = 0.7f, functionName = "OnAttackEnd" }
+                },
+                transitions = new[] { new AnimatorStateTransition { destination = "Default" } }
+            });
+            return controller;
+        }
+
+        /// <summary>
         /// The UI root, laid over the screen with its centre in the middle: the game canvas with the
         /// HUD, the run/crouch/jump controls, the crosshair, the target info and the item log, and
         /// the player canvas with no screens yet.
@@ -112,8 +155,13 @@ namespace Start
             game.Hud = Child(game.transform, "Hud");
             var hud = game.Hud.AddComponent<HudMenuUIContoller>();
             hud.Craft = Child(game.Hud.transform, "Craft").AddComponent<GameButtonIndicator>();
+            hud.Inventory = Child(game.Hud.transform, "Inventory").AddComponent<GameButtonIndicator>();
             game.UIControllers = new UIController[] { hud };
             game.UserControlls = Child(game.transform, "Controlls").AddComponent<PlayerControllsUIController>();
+            Child(game.UserControlls.transform, "Stick").AddComponent<SimpleJoystick>();
+            var look = Child(game.UserControlls.transform, "Look").AddComponent<SimpleJoystick>();
+            look.HorizontalAxisName = "Screen Touch X";
+            look.VerticalAxisName = "Screen Touch Y";
 
             var crossHair = Child(game.transform, "CrossHair").AddComponent<CrossHairUIController>();
             var aim = Child(crossHair.transform, "Root");

@@ -18,7 +18,7 @@ namespace Start
     /// </summary>
     public static class Input
     {
-        const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+        const BindingFlags Members = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
 
         /// <summary>Plays one line; false when it was a wait, which runs its own frames.</summary>
         public static bool Play(string line)
@@ -74,35 +74,39 @@ namespace Start
         static void Set(Component component, string assignment)
         {
             int eq = assignment.IndexOf('=');
-            string member = assignment.Substring(0, eq).Trim(), text = assignment.Substring(eq + 1).Trim();
-            PropertyInfo property = component.GetType().GetProperty(member, Members);
+            string path = assignment.Substring(0, eq).Trim(), text = assignment.Substring(eq + 1).Trim();
+            object owner = Owner(component, path) ?? component;
+            string member = path.Split('.').Last();
+            PropertyInfo property = owner.GetType().GetProperty(member, Members);
             if (property != null)
             {
-                property.SetValue(component, Convert(text, property.PropertyType));
+                property.SetValue(owner, Convert(text, property.PropertyType));
                 return;
             }
-            FieldInfo field = component.GetType().GetField(member, Members);
+            FieldInfo field = owner.GetType().GetField(member, Members);
             if (field == null)
             {
                 Debug.Log($"[Input] -> {component.GetType().Name} has no {member}");
                 return;
             }
-            field.SetValue(component, Convert(text, field.FieldType));
+            field.SetValue(owner, Convert(text, field.FieldType));
         }
 
         /// <summary>
         /// Calls the method, each word of the argument a parameter (a method of one parameter takes
-        /// the whole text), and shows what it gives back; a field or property named alone shows its value.
+        /// the whole text), and shows what it gives back; a field or property named alone shows its value
+        /// (a member of a member after a dot).
         /// </summary>
         static void Call(Component component, string target, string call)
         {
             string[] parts = call.Split(new[] { ' ' }, 2);
             string name = parts[0];
             string argument = parts.Length > 1 ? parts[1].Trim() : null;
-            MemberInfo value = component.GetType().GetMember(name, Members).FirstOrDefault(m => m is FieldInfo || m is PropertyInfo);
+            object owner = Owner(component, name);
+            MemberInfo value = owner?.GetType().GetMember(name.Split('.').Last(), Members).FirstOrDefault(m => m is FieldInfo || m is PropertyInfo);
             if (argument == null && value != null)
             {
-                Debug.Log($"[Input] -> {target}.{name} = {(value is FieldInfo f ? f.GetValue(component) : ((PropertyInfo)value).GetValue(component))}");
+                Debug.Log($"[Input] -> {target}.{name} = {Read(owner, value)}");
                 return;
             }
             string[] arguments = argument == null ? new string[0] : argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -118,6 +122,19 @@ namespace Start
             object result = method.Invoke(component, values);
             if (result is IEnumerator routine && component is MonoBehaviour behaviour) behaviour.StartCoroutine(routine);
             else if (method.ReturnType != typeof(void)) Debug.Log($"[Input] -> {target}.{call} = {result}");
+        }
+
+        static object Read(object owner, MemberInfo member) => member is FieldInfo f ? f.GetValue(owner) : ((PropertyInfo)member).GetValue(owner);
+
+        /// <summary>The object that holds the last member of a dotted path ("Hunger.CurrentValue"), or null.</summary>
+        static object Owner(object component, string path)
+        {
+            foreach (string name in path.Split('.').SkipLast(1))
+            {
+                MemberInfo member = component?.GetType().GetMember(name, Members).FirstOrDefault(m => m is FieldInfo || m is PropertyInfo);
+                component = member == null ? null : Read(component, member);
+            }
+            return component;
         }
 
         static MethodInfo Find(Component component, string name, string[] arguments)

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Animator : Behaviour
+    public partial class Animator : Behaviour
     {
         readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
         readonly Dictionary<int, string> _states = new Dictionary<int, string>();

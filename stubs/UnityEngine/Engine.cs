@@ -29,7 +29,7 @@ namespace UnityEngine
         /// <summary>All objects that are not destroyed, roots and children, in creation order.</summary>
         public static GameObject[] Objects => Live.ToArray();
 
-        /// <summary>Runs one frame: Start, Update, coroutines and invokes, LateUpdate, then destroys.</summary>
+        /// <summary>Runs one frame: Start, Update, coroutines and invokes, the animators, LateUpdate, then destroys.</summary>
         public static void Frame()
         {
             Time.Advance();
@@ -37,6 +37,7 @@ namespace UnityEngine
             foreach (var mb in Behaviours()) if (mb._started && Runs(mb)) Send(mb, "Update");
             RunTimers();
             RunRoutines();
+            Animator.UpdateAll();
             foreach (var mb in Behaviours()) if (mb._started && Runs(mb)) Send(mb, "LateUpdate");
             foreach (var p in _pendingDestroy.ToArray())
                 if (p.time <= Time.time) { _pendingDestroy.Remove(p); DestroyNow(p.obj); }

@@ -7,6 +7,7 @@ namespace GALMEZA.Game.Enums
     {
         None,
         Weapon,
-        Supply
+        Supply,
+        Armour
     }
 }

@@ -48,7 +48,7 @@ namespace GALMEZA.Game.Person {
                 return true;
             }
 
-            if(SingletonMonoBehaviour<PersonInput>.Instance._moveState == PersonInput.PersonMoveState.Swim) {
+            if(SingletonMonoBehaviour<PersonInput>.Instance.ForceState == PersonInput.PersonMoveState.Swim) {
                 return true;
             }
             return false;

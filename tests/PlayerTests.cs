@@ -106,5 +106,15 @@ namespace Tests
             Assert.Contains("Health.CurrentValue = 88", played);
             Assert.Contains("GetBool IsAttack = False", played);
         }
+
+        [Fact]
+        public void TapWithoutAWeaponOrWithTooLittleStaminaDoesNotAttack()
+        {
+            using var game = new Game();
+            string played = game.Play(Tap, "wait 1", "Items Items.Drop 13000001 1", "Items Items.Use 13000001", "Player PlayerStaminaManager.refillFactor=0", Stamina + "=4", Tap, "wait 1",
+                "Player PlayerAttack.EquipedWeaponDurability.Durability");
+            Assert.DoesNotContain("OnAttackPeak", played);
+            Assert.Contains("Durability = 100", played);
+        }
     }
 }

@@ -29,7 +29,7 @@ namespace Start
         /// <summary>
         /// The game core: the scene's managers, the player with its camera, and the UI root with
         /// the game canvas (HUD, controls, crosshair, target info) and the player canvas, whose
-        /// screens the UI's builder adds.
+        /// screens the UI's builder adds; the Items tools and a boulder to hit.
         /// </summary>
         static void BuildCore(Func<string, GameObject> root, Transform canvas)
         {

@@ -1,45 +1,23 @@
 using GALMEZA.Game.DataBase;
-using GALMEZA.Game.SaveLoadModule;
+using GALMEZA.Patterns;
 using UnityEngine;
 
 namespace Start
 {
     /// <summary>
-    /// The database tools that the editor's context menu gives the developer (the game's own,
-    /// DataBaseManager's, come into the build with the game core): items read from the shipped
-    /// balance data, and records added to the game database of the save slot, which a save writes.
+    /// The database tools that the editor's context menu gives the developer: items read from the
+    /// shipped balance data, and records added to DataBaseManager's game database of the save slot,
+    /// which a save writes.
     /// </summary>
     public class DataBaseConsole : MonoBehaviour
     {
         UltimateDataService _balance;
-        UltimateDataService _game;
 
-        UltimateDataService Game => _game ?? (_game = new UltimateDataService(SaveController.GlobalSaveId + "AndroidGameUltimate.db"));
+        UltimateDataService Game => DataBaseManager.GameDataBase;
 
         void Awake()
         {
             _balance = new UltimateDataService("BalanceUltimate.db");
-            SaveController.OnSave += Write;
-            SaveController.OnSaveIdChange += ChangeSlot;
-        }
-
-        void OnDestroy()
-        {
-            SaveController.OnSave -= Write;
-            SaveController.OnSaveIdChange -= ChangeSlot;
-        }
-
-        /// <summary>Another slot has its own game database, opened when it is next used.</summary>
-        void ChangeSlot(int id)
-        {
-            _game?.CloseConnection();
-            _game = null;
-        }
-
-        void Write(int id)
-        {
-            Game.Write(Game.GetCachedTableOrCreate<InventoryRecord>());
-            Game.Write(Game.GetCachedTableOrCreate<ChestRecord>());
         }
 
         public void Weapon(int id)
@@ -78,6 +56,13 @@ namespace Start
             string[] words = idCount.Split(' ');
             InventoryRecord record = Record(words[0], words[1]);
             Game.AddRecord(record.Copy(), x => x.Id == record.Id, (stored, added) => stored + added);
+        }
+
+        /// <summary>"id count": DataBaseManager's "AddInventoryRecordLimited": the item stacks up to 1000, the rest is dropped.</summary>
+        public void Stack(string idCount)
+        {
+            string[] words = idCount.Split(' ');
+            Singleton<DataBaseManager>.Instance.AddInventoryRecordLimited(Record(words[0], words[1]));
         }
 
         /// <summary>"id1 id2": one of each item, added together.</summary>

@@ -157,6 +157,7 @@ namespace UnityEngine
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var needed in new[] { req.m_Type0, req.m_Type1 })
                     if (needed != null && GetComponent(needed) == null && !needed.IsAbstract) AddComponent(needed);
+            if (type == typeof(RectTransform) && transform.GetType() == typeof(Transform)) return _components[0] = transform.ToRect();
             var c = (Component)Activator.CreateInstance(type, true);
             c._gameObject = this;
             _components.Add(c);
@@ -198,10 +199,11 @@ namespace UnityEngine
             foreach (var c in _components.OfType<MonoBehaviour>().ToArray()) Engine.Send(c, method);
         }
 
-        /// <summary>Finds an active object by name, or by a path of names from a root.</summary>
+        /// <summary>Finds an active object by name, or by a path of names from a root; of several, the first in the hierarchy's order.</summary>
         public static GameObject Find(string path)
         {
             string[] parts = path.Trim('/').Split('/');
+            GameObject found = null;
             foreach (var go in Engine.Live)
             {
                 if (!go.activeInHierarchy || go.name != parts[parts.Length - 1]) continue;
@@ -212,9 +214,9 @@ namespace UnityEngine
                     t = t.parent;
                     match = t != null && t.name == parts[i];
                 }
-                if (match && (!path.StartsWith("/") || t.parent == null)) return go;
+                if (match && (!path.StartsWith("/") || t.parent == null) && (found == null || Before(go.transform, found.transform))) found = go;
             }
-            return null;
+            return found;
         }
         public static GameObject FindWithTag(string tag) => Engine.Live.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
         public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);

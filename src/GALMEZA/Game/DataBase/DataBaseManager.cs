@@ -202,9 +202,9 @@ namespace GALMEZA.Game.DataBase
 		public static event Action<InventoryRecord> OnRecordDelete;
 		public void RemoveInventoryRecord(InventoryRecord recordToRemove)
 		{
-			// Listeners are told before the row is removed, so they can still read it.
-			OnRecordDelete?.Invoke(recordToRemove);
+			// Listeners are told after the row is removed, so a grid rebuilt from the table misses it.
 			GameDataBase.RemoveRecord(recordToRemove);
+			OnRecordDelete?.Invoke(recordToRemove);
 		}
 
 
@@ -246,9 +246,9 @@ namespace GALMEZA.Game.DataBase
 
 			// Removes rejected items from the caller's list in place.
 			recordToAdd.RemoveAll(x => destroyList.Contains(x));
+			GameDataBase.AddRecords(recordToAdd.ToArray(), (rec1, rec2) => rec1.Id == rec2.Id, (record, record1) => record + record1);
 			if (recordToAdd.Count > 0) OnGetDrop?.Invoke(recordToAdd);
 			if(destroyList.Count>0) OnLooseDrop?.Invoke(destroyList);
-			GameDataBase.AddRecords(recordToAdd.ToArray(), (rec1, rec2) => rec1.Id == rec2.Id, (record, record1) => record + record1);
 
 			return destroyList;
 		}
@@ -280,7 +280,7 @@ namespace GALMEZA.Game.DataBase
 				// negative means nothing dropped.
 				drop = recodToAdd.Count - SLOT_STACK_LIMIT;
 				if (drop > 0) recodToAdd.Count = SLOT_STACK_LIMIT;
-				GameDataBase.InsertOrReplaceCache(recodToAdd); 
+				GameDataBase.InsertOrReplaceCache(recodToAdd.Copy()); 
 			}
 			else
 			{
@@ -323,8 +323,8 @@ namespace GALMEZA.Game.DataBase
 
 		private void OnChangeId(int i)
 		{
-			_gameDataBase.CloseConnection();
-			_gameDataBase.CreateConnection(DataBaseManager.gameDataBaseName);
+			GameDataBase.CloseConnection();
+			GameDataBase.CreateConnection(DataBaseManager.gameDataBaseName);
 		}
 
 		private void OnArmourEquipedHandler(Armour armour, bool state)

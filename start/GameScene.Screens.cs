@@ -31,7 +31,6 @@ namespace Start
             var player = (PlayerCanvasUIController)manager.UIControllers[1];
             var hud = game.Hud.GetComponent<HudMenuUIContoller>();
             hud.Inventory = Child(game.Hud.transform, "Inventory").AddComponent<GameButtonIndicator>();
-            hud.buttons = new[] { hud.Inventory.gameObject, hud.Craft.gameObject, Child(game.Hud.transform, "Build") };
             var resource = SlotObject(prefabs.transform, "ResourceSlot");
 
             var inventory = Child(player.transform, "Inventory").AddComponent<InventoryMenuUIController>();

@@ -1,0 +1,43 @@
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Crafting by hand and at a station, played from the start.</summary>
+    public class CraftTests
+    {
+        const string Recipes = "UI/PlayerCanvas/Craft/Recipes";
+        const string Recipe = Recipes + "/Grid/RecipeSlot(Clone) SimpleUISlot.Click";
+        const string Panel = "UI/PlayerCanvas/Craft/Panel CraftPanelUIController.";
+        const string Open = "UI/GameCanvas/Hud HudMenuUIContoller.OpenCraftMenu";
+        const string Show = "DataBase DataBaseConsole.Show";
+
+        [Fact]
+        public void RecipesAreListedByTabCraftedCancelledSpedUpTakenAndKeptOverARestartAndStationsHaveTheirOwn()
+        {
+            using var game = new Game();
+            string played = game.Play("DataBase DataBaseConsole.Add 12000001 20", "DataBase DataBaseConsole.Add 14000002 2", Open,
+                Recipes + " CraftRecepiesUIController.CreateSlots 6", Recipes + "/Grid/RecipeSlot(Clone)/Icon Image.color",
+                Recipes + " CraftRecepiesUIController.CreateSlots 3", Recipe, "UI/PlayerCanvas/Craft/Panel/Check CraftCheckUIController.ChangeMultiplier 2",
+                Panel + "StartCraft", Show, Panel + "CancelCraft", Show, Panel + "StartCraft", "SaveController SaveController.SaveAll 1");
+            Assert.Contains("RecipeSlot(Clone)/Icon Image.color = RGBA(0.500, 0.500, 0.500, 1.000)", played);
+            Assert.Contains("[UI] UI/PlayerCanvas/Craft/Panel/Name = Wooden Axe", played);
+            Assert.Contains("Check/Resources/ResourceSlot(Clone)/Text = 20/9", played);
+            Assert.Contains("[UI] UI/PlayerCanvas/Craft/Panel/Check/Time = 15", played);
+            Assert.Contains("[UI] UI/PlayerCanvas/Craft/Panel/Results/ResourceSlot(Clone)/Text = x3", played);
+            Assert.Contains("[UI] UI/PlayerCanvas/Craft/Panel/Progress/Text = 15", played);
+            Assert.Contains("Id = 12000001, Count = 11,", Game.After(played, Show));
+            Assert.Contains("Id = 12000001, Count = 20,", Game.After(played, Panel + "CancelCraft"));
+
+            string restart = game.Play(Open, "Callers Callers.AddCurrency SOFT 100", Panel + "AccelerateCraft", Panel + "TakeCrafted", Show,
+                "ScreenUseController ScreenUseController.Use @Workbench", "wait 1", Recipe, "ScreenUseController ScreenUseController.Use @Campfire", "wait 1", Recipe,
+                "Player PlayerLevelManager.AddExperience 10");
+            Assert.Contains("[CraftProgressUIController] -> Set State Progress", restart);
+            Assert.Matches(@"OnCurrencyChanged SOFT (8[5-9]|9\d)\n", Game.After(restart, Panel + "AccelerateCraft"));
+            Assert.Contains("[CraftProgressUIController] -> Set State Take", Game.After(restart, Panel + "AccelerateCraft"));
+            Assert.Contains("Id = 13000001, Count = 3,", Game.After(restart, Show));
+            Assert.Contains("[UI] UI/PlayerCanvas/Craft/Panel/Name = Leather Vest", restart);
+            Assert.Contains("[UI] UI/PlayerCanvas/Craft/Panel/Name = Cooked Fish", restart);
+            Assert.Contains("[GameButtonIndicator] -> Craft: 1", Game.After(restart, "Player PlayerLevelManager.AddExperience 10"));
+        }
+    }
+}

@@ -9,6 +9,7 @@ namespace Tests
         const string Recipe = Recipes + "/Grid/RecipeSlot(Clone) SimpleUISlot.Click";
         const string Panel = "UI/PlayerCanvas/Craft/Panel CraftPanelUIController.";
         const string Open = "UI/GameCanvas/Hud HudMenuUIContoller.OpenCraftMenu";
+        const string Close = "UI GameUIManager.SetActiveController GameCanvasUIController";
         const string Show = "DataBase DataBaseConsole.Show";
 
         [Fact]
@@ -28,15 +29,17 @@ namespace Tests
             Assert.Contains("Id = 12000001, Count = 11,", Game.After(played, Show));
             Assert.Contains("Id = 12000001, Count = 20,", Game.After(played, Panel + "CancelCraft"));
 
-            string restart = game.Play(Open, "Callers Callers.AddCurrency SOFT 100", Panel + "AccelerateCraft", Panel + "TakeCrafted", Show,
-                "ScreenUseController ScreenUseController.Use @Workbench", "wait 1", Recipe, "ScreenUseController ScreenUseController.Use @Campfire", "wait 1", Recipe,
-                "Player PlayerLevelManager.AddExperience 10");
+            string restart = game.Play(Open, "Callers Callers.AddCurrency SOFT 100", "ScreenUseController ScreenUseController.Use @Campfire", "wait 1", Recipe,
+                Panel + "AccelerateCraft", Close, Open, Panel + "AccelerateCraft", Panel + "TakeCrafted", Show,
+                "ScreenUseController ScreenUseController.Use @Workbench", "wait 1", Recipe, "Player PlayerLevelManager.AddExperience 10");
             Assert.Contains("[CraftProgressUIController] -> Set State Progress", restart);
-            Assert.Matches(@"OnCurrencyChanged SOFT (8[5-9]|9\d)\n", Game.After(restart, Panel + "AccelerateCraft"));
-            Assert.Contains("[CraftProgressUIController] -> Set State Take", Game.After(restart, Panel + "AccelerateCraft"));
+            Assert.Contains("[UI] UI/PlayerCanvas/Craft/Panel/Name = Cooked Fish", restart);
+            Assert.Contains("AccelerateCraft (_crafting == null)", Game.After(restart, Panel + "AccelerateCraft"));
+            string resumed = Game.After(Game.After(restart, Close), Open);
+            Assert.Matches(@"OnCurrencyChanged SOFT (8[5-9]|9\d)\n", resumed);
+            Assert.Contains("[CraftProgressUIController] -> Set State Take", Game.After(resumed, Panel + "AccelerateCraft"));
             Assert.Contains("Id = 13000001, Count = 3,", Game.After(restart, Show));
             Assert.Contains("[UI] UI/PlayerCanvas/Craft/Panel/Name = Leather Vest", restart);
-            Assert.Contains("[UI] UI/PlayerCanvas/Craft/Panel/Name = Cooked Fish", restart);
             Assert.Contains("[GameButtonIndicator] -> Craft: 1", Game.After(restart, "Player PlayerLevelManager.AddExperience 10"));
         }
     }

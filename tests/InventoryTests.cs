@@ -65,6 +65,7 @@ namespace Tests
                 .Concat(Use(1)).Concat(Use(3)).Concat(Use(4)).Concat(Use(6)).Concat(Use(8)).Concat(Use(5)).ToArray());
             Assert.Contains("Grid/InventorySlot(Clone)/Text = 7/12", played);
             Assert.Contains("InfoSlot(Clone)/Description = Stone", played);
+            Assert.Contains("Grid/InventorySlot(Clone)/Text = 6/14", Game.After(played, Tab(3)[0]));
             Assert.DoesNotContain("Text = 9", Game.After(played, Items + " InventoryUIController.DeleteRecord").Split(Tab(1)[0])[0]);
             foreach (var use in new[] { "Use Armour 11000051", "Use Weapon 13000001", "Use Consumable 14000002", "Use Supply 16000051", "Use Crystels 18000051", "Use Constructions 15000051" })
                 Assert.Contains(use, played);

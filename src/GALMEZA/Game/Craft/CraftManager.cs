@@ -142,8 +142,8 @@ namespace GALMEZA.Game.Craft
             set
             {
                 _activeWorkbench = value;
-                // Switching workbench resumes its saved craft, including the multiplier, or resets
-                // the panel to recipe selection.
+                // Switching workbench resumes its saved craft, including the multiplier, or stops
+                // the running one and resets the panel to recipe selection.
                 if (HasActiveCraft)
                 {
                     CurrentMultiplier = ActiveCraftingData.Multiplier;
@@ -152,6 +152,10 @@ namespace GALMEZA.Game.Craft
                 }
                 else
                 {
+                    // The previous station's craft stops driving the panel; it resumes when that
+                    // station is active again.
+                    if (_crafting != null) StopCoroutine(_crafting);
+                    _crafting = null;
                     CurrentMultiplier = 1;
                     PanelUiController.SetCraftInfo(null);
                 }

@@ -47,6 +47,7 @@ namespace Start
             BuildCore(Root, canvas.transform);
             BuildBuilding(Root);
             BuildBoating(Root);
+            BuildScreens(Root, canvas.transform);
 
             foreach (var root in roots)
             {

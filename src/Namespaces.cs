@@ -58,3 +58,4 @@ namespace GALMEZA.Base.Events.Abstract { }
 namespace DG.Tweening { }
 namespace SmartLocalization { }
 namespace External.CSTime.Scripts { }
+namespace SA.iOS.GameKit { }

@@ -37,6 +37,7 @@ namespace CnControls
         /// <summary>The axis's value, -1 to 1; 0 while nothing tilts it.</summary>
         public static float GetAxis(string name) => _axes.TryGetValue(name, out var value) ? value : 0f;
         internal static void SetAxis(string name, float value) => _axes[name] = Mathf.Clamp(value, -1f, 1f);
+        internal static void SetDelta(string name, float value) => _axes[name] = value;
     }
 
     public class SimpleButton : MonoBehaviour

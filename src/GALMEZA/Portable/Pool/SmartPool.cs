@@ -70,6 +70,14 @@ namespace GALMEZA.Portable.Pool
             return copy;
         }
 
+        public GameObject Spawn(GameObject prefab, Vector3 position, Quaternion rotation, Transform parent, Vector3 localScale)
+        {
+            GameObject copy = Spawn(prefab, position, rotation);
+            copy.transform.SetParent(parent);
+            copy.transform.localScale = localScale;
+            return copy;
+        }
+
         /// <summary>
         /// Hides a spawned copy under the pool; an object the pool did not spawn, such as a drop
         /// placed in the scene, is hidden where it is, so that it can come back.

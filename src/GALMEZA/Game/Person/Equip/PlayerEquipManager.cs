@@ -120,7 +120,7 @@ namespace GALMEZA.Game.Person.Equip
             }
         }
 
-        public void DiscardSupply(Supply supply, int count)
+        public void DiscardSupply(Supply supply, int count = 1)
         {
             if (supply == null)
             {

@@ -33,7 +33,8 @@ namespace Start
         {
             var ai = GameObject.Find(path).GetComponent<SmartAI>();
             var model = ai.GetComponent<EquipVisualController>()._weaponEquiped;
-            Debug.Log($"[Arsenal] -> {path} holds {(model ? model.name : "nothing")}: damage {ai.Data.DamageScores}, penetration {ai.Data.DefensePenetration}, distance {ai.Data.AttackDistance}");
+            var weapon = model ? DataBaseManager.BalanceDataBase.GetRecord<Weapon, UltimateData>(x => x.Name == model.name) : null;
+            Debug.Log($"[Arsenal] -> {path} holds {weapon?.Name ?? "nothing"} (damage {weapon?.Damage}, range {weapon?.AttackRange}): damage {ai.Data.DamageScores}, distance {ai.Data.AttackDistance}");
         }
 
         static InventoryRecord Record(int id) => DataBaseManager.GameDataBase.GetRecord<InventoryRecord>(x => x.Id == id);

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using CnControls;
 using GALMEZA.Game.AI;
+using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Fishing;
 using GALMEZA.Game.Interact;
 using GALMEZA.Game.Person.Attack;
@@ -122,7 +123,7 @@ namespace Start
 
         /// <summary>
         /// A bandit standing in front of the player: a character whose preset equipment picks its
-        /// weapon, whose model (child 0) holds the weapon models.
+        /// weapon; its model (child 0) holds a model of each weapon.
         /// </summary>
         static void BuildBandit(Func<string, GameObject> root)
         {
@@ -130,9 +131,9 @@ namespace Start
             bandit.transform.position = new Vector3(0, 2, 3);
             bandit.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
             var hand = Child(Child(bandit.transform, "Model").transform, "Hand");
-            foreach (var name in new[] { "WoodenAxe", "WoodenBow", "HeavyCrossbow", "StoneSpear", "Pistol" })
+            foreach (var weapon in DataBaseManager.BalanceDataBase.GetTable<Weapon, UltimateData>())
             {
-                Child(hand.transform, name).SetActive(false);
+                Child(hand.transform, weapon.Name).SetActive(false);
             }
             var ai = bandit.AddComponent<SmartAI>();
             ai.Data = new SmartAIData();

@@ -1,0 +1,46 @@
+using Xunit;
+
+namespace Tests
+{
+    public class FishingTests
+    {
+        const string Cast = "Player AttackComboListener.OnAttackPeak";
+        const string Rod = "Arsenal Arsenal.Use 13000706", Bait = "Arsenal Arsenal.Use 16000704";
+
+        /// <summary>At the pond with the rod and bait equipped, a tap starts the cast.</summary>
+        static readonly string[] AtThePond = { "Player Transform.position=(-20, 1, 0)", "Arsenal Arsenal.Drop 13000706 1", Rod, "Player PlayerAttack.Attack",
+            "Arsenal Arsenal.Drop 16000704 2", Bait, "Player PlayerAttack.Attack", "Player AttackComboListener.OnAttackBegin" };
+
+        [Fact]
+        public void CastNeedsBaitAndACatchAfterPullAndSwipeGivesAFishAndWearsTheRod()
+        {
+            using var game = new Game();
+            string played = game.Play(AtThePond.Concat(Cast, "wait 21", "UI/Fishing/Pull FishingPullUIController.Pull",
+                "UI/Fishing/Swipe/Touchpad Touchpad.Swipe 0 5 2", "wait 3", "Arsenal Arsenal.Show 14000002", "Arsenal Arsenal.Show 13000706"));
+            Assert.Contains("[UI] Canvas/Tips/Text = Wrong Supply Equiped.", Game.After(played, Rod).Split(Bait)[0]);
+            string cast = Game.After(played, Cast);
+            Assert.Contains("[ArrowScript] -> Cork(Clone) hit Pond", cast);
+            Assert.Contains("[UI] UI/Fishing/Title = Wait for the bite.", cast);
+            Assert.Contains("[UI] UI/Fishing/Title = Fishing will end automatically in a minute.", Game.After(cast, "wait 21"));
+            Assert.Contains("SetActiveController Swipe", Game.After(cast, "UI/Fishing/Pull FishingPullUIController.Pull"));
+            string caught = Game.After(cast, "UI/Fishing/Swipe/Touchpad Touchpad.Swipe 0 5 2");
+            Assert.Contains("Game | Fishing | True", caught);
+            Assert.Contains("Id = 14000002, Count = 1,", caught);
+            Assert.Contains("Id = 13000706, Count = 1, Durability = 9,", caught);
+        }
+
+        [Fact]
+        public void CancelOrAMissedPullEndsFishingWithNothing()
+        {
+            using var game = new Game();
+            string played = game.Play(AtThePond.Concat(Cast, "wait 21", "UI/Fishing/Pull FishingPullUIController.Pull", "wait 40",
+                "Player AttackComboListener.OnAttackEnd", "Player PlayerAttack.Attack", Cast, "UI/Fishing FishingUIController.Cancel", "Arsenal Arsenal.Show 14000002"));
+            string missed = Game.After(played, "UI/Fishing/Pull FishingPullUIController.Pull");
+            Assert.Contains("Game | Fishing | False", missed);
+            string cancelled = Game.After(missed, "UI/Fishing FishingUIController.Cancel");
+            Assert.Contains("SetActiveController GameCanvas", cancelled);
+            Assert.DoesNotContain("Fishing | True", played);
+            Assert.Contains("No record 14000002", cancelled);
+        }
+    }
+}

@@ -1,0 +1,82 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+    public class WeaponsTests
+    {
+        /// <summary>A tap to attack, then the attack clip's events: begin, peak, end.</summary>
+        const string Peak = "Player AttackComboListener.OnAttackPeak";
+        static readonly string[] Shot = { "Player PlayerAttack.Attack", "Player AttackComboListener.OnAttackBegin", Peak, "wait 0.5", "Player AttackComboListener.OnAttackEnd" };
+
+        [Fact]
+        public void BowAndCrossbowNeedTheirAmmunitionAndTheirShotSpendsOneAndHitsTheBandit()
+        {
+            using var game = new Game();
+            string played = game.Play(new[] { "Arsenal Arsenal.Drop 13000701 1", "Arsenal Arsenal.Use 13000701", "Player PlayerAttack.Attack",
+                "Arsenal Arsenal.Drop 16000701 3", "Arsenal Arsenal.Use 16000701" }.Concat(Shot).Concat("Arsenal Arsenal.Show 16000701", "Arsenal Arsenal.Show 13000701",
+                "Arsenal Arsenal.Drop 13000702 1", "Arsenal Arsenal.Use 13000702", "Player PlayerAttack.Attack"));
+            Assert.Contains("[UI] Canvas/Tips/Text = There is no Arrows equiped.", played);
+            string shot = Game.After(played, Peak);
+            // 15 of the bow and 5 of the arrow out of the bandit's 100.
+            Assert.Contains("[ArrowScript] -> Arrow(Clone) hit Bandit", shot);
+            Assert.Contains("[TargetInfoUIController] -> Bandit: 80%", shot);
+            Assert.Contains("Id = 16000701, Count = 2,", shot);
+            Assert.Contains("Id = 13000701, Count = 1, Durability = 49,", shot);
+            Assert.Contains("[UI] Canvas/Tips/Text = There is no Bolts equiped.", Game.After(played, "Arsenal Arsenal.Use 13000702"));
+        }
+
+        [Fact]
+        public void SpearThrustHitsWhatIsInFrontWithinItsReach()
+        {
+            using var game = new Game();
+            string played = game.Play(new[] { "Arsenal Arsenal.Drop 13000703 1", "Arsenal Arsenal.Use 13000703" }.Concat(Shot)
+                .Concat("Bandit Transform.position=(0, 2, 5)").Concat(Shot));
+            string first = Game.After(played, Peak);
+            Assert.Contains("[TargetInfoUIController] -> Bandit: 82%", first);
+            Assert.DoesNotContain("TargetInfoUIController", Game.After(first, Peak));
+        }
+
+        [Fact]
+        public void FirearmNeedsItsBulletsAndAShotSpendsOneAndDamages()
+        {
+            using var game = new Game();
+            string played = game.Play(new[] { "Arsenal Arsenal.Drop 13000704 1", "Arsenal Arsenal.Use 13000704", "Player PlayerAttack.Attack",
+                "Arsenal Arsenal.Drop 16000703 5", "Arsenal Arsenal.Use 16000703" }.Concat(Shot).Concat("Arsenal Arsenal.Show 16000703", "Arsenal Arsenal.Show 13000704"));
+            Assert.Contains("[UI] Canvas/Tips/Text = Wrong Supply Equiped.", played);
+            string shot = Game.After(played, Peak);
+            Assert.Contains("[TargetInfoUIController] -> Bandit: 60%", shot);
+            Assert.Contains("Id = 16000703, Count = 4,", shot);
+            Assert.Contains("Id = 13000704, Count = 1, Durability = 99,", shot);
+        }
+
+        [Fact]
+        public void BucketScoopsWaterAtThePondAndWears()
+        {
+            using var game = new Game();
+            string played = game.Play(new[] { "Player Transform.position=(-20, 1, 0)", "Arsenal Arsenal.Drop 13000705 1", "Arsenal Arsenal.Use 13000705" }.Concat(Shot)
+                .Concat("Arsenal Arsenal.Show 14000001", "Arsenal Arsenal.Show 13000705"));
+            string scooped = Game.After(played, Peak);
+            Assert.Contains("LogSlot(Clone)/Text = BadWater x1", scooped);
+            Assert.Contains("Id = 14000001, Count = 1,", scooped);
+            Assert.Contains("Id = 13000705, Count = 1, Durability = 19,", scooped);
+        }
+
+        [Fact]
+        public void BanditWithPresetEquipmentHoldsAWeaponWithItsBalanceDamage()
+        {
+            using var game = new Game();
+            var held = Regex.Match(game.Play("Arsenal Arsenal.Npc Bandit"), @"Bandit holds (\w+) \(damage (\d+), range ([\d.]+)\): damage (\d+), distance ([\d.]+)");
+            Assert.True(held.Success);
+            Assert.NotEqual("0", held.Groups[2].Value);
+            Assert.Equal(held.Groups[2].Value, held.Groups[4].Value);
+            Assert.Equal(held.Groups[3].Value, held.Groups[5].Value);
+        }
+    }
+
+    /// <summary>Typed lines put together.</summary>
+    static class LinesExtensions
+    {
+        public static string[] Concat(this string[] lines, params string[] more) => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(lines, more));
+    }
+}

@@ -30,6 +30,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ACorkThatLandsOffTheWaterStartsNoFishing()
+        {
+            using var game = new Game();
+            string played = game.Play(AtThePond[1..].Concat(Cast, "wait 6", "UI/Fishing FishingUIController.Cancel"));
+            Assert.Contains("[ArrowScript] -> Cork(Clone) hit nothing", played);
+            Assert.DoesNotContain("Wait for the bite.", played);
+            Assert.Contains("[Input] -> No active object UI/Fishing", played);
+        }
+
+        [Fact]
         public void CancelOrAMissedPullEndsFishingWithNothing()
         {
             using var game = new Game();

@@ -63,6 +63,20 @@ namespace Tests
         }
 
         [Fact]
+        public void AShotAtNothingSpendsTheArrowButNotTheBullet()
+        {
+            using var game = new Game();
+            string played = game.Play(new[] { "Bandit Transform.position=(10, 2, 10)", "Arsenal Arsenal.Drop 13000701 1", "Arsenal Arsenal.Use 13000701",
+                "Arsenal Arsenal.Drop 16000701 3", "Arsenal Arsenal.Use 16000701" }.Concat(Shot).Concat("wait 5", "Arsenal Arsenal.Show 16000701",
+                "Arsenal Arsenal.Drop 13000704 1", "Arsenal Arsenal.Use 13000704", "Arsenal Arsenal.Drop 16000703 5", "Arsenal Arsenal.Use 16000703")
+                .Concat(Shot).Concat("Arsenal Arsenal.Show 16000703"));
+            Assert.Contains("[ArrowScript] -> Arrow(Clone) hit nothing", played);
+            Assert.Contains("Id = 16000701, Count = 2,", played);
+            Assert.Contains("Id = 16000703, Count = 5,", played);
+            Assert.DoesNotContain("TargetInfoUIController", played);
+        }
+
+        [Fact]
         public void BanditWithPresetEquipmentHoldsAWeaponWithItsBalanceDamage()
         {
             using var game = new Game();

@@ -135,7 +135,7 @@ namespace GALMEZA.Game.Person.Attack
         {
             _flying = false;
             _target = null;
-            Debug.Log("[ArrowScript] -> " + name + " hit " + (hit ? hit.name : "nothing"));
+            Debug.Log("[ArrowScript] -> " + name + " hit " + (hit && hit != transform ? hit.name : "nothing"));
             _onHit?.Invoke(hit);
         }
     }

@@ -68,6 +68,7 @@ namespace Start
 
             var pond = root("Pond");
             pond.tag = "Water";
+            // The Water layer, the one a cast cork lands on besides the ground.
             pond.layer = 4;
             pond.transform.position = new Vector3(-20, 0, 2);
             var water = pond.AddComponent<BoxCollider>();

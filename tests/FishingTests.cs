@@ -7,7 +7,7 @@ namespace Tests
         const string Cast = "Player AttackComboListener.OnAttackPeak";
         const string Rod = "Arsenal Arsenal.Use 13000706", Bait = "Arsenal Arsenal.Use 16000704";
 
-        /// <summary>At the pond with the rod and bait equipped, a tap starts the cast.</summary>
+        /// <summary>At the pond with the rod: a tap without bait, then bait and a tap that begins the cast.</summary>
         static readonly string[] AtThePond = { "Player Transform.position=(-20, 1, 0)", "Arsenal Arsenal.Drop 13000706 1", Rod, "Player PlayerAttack.Attack",
             "Arsenal Arsenal.Drop 16000704 2", Bait, "Player PlayerAttack.Attack", "Player AttackComboListener.OnAttackBegin" };
 

@@ -59,3 +59,4 @@ namespace DG.Tweening { }
 namespace SmartLocalization { }
 namespace External.CSTime.Scripts { }
 namespace GALMEZA.PatternSnippets.Attributes { }
+namespace SA.iOS.GameKit { }

@@ -111,9 +111,10 @@ namespace Start
 
         /// <summary>
         /// The attack layer (2) of the player's animator: "Default" goes to "Attack" while IsAttack is
-        /// set; the attack clip's events begin the blow, open and close the combo window, strike at
-        /// its peak and end it; at the clip's end the layer goes back to "Default", whose behaviour
-        /// tells AttackAnimatorEvents.
+        /// set; the attack clip's events begin the blow, open the combo window and strike at its
+        /// peak; while IsAttackPaused is set (a cast cork or a fishing in progress) the blow is held,
+        /// then "AttackEnd" closes the combo window and ends it; at its end the layer goes back to
+        /// "Default", whose behaviour tells AttackAnimatorEvents.
         /// </summary>
         static RuntimeAnimatorController AttackController()
         {
@@ -126,14 +127,31 @@ namespace Start
             });
             controller.states.Add(new AnimatorState
             {
-                name = "Attack", layer = 2, length = 0.8f,
+                name = "Attack", layer = 2, length = 0.5f,
                 events = new[]
                 {
                     new AnimationEvent { time = 0.1f, functionName = "OnAttackBegin" },
                     new AnimationEvent { time = 0.2f, functionName = "OnComboStart" },
-                    new AnimationEvent { time = 0.4f, functionName = "OnAttackPeak" },
-                    new AnimationEvent { time = 0.6f, functionName = "OnComboEnd" },
-                    new AnimationEvent { time = 0.7f, functionName = "OnAttackEnd" }
+                    new AnimationEvent { time = 0.4f, functionName = "OnAttackPeak" }
+                },
+                transitions = new[]
+                {
+                    new AnimatorStateTransition { destination = "Hold", parameter = "IsAttackPaused" },
+                    new AnimatorStateTransition { destination = "AttackEnd" }
+                }
+            });
+            controller.states.Add(new AnimatorState
+            {
+                name = "Hold", layer = 2,
+                transitions = new[] { new AnimatorStateTransition { destination = "AttackEnd", parameter = "IsAttackPaused", value = false } }
+            });
+            controller.states.Add(new AnimatorState
+            {
+                name = "AttackEnd", layer = 2, length = 0.3f,
+                events = new[]
+                {
+                    new AnimationEvent { time = 0.1f, functionName = "OnComboEnd" },
+                    new AnimationEvent { time = 0.2f, functionName = "OnAttackEnd" }
                 },
                 transitions = new[] { new AnimatorStateTransition { destination = "Default" } }
             });

@@ -48,6 +48,7 @@ namespace Start
             BuildBuilding(Root);
             BuildBoating(Root);
             BuildScreens(Root, canvas.transform);
+            BuildWeapons(Root);
 
             foreach (var root in roots)
             {

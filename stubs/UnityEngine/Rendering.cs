@@ -38,6 +38,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material _material;
+        public bool enabled { get; set; } = true;
         public Material sharedMaterial { get; set; }
         /// <summary>The renderer's own copy of its material, made on first use, as in the engine.</summary>
         public Material material

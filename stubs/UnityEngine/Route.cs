@@ -41,14 +41,6 @@ namespace UnityEngine
         }
     }
 
-    public class LineRenderer : Renderer
-    {
-        Vector3[] _positions = new Vector3[0];
-        public bool enabled { get; set; } = true;
-        public int positionCount { get => _positions.Length; set => System.Array.Resize(ref _positions, value); }
-        public void SetPositions(Vector3[] positions) => System.Array.Copy(positions, _positions, Mathf.Min(positions.Length, _positions.Length));
-    }
-
     public partial class Material
     {
         public Vector2 mainTextureScale { get; set; } = new Vector2(1, 1);

@@ -45,6 +45,7 @@ namespace Start
             BuildServices(Root, canvas.transform);
             BuildBase(Root, canvas.transform);
             BuildCore(Root, canvas.transform);
+            BuildWorld(Root);
 
             foreach (var root in roots)
             {

@@ -26,11 +26,87 @@ namespace Tests
             string played = game.Play("Zone GameZone.Check (20, 1, 20)", "Zone GameZone.Check (0, 0, 0)", "Zone GameZone.GetRandomPosition");
             Assert.Contains("GameZone.Check (20, 1, 20) = True", played);
             Assert.Contains("GameZone.Check (0, 0, 0) = False", played);
-            string position = Game.After(played, "GetRandomPosition").Split('(', ')')[1];
+            string position = Game.After(played, "Zone GameZone.GetRandomPosition").Split('(', ')')[1];
             float[] p = position.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
             Assert.InRange(p[0], 18f, 22f);
             Assert.InRange(p[1], 0f, 2f);
             Assert.InRange(p[2], 18f, 22f);
+        }
+    
+
+        const string TapCrate = "Canvas/ScreenTouch SimpleButton.Touch 1397 166 0.1", TapPlot = "Canvas/ScreenTouch SimpleButton.Touch 523 166 0.1";
+
+        [Fact]
+        public void AHerdWithALeaderHuntsTheWeakerByTheFoodChainWandersAndTurnsOnWhoeverHitsIt()
+        {
+            using var game = new Game();
+            string hit = "WolfHerd/Wolf(Clone) SmartAI.GetDamage 10 -1 @Player";
+            string played = game.Play("WolfHerd SmartAIGroup.Leader", "wait 30", hit, "wait 1", "WolfHerd/Wolf(Clone) SmartAITargetModule.TargetObject");
+            Assert.Contains("WolfHerd SmartAIGroup.Leader = Wolf(Clone)", played);
+            Assert.Contains("Wolf(Clone) Chase", played);
+            Assert.Contains("Deer(Clone) Flee", played);
+            Assert.Contains("Wolf(Clone) attacks Deer(Clone)", played);
+            Assert.Contains("EnvironmentDestroy | Deer", played);
+            Assert.Contains("Wolf(Clone) Patrol", played);
+            Assert.Contains("TargetObject = Player", Game.After(played, hit));
+        }
+
+        [Fact]
+        public void AWeakenedAnimalTappedOpensTheFeedPanelAndTamingPutsItsCanvasOnIt()
+        {
+            using var game = new Game();
+            string played = game.Play("DeerHerd/Deer(Clone) SmartAI.GetDamage 39 -1 @Player", "DeerHerd/Deer(Clone) Transform.position=(0, 0, 1)",
+                "Canvas/ScreenTouch SimpleButton.Touch 960 166 0.1", "wait 1.5", "DeerHerd/Deer(Clone) SmartAITame.Tame", "DeerHerd/Deer(Clone)/TameCanvas(Clone) Transform.name");
+            Assert.Contains("TameEnabled", played);
+            Assert.Contains("[UI] UI/PlayerCanvas/InventoryMenu/Farm/Title = Place Animal Feed here.", played);
+            Assert.Contains("TameCanvas(Clone) Transform.name = TameCanvas(Clone)", played);
+        }
+
+        [Fact]
+        public void ALootDropGivesItsItemsPutsWhatDoesNotFitIntoASackAndComesBack()
+        {
+            using var game = new Game();
+            string taken = game.Play(TapCrate, "wait 1", "Crate Transform.name", "wait 30", "Crate Transform.name");
+            Assert.Contains("Text = Stone x5", taken);
+            Assert.Contains("Text = Fish x2", taken);
+            Assert.Contains("[Input] -> No active object Crate", taken);
+            Assert.Contains("[RespawnModule] -> Respawn Crate", taken);
+            Assert.Contains("Crate Transform.name = Crate", Game.After(taken, "wait 30"));
+
+            using var full = new Game();
+            full.Play(Enumerable.Range(101, 12).Select(i => "DataBase DataBaseConsole.Add 120001" + i + " 1").Append("SaveController SaveController.SaveAll 1").ToArray());
+            string overflow = full.Play(TapCrate, "wait 1", "Sack(Clone) DropBase.IsPickupAble");
+            Assert.Contains("Text = Fish x2 dropped.", overflow);
+            Assert.Contains("Text = Inventory is full!", overflow);
+            Assert.Contains("Sack(Clone) DropBase.IsPickupAble = True", overflow);
+        }
+
+        [Fact]
+        public void APlantedPlotGrowsThroughARestartAndIsHarvestedAndPlantedAgain()
+        {
+            using var game = new Game();
+            string planted = game.Play(TapPlot, "wait 1", "FarmPlot FarmInteractable.InitializeFarm", "wait 5");
+            Assert.Contains("[UI] UI/PlayerCanvas/InventoryMenu/Farm/Title = Place Seeds here.", planted);
+            Assert.Contains("[UI] FarmPlot/WorldTimeCanvas(Clone)/Text = 00:00:55", planted);
+
+            string grown = game.Play("wait 1", "wait 60", TapPlot, "wait 1", TapPlot);
+            Assert.Contains("[UI] FarmPlot/WorldTimeCanvas(Clone)/Text = 00:00:5", grown);
+            Assert.Contains("[UI] FarmPlot/WorldTimeCanvas(Clone)/Text = Grown!", grown);
+            Assert.Contains("Text = Carrot x3", grown);
+            Assert.Contains("Farm | Pickuped", grown);
+            Assert.Contains("Interact FarmPlot (InteractableStateMachine)Plant", Game.After(grown, "Pickuped"));
+        }
+
+        [Fact]
+        public void IslandsNearThePlayerLoadAndFarOnesUnloadAsItMoves()
+        {
+            using var game = new Game();
+            string played = game.Play("Island1 Transform.name", "Player Transform.position=(500, 1, 0)", "Island2 Transform.name", "Island1 Transform.name", "Player CharacterController.enabled");
+            Assert.Contains("Island1 Transform.name = Island1", played);
+            Assert.Contains("[SceneLoader] -> LoadSceneAsync Island2 Additive", played);
+            Assert.Contains("Island2 Transform.name = Island2", played);
+            Assert.Contains("[Input] -> No active object Island1", played);
+            Assert.Contains("Player CharacterController.enabled = True", played);
         }
     }
 }

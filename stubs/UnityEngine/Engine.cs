@@ -221,7 +221,7 @@ namespace UnityEngine
             if (v.GetType().IsValueType || v.GetType().IsSerializable || v.GetType().Assembly == _engine)
             {
                 if (v.GetType().IsValueType && !own && !v.GetType().IsSerializable) return v;
-                var copy = v.GetType().IsValueType ? v : Activator.CreateInstance(v.GetType(), true);
+                var copy = v.GetType().IsValueType ? v : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(v.GetType());
                 if (!v.GetType().IsValueType) map[v] = copy;
                 foreach (var f in AllFields(v.GetType()))
                     if (!typeof(Delegate).IsAssignableFrom(f.FieldType) || v.GetType().Assembly == _engine)

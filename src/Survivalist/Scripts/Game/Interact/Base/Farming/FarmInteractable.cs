@@ -139,7 +139,7 @@ namespace GALMEZA.Game.Interact.Farm
             GALMEZA.Patterns.Base.SetLayer(gameObject, 29);
         }
 
-        public void Start()
+        public override void Initialize()
         {
             base.Initialize();
             CheckSavedData();

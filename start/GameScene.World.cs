@@ -70,7 +70,7 @@ namespace Start
             root("BundlesLoader").AddComponent<BundlesLoader>();
             foreach (string island in Islands)
             {
-                SceneManager.Register(island, () => new GameObject(island).AddComponent<BoxCollider>().size = new Vector3(100, 1, 100));
+                SceneManager.Register(island, () => new GameObject(island));
             }
             root("LocationManager").AddComponent<LocationManager_v2>();
         }

@@ -80,13 +80,6 @@ namespace Start
             // The editor's "[Init] SourceFromGoName" stores the Water source's drops and time.
             drop.Initialize("Water");
 
-            // A catch or a scoop shows the new inventory slots on the HUD's inventory button
-            // (the UI's screens set it too; the first to build makes it).
-            var hud = UI.transform.Find("GameCanvas/Hud").GetComponent<HudMenuUIContoller>();
-            if (!hud.Inventory)
-            {
-                hud.Inventory = Child(hud.transform, "Inventory").AddComponent<GameButtonIndicator>();
-            }
             BuildFishing(root);
             BuildBandit(root);
             root("Arsenal").AddComponent<Arsenal>();

@@ -49,6 +49,7 @@ namespace Start
             BuildBoating(Root);
             BuildScreens(Root, canvas.transform);
             BuildWeapons(Root);
+            BuildWorld(Root);
 
             foreach (var root in roots)
             {

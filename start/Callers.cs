@@ -11,7 +11,8 @@ namespace Start
     /// <summary>
     /// Plays the part of the game's callers that are not in the build yet (the shop, crafting, the
     /// player's sound and attack, the quiz, the push service): typed lines reach the game's static
-    /// API through it, and it logs the game's events that have no listener in the build.
+    /// API through it, and it logs the game's events that have no listener in the build or that
+    /// show no text (an island's loading, which holds the character).
     /// </summary>
     public class Callers : MonoBehaviour
     {
@@ -25,6 +26,7 @@ namespace Start
             Wallet.OnCurrencyChanged += LogCurrency;
             GenderChooseUIContoller.OnSetGender += LogGender;
             GALMEZA.Game.Boating.GlobalMap.PathManager.OnTravelFinished += LogTravelFinished;
+            GALMEZA.Game.SeamlessWorld.LocationManager_v2.OnLoadingStateChanged += LogLoading;
         }
 
         void OnDisable()
@@ -35,6 +37,7 @@ namespace Start
             Wallet.OnCurrencyChanged -= LogCurrency;
             GenderChooseUIContoller.OnSetGender -= LogGender;
             GALMEZA.Game.Boating.GlobalMap.PathManager.OnTravelFinished -= LogTravelFinished;
+            GALMEZA.Game.SeamlessWorld.LocationManager_v2.OnLoadingStateChanged -= LogLoading;
         }
 
         void LogClicked(Vector3 position) => Debug.Log($"[Callers] -> OnClicked {position}");
@@ -42,6 +45,7 @@ namespace Start
         void LogSensitivity(int value) => Debug.Log($"[Callers] -> OnSensitivityChange {value}");
         void LogCurrency(string code) => Debug.Log($"[Callers] -> OnCurrencyChanged {code} {Wallet.GetCurrency(code)}");
         void LogGender(Gender gender) => Debug.Log($"[Callers] -> OnSetGender {gender}");
+        void LogLoading(bool loading) => Debug.Log($"[Callers] -> OnLoadingStateChanged {loading}");
         void LogTravelFinished(GALMEZA.Game.Boating.GlobalMap.IslandInfo.IslandData island) => Debug.Log($"[Callers] -> OnTravelFinished {island.DisplayName}");
 
         static string[] Words(string text) => text.Split(' ');

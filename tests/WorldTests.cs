@@ -103,7 +103,8 @@ namespace Tests
             using var game = new Game();
             string played = game.Play("Island1 Transform.name", "Player Transform.position=(500, 1, 0)", "Island2 Transform.name", "Island1 Transform.name", "Player CharacterController.enabled");
             Assert.Contains("Island1 Transform.name = Island1", played);
-            Assert.Contains("[SceneLoader] -> LoadSceneAsync Island2 Additive", played);
+            // The character is held from the island's request until it has loaded.
+            Assert.Matches(@"OnLoadingStateChanged True\n(.*\n)*\[SceneLoader\] -> LoadSceneAsync Island2 Additive\n(.*\n)*\[Callers\] -> OnLoadingStateChanged False", Game.After(played, "Player Transform.position=(500, 1, 0)"));
             Assert.Contains("Island2 Transform.name = Island2", played);
             Assert.Contains("[Input] -> No active object Island1", played);
             Assert.Contains("Player CharacterController.enabled = True", played);

@@ -34,6 +34,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.Advance();
+            SceneManagement.SceneManager.LoadPending();
             foreach (var mb in Behaviours()) if (!mb._started && Runs(mb)) { mb._started = true; Send(mb, "Start"); }
             foreach (var mb in Behaviours()) if (mb._started && Runs(mb)) Send(mb, "Update");
             RunTimers();

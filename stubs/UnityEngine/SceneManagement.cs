@@ -27,6 +27,7 @@ namespace UnityEngine.SceneManagement
     public static partial class SceneManager
     {
         static readonly Dictionary<string, Action> _builders = new Dictionary<string, Action>();
+        static readonly List<Action> _pending = new List<Action>();
         internal static readonly List<string> Loaded = new List<string>();
         static Scene _active;
         /// <summary>The scene whose objects are being made; new objects belong to it.</summary>
@@ -65,12 +66,20 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation LoadSceneAsync(string name) => LoadSceneAsync(name, LoadSceneMode.Single);
+        /// <summary>The scene loads in the next frame, as the engine's loading takes at least one.</summary>
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
         {
             var op = new AsyncOperation();
-            LoadScene(name, mode);
-            op.Complete();
+            _pending.Add(() => { LoadScene(name, mode); op.Complete(); });
             return op;
+        }
+
+        /// <summary>The engine's step at the start of a frame: the scenes asked for load.</summary>
+        internal static void LoadPending()
+        {
+            var loads = _pending.ToArray();
+            _pending.Clear();
+            foreach (var load in loads) load();
         }
 
         public static AsyncOperation UnloadSceneAsync(string name)
@@ -85,6 +94,6 @@ namespace UnityEngine.SceneManagement
         }
         public static AsyncOperation UnloadSceneAsync(Scene scene) => UnloadSceneAsync(scene.name);
 
-        internal static void Reset() { _builders.Clear(); Loaded.Clear(); _active = default; Loading = default; }
+        internal static void Reset() { _builders.Clear(); _pending.Clear(); Loaded.Clear(); _active = default; Loading = default; }
     }
 }

@@ -60,3 +60,4 @@ namespace SmartLocalization { }
 namespace External.CSTime.Scripts { }
 namespace GALMEZA.PatternSnippets.Attributes { }
 namespace SA.iOS.GameKit { }
+namespace GALMEZA.Game.Interact.Container { }

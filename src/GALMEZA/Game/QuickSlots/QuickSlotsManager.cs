@@ -118,9 +118,9 @@ namespace GALMEZA.Game.QuickSlots
             _inventoryController.DespawnAll();
             if (records == null)
                 return;
-            // When the lengths differ, the array is rebuilt at the current limit, so saved slots
-            // beyond that limit are cut off.
-            if (_awalibleSlots.Length != records.Length)
+            // When there is none yet (a load before Start) or the lengths differ, the array is
+            // rebuilt at the current limit, so saved slots beyond that limit are cut off.
+            if (_awalibleSlots == null || _awalibleSlots.Length != records.Length)
             {
                 _awalibleSlots = new InventoryRecord[QS_LIMIT];
             }

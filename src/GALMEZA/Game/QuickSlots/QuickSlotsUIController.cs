@@ -1,5 +1,6 @@
 using System;
 using GALMEZA.Game.DataBase;
+using GALMEZA.Patterns;
 using GALMEZA.Portable.Pool;
 using GALMEZA.Portable.Singletons;
 using UnityEngine;

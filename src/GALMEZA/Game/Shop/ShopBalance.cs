@@ -13,5 +13,7 @@ namespace GALMEZA.Game.Shop
         public string ShopKey { get; set; }
         public int ItemCount { get; set; }
         public float Chance { get; set; }
+        /// <summary>The offer's price in the store's currency, shown in the shop.</summary>
+        public float Price { get; set; }
     }
 }

@@ -1,3 +1,7 @@
+using System.Linq;
+using GALMEZA.Game.DataBase;
+using GALMEZA.Game.Shop;
+using GALMEZA.Portable.Pool;
 using GALMEZA.Portable.UI;
 using UnityEngine;
 
@@ -11,6 +15,8 @@ namespace GALMEZA.Game.UI.Shop
         public RectTransform CoinsContentView;
         [SerializeField] private RectTransform _content;
         [SerializeField] private RectTransform[] _tabHeaders = new RectTransform[0];
+        [SerializeField] private Transform _slotsRoot;
+        [SerializeField] private GameObject _slotPrefab;
 
         /// <summary>
         /// Scrolls the list so that the header is at its top.
@@ -29,6 +35,24 @@ namespace GALMEZA.Game.UI.Shop
             if (tab >= 0 && tab < _tabHeaders.Length)
             {
                 ScrollToHeader(_tabHeaders[tab]);
+            }
+        }
+
+        /// <summary>
+        /// Lays out the shop's entries, the rows of the balance table ShopBalance in the order of
+        /// their offers: each slot shows what it gives and its price.
+        /// </summary>
+        public void CreateShopSlots()
+        {
+            SmartPool.Instance.DespawnAll(_slotsRoot);
+            ShopBalance[] balances = DataBaseManager.BalanceDataBase.GetRecords<ShopBalance, ShopBalance>(x => true);
+            Debug.Log("[ShopMenuUIController] -> CreateShopSlots " + (balances == null ? 0 : balances.Length));
+            foreach (var balance in (balances ?? new ShopBalance[0]).OrderBy(x => x.ShopId))
+            {
+                var slot = SmartPool.Instance.Spawn(_slotPrefab, _slotsRoot, Vector3.one).GetComponent<SimpleUISlot>();
+                slot.Clear();
+                slot.Init(balance.ItemCount + " " + balance.ShopKey, null, Color.white);
+                slot.GetModule<DescriptionUIModule>().SetDescription(balance.Price.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
             }
         }
     }

@@ -3,5 +3,7 @@
 /// </summary>
 public enum AmbientSoundState
 {
-    None = 0
+    None = 0,
+    Beach,
+    Cave
 }

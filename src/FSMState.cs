@@ -5,6 +5,9 @@ public abstract class FSMState<TEntity, TStateId>
 {
     public abstract TStateId StateID { get; }
 
+    /// <summary>The machine's owner, set when the state is registered.</summary>
+    public TEntity Entity { get; set; }
+
     public virtual bool IsActive()
     {
         return true;
@@ -16,6 +19,10 @@ public abstract class FSMState<TEntity, TStateId>
     }
 
     public virtual void Enter()
+    {
+    }
+
+    public virtual void Exit()
     {
     }
 }

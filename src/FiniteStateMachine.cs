@@ -18,19 +18,26 @@ public class FiniteStateMachine<TEntity, TStateId>
 
     public void RegisterState(FSMState<TEntity, TStateId> state)
     {
+        state.Entity = _owner;
         StatesList.Add(state);
     }
 
+    /// <summary>The registered state of that id, or null.</summary>
+    public FSMState<TEntity, TStateId> this[TStateId id] => StatesList.Find(x => EqualityComparer<TStateId>.Default.Equals(x.StateID, id));
+
+    public TStateId GetCurrentState() => CurrentState.StateID;
+
     public void ChangeState(TStateId id)
     {
-        ChangeState(StatesList.Find(x => EqualityComparer<TStateId>.Default.Equals(x.StateID, id)));
+        ChangeState(this[id]);
     }
 
     /// <summary>
-    /// Enters the state; null leaves the machine in no state.
+    /// Exits the current state, then enters the new one; null leaves the machine in no state.
     /// </summary>
     public void ChangeState(FSMState<TEntity, TStateId> state)
     {
+        CurrentState?.Exit();
         CurrentState = state;
         if (state != null)
         {

@@ -4,6 +4,16 @@
 /// </summary>
 public static class Localization
 {
+    public static event System.Action<string> OnLocalizationChanged;
+
+    /// <summary>
+    /// The language menu's choice, told to the listeners; the texts stay English, as no tables ship.
+    /// </summary>
+    public static void SetLanguage(string locale)
+    {
+        OnLocalizationChanged?.Invoke(locale);
+    }
+
     /// <summary>
     /// The tip's text in the player's language, or an empty string when that language has no text
     /// for it (callers then show the key itself).

@@ -76,6 +76,15 @@ namespace Start
             QuestionsInterface.Instance.InitQuestions(default(QuestionStruct), QuestionPrefab, questions.ToList());
         }
 
+        /// <summary>The shop's buy button of a store product.</summary>
+        public void Buy(string productId) => UM_InAppPurchaseManager.Client.Purchase(productId);
+
+        /// <summary>A test's own call: from now on the store takes the payment of a purchase.</summary>
+        public void StorePays() => UM_InAppPurchaseManager.Client.Pays = true;
+
+        /// <summary>The language menu's choice, e.g. "ru".</summary>
+        public void SetLanguage(string locale) => Localization.SetLanguage(locale);
+
         /// <summary>"x y z"</summary>
         public void SoundZoneAt(string text)
         {

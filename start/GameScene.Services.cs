@@ -23,7 +23,7 @@ namespace Start
         static void BuildServices(Func<string, GameObject> root, Transform canvas)
         {
             UM_InAppPurchaseManager.InAppProducts.Clear();
-            foreach (string id in StoreProducts) UM_InAppPurchaseManager.InAppProducts.Add(new UM_InAppProduct { id = id });
+            foreach (string id in StoreProducts) UM_InAppPurchaseManager.InAppProducts.Add(new UM_InAppProduct { id = id, DisplayName = id, Title = id, ActualPriceValue = 0.99f });
 
             var prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
@@ -49,7 +49,9 @@ namespace Start
             {
                 var zone = Child(zones.transform, name);
                 zone.transform.localScale = Vector3.one * scale;
-                zone.AddComponent<SoundZone>().InitializeBounds();
+                var soundZone = zone.AddComponent<SoundZone>();
+                soundZone.state = Enum.Parse<AmbientSoundState>(name);
+                soundZone.InitializeBounds();
             }
 
             var touch = Child(canvas, "ScreenTouch").AddComponent<SimpleButton>();

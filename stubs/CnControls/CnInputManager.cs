@@ -1,6 +1,6 @@
 // Stand-in for CN Controls, the on-screen controls: the virtual buttons and axes that the game
 // reads by name, the on-screen button that a touch presses (Touch, stand-in only, presses it at a
-// screen position for some seconds) and the stick that a drag tilts (Drag, stand-in only). Shaped to the game's calls: GetButtonPossition gives where
+// screen position for some seconds) and the stick that a drag tilts (Drag, stand-in only); each holds a finger on the screen (Input). Shaped to the game's calls: GetButtonPossition gives where
 // the button is touched.
 using System.Collections;
 using System.Collections.Generic;
@@ -56,7 +56,9 @@ namespace CnControls
         {
             VirtualButton button = CnInputManager.Button(ButtonName);
             button.Press(position);
+            Input.Touch(true);
             yield return new WaitForSeconds(seconds);
+            Input.Touch(false);
             button.Release();
         }
     }
@@ -78,7 +80,9 @@ namespace CnControls
         {
             CnInputManager.SetAxis(HorizontalAxisName, x);
             CnInputManager.SetAxis(VerticalAxisName, y);
+            Input.Touch(true);
             yield return new WaitForSeconds(seconds);
+            Input.Touch(false);
             CnInputManager.SetAxis(HorizontalAxisName, 0);
             CnInputManager.SetAxis(VerticalAxisName, 0);
         }

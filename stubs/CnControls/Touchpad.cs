@@ -1,5 +1,5 @@
 // Stand-in for CN Controls' Touchpad: a swipe over it sets its axes to the swipe's movement, not
-// bounded to -1..1 as a stick's are (Swipe, stand-in only, swipes at that speed for some seconds).
+// bounded to -1..1 as a stick's are (Swipe, stand-in only, swipes at that speed for some seconds, a finger on the screen).
 using System.Collections;
 using System.Globalization;
 using UnityEngine;
@@ -23,7 +23,9 @@ namespace CnControls
         {
             CnInputManager.SetDelta(HorizontalAxisName, x);
             CnInputManager.SetDelta(VerticalAxisName, y);
+            Input.Touch(true);
             yield return new WaitForSeconds(seconds);
+            Input.Touch(false);
             CnInputManager.SetDelta(HorizontalAxisName, 0);
             CnInputManager.SetDelta(VerticalAxisName, 0);
         }

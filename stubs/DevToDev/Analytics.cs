@@ -18,5 +18,7 @@ namespace DevToDev
     {
         internal readonly List<KeyValuePair<string, object>> Values = new List<KeyValuePair<string, object>>();
         public void AddParam(string key, string value) => Values.Add(new KeyValuePair<string, object>(key, value));
+        public void AddParam(string key, double value) => Values.Add(new KeyValuePair<string, object>(key, value));
+        public void AddParam(string key, int value) => Values.Add(new KeyValuePair<string, object>(key, value));
     }
 }

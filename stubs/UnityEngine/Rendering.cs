@@ -52,7 +52,7 @@ namespace UnityEngine
         }
     }
 
-    public class Canvas : Behaviour
+    public partial class Canvas : Behaviour
     {
         public Camera worldCamera { get; set; }
     }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Linq;
 using GALMEZA.Game.Boating.GlobalMap;
-using GALMEZA.Game.Boating.GlobalMap.IslandInfo;
+using static GALMEZA.Game.Boating.GlobalMap.IslandInfo;
 using GALMEZA.Game.DataBase;
 using GALMEZA.Game.Person.Level;
 using GALMEZA.Services.Billings;

@@ -25,14 +25,14 @@ namespace GALMEZA.Services.Billings
 
         private void OnPurchaseFinishedHandler(UM_PurchaseResult result)
         {
-            if (LastSignature == result.Google_PurchaseInfo.Signature)
+            if (result.isSuccess && LastSignature == result.Google_PurchaseInfo.Signature)
             {
                 Debug.Log("[InAppListener] Block by Signature.");
                 return;
             }
 
-            LastSignature = result.Google_PurchaseInfo.Signature;
-            LastOrderId = result.Google_PurchaseInfo.OrderId;
+            LastSignature = result.Google_PurchaseInfo?.Signature;
+            LastOrderId = result.Google_PurchaseInfo?.OrderId;
 
             Debug.Log(string.Format("[InAppListener] -> OnPurchaseFinished Id: {0} | Result: {1} | IsProductPurchased {2} ",
                 result.product.id,

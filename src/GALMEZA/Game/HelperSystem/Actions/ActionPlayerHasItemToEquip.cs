@@ -46,8 +46,7 @@ namespace GALMEZA.Game.HelperSystem.Actions
             if (inventory)
             {
 
-                // The slot found here is not stored in _inventorySlot, which the lines below read.
-                inventory.GetSlot(x =>
+                _inventorySlot = inventory.GetSlot(x =>
                 {
                     return itemsToEquipID.Contains(DataBaseManager.IdToTypeId((x.OnClickData as InventoryRecord).Id));
                 });

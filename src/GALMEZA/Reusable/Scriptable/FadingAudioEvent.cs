@@ -1,0 +1,53 @@
+using System.Collections;
+using UnityEngine;
+
+namespace GALMEZA.Reusable.Scriptable
+{
+    /// <summary>
+    /// Plays one of its clips, picked at random, at a random volume of its range, and fades a
+    /// source's volume to a level over its fade time; a source faded out stops.
+    /// </summary>
+    public class FadingAudioEvent : AudioEvent
+    {
+        public AudioClip[] clips = new AudioClip[0];
+        public RangedFloat Volume = new RangedFloat(1f, 1f);
+        public float FadeTime = 1f;
+
+        public override void Play(AudioSource source)
+        {
+            if (clips.Length == 0)
+            {
+                return;
+            }
+
+            source.clip = clips[Random.Range(0, clips.Length)];
+            source.volume = Volume.RandomValue;
+            source.Play();
+        }
+
+        /// <summary>
+        /// Fades the source to the volume in a coroutine of the runner.
+        /// </summary>
+        public void Fade(float volume, AudioSource source, MonoBehaviour runner)
+        {
+            runner.StartCoroutine(FadeCoroutine(volume, source));
+        }
+
+        private IEnumerator FadeCoroutine(float volume, AudioSource source)
+        {
+            float start = source.volume;
+            for (float time = 0; time < FadeTime; time += Time.deltaTime)
+            {
+                source.volume = Mathf.Lerp(start, volume, time / FadeTime);
+                yield return null;
+            }
+
+            source.volume = volume;
+            if (volume <= 0)
+            {
+                source.Stop();
+            }
+            Debug.Log("[FadingAudioEvent] -> Fade " + (source.clip != null ? source.clip.name : "none") + " on " + source.name + " to " + volume);
+        }
+    }
+}

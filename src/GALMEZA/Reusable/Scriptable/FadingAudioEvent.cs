@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace GALMEZA.Reusable.Scriptable
@@ -12,6 +13,9 @@ namespace GALMEZA.Reusable.Scriptable
         public AudioClip[] clips = new AudioClip[0];
         public RangedFloat Volume = new RangedFloat(1f, 1f);
         public float FadeTime = 1f;
+
+        /// <summary>The fade running on each source; a new fade of a source stops the one before.</summary>
+        private static readonly Dictionary<AudioSource, Coroutine> _fades = new Dictionary<AudioSource, Coroutine>();
 
         public override void Play(AudioSource source)
         {
@@ -30,7 +34,11 @@ namespace GALMEZA.Reusable.Scriptable
         /// </summary>
         public void Fade(float volume, AudioSource source, MonoBehaviour runner)
         {
-            runner.StartCoroutine(FadeCoroutine(volume, source));
+            if (_fades.TryGetValue(source, out Coroutine fade) && fade != null)
+            {
+                runner.StopCoroutine(fade);
+            }
+            _fades[source] = runner.StartCoroutine(FadeCoroutine(volume, source));
         }
 
         private IEnumerator FadeCoroutine(float volume, AudioSource source)

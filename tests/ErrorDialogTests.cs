@@ -18,7 +18,7 @@ namespace Tests
             Assert.Contains($"{Panel}/Message Text.text = You can sleep only at night.", played);
             Assert.Contains($"No active object {Panel}/StoreButton", played);
             Assert.Contains("[Errors] -> Cancel CantSleep", Game.After(played, Panel + "/CloseButton"));
-            Assert.Contains("[ShopMenuUIController] -> CreateShopSlots 4", Game.After(played, "Errors Errors.Show NotEnoughtMoney"));
+            Assert.Contains("[ShopMenuUIController] -> CreateShopSlots 8", Game.After(played, "Errors Errors.Show NotEnoughtMoney"));
             Assert.Contains($"No active object {Panel}/CloseButton", Game.After(played, "Errors Errors.Show NotEnoughtMoney"));
         }
     }

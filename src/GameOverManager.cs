@@ -25,11 +25,13 @@ public class GameOverManager : SingletonMonoBehaviour<GameOverManager>
     }
 
     /// <summary>
-    /// Subscribes only once PlayerStats raises OnPlayerStart, when Instance exists.
+    /// Subscribes only once PlayerStats raises OnPlayerStart, when Instance exists; a death time
+    /// in the save (a restart during the countdown) shows the game-over screen again.
     /// </summary>
     void PlayerStart()
     {
         PlayerStats.Instance.Health.OnBecomeMin += GameOver;
+        if (Load()) Invoke(nameof(GameOver), 0);
     }
 
     void OnDisable()
@@ -46,6 +48,7 @@ public class GameOverManager : SingletonMonoBehaviour<GameOverManager>
     [ContextMenu("GameOver")]
     public void GameOver()
     {
+        if (DisableGameOver) return;
         GameUIManager.Instance.SetActiveController(GameOverUIConroller);
         // A death time already in the save is kept, so reloading during a countdown doesn't
         // restart it. Otherwise the wait is 30 * 6 = 180 seconds.

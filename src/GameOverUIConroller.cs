@@ -18,7 +18,7 @@ public class GameOverUIConroller : GALMEZA.Portable.UI.UIController
     public GameObject _crystalImage;
     
     /// <summary>
-    /// Negative spans are ignored, so the display freezes once time runs out. The price is one
+    /// Once time runs out the player respawns. The price is one
     /// crystal per 2 seconds left, so 180 s costs 90.
     /// </summary>
     public void UpdateTimer(TimeSpan span)
@@ -27,6 +27,10 @@ public class GameOverUIConroller : GALMEZA.Portable.UI.UIController
         {
             _TimerText.text = string.Format(tomerFormat, span.ToString().Split('.')[0]);
             _crystalText.text = ((int)(span.TotalSeconds/2)).ToString();
+        }
+        else
+        {
+            GameOverManager.Instance.Respawn();
         }
     }
 

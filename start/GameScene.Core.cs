@@ -48,6 +48,7 @@ namespace Start
 
             var spawn = root("SpawnPoint");
             spawn.transform.position = new Vector3(0, 1, 0);
+            spawn.AddComponent<PlayerSpawn>();
             BuildPlayer(root, spawn.transform);
             BuildUI(root, prefabs.transform);
             root("Items").AddComponent<Items>();

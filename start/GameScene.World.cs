@@ -83,6 +83,7 @@ namespace Start
             ai.Move = go.AddComponent<SmartAIMove>();
             ai._Behaviour = go.AddComponent<SmartAIBehaviourBase>();
             var tame = go.AddComponent<SmartAITame>();
+            ai._smartAiTame = tame;
             // The editor's "Initialize Tame States" menu adds the parts with the prefab.
             tame.InitStates();
             machine.allInteractable = new InteractableBase[] { go.GetComponent<TameState>(), go.GetComponent<FeedTameState>(), go.GetComponent<OrderStayTameState>(), go.GetComponent<OrderDefaultTameState>() };

@@ -50,6 +50,7 @@ namespace Start
             BuildScreens(Root, canvas.transform);
             BuildWeapons(Root);
             BuildWorld(Root);
+            BuildSurvival(Root, canvas.transform);
 
             foreach (var root in roots)
             {

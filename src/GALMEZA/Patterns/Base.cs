@@ -83,6 +83,20 @@ namespace GALMEZA.Patterns
         }
 
         /// <summary>
+        /// Fades the graphic's colour to the target over the seconds, a step each frame.
+        /// </summary>
+        public static System.Collections.IEnumerator ColorFade(this UnityEngine.UI.Graphic graphic, Color target, float seconds)
+        {
+            Color start = graphic.color;
+            for (float t = 0; t < seconds; t += Time.deltaTime)
+            {
+                graphic.color = Color.Lerp(start, target, t / seconds);
+                yield return null;
+            }
+            graphic.color = target;
+        }
+
+        /// <summary>
         /// The value rounded to the nearest multiple of the step.
         /// </summary>
         public static float Round(this float value, float step)

@@ -273,16 +273,18 @@ namespace GALMEZA.Game.Person
         public override void Start()
         {
             Balance.FoodChain = 25;
-            // Only the registered Instance raises PlayerStart.
-            if (Instance == this)
-            {
-                PlayerStart();
-            }
+            // A new game's stats and the tick are set before PlayerStart, whose listeners subscribe
+            // to the stats and may pause the tick.
             if (GlobalGameManager.IsNewGame)
             {
                 Instance.SetDefaultStats();
             }
             IsStatsTick = true;
+            // Only the registered Instance raises PlayerStart.
+            if (Instance == this)
+            {
+                PlayerStart();
+            }
             // Tells environment listeners this object is now active.
             if (EnvironmentObject.OnEnvironmentSetActive != null)
             {

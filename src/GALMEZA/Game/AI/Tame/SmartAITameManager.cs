@@ -73,7 +73,7 @@ namespace GALMEZA.Game.AI.Tame
 
         public void RemoveTame(SmartAITame tame)
         {
-            TamedGroup.AddMember(tame.Entity);
+            TamedGroup.ActiveAIs.Remove(tame.Entity);
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace Start
         /// <summary>
         /// Death and rest: the game-over manager with its screen among the UI's controllers, the
         /// fade overlay, a bed, the Christmas tree with its gift, the tamed animals' manager, and the
-        /// admin and statistics panels in the admin panel.
+        /// admin and statistics panels among the admin panel's panels.
         /// </summary>
         static void BuildSurvival(Func<string, GameObject> root, Transform canvas)
         {
@@ -59,13 +59,13 @@ namespace Start
             {
                 var island = new GameObject(Islands[0]);
                 island.SetActive(false);
-                Herd(Child(island.transform, "IslandDeer"), new Vector3(-40, 0, -40), animals[1], 1);
+                Herd(Child(island.transform, "Deer"), new Vector3(-40, 0, -40), animals[1], 1);
                 island.SetActive(true);
             });
 
-            var admin = canvas.Find("AdminPanel");
-            Panel<GameAdminUIController>(admin, "Game");
-            Panel<GameStatisticsUIController>(admin, "Statistics");
+            root("Render").AddComponent<Render>();
+            var admin = canvas.Find("AdminPanel").GetComponent<AdminPanelUIContoller>();
+            admin.UIControllers = Append(Append(admin.UIControllers, Panel<GameAdminUIController>(admin.transform, "Game")), Panel<GameStatisticsUIController>(admin.transform, "Statistics"));
         }
 
         /// <summary>
@@ -99,9 +99,10 @@ namespace Start
         /// and frame-rate sliders in their ranges, each wired by name to its method as the
         /// inspector's events are.
         /// </summary>
-        static void Panel<T>(Transform admin, string name) where T : UIController
+        static T Panel<T>(Transform admin, string name) where T : UIController
         {
             var panel = Child(admin, name);
+            panel.SetActive(false);
             var controller = panel.AddComponent<T>();
             foreach (string toggle in new[] { "Fog", "Fly", "Immortal" })
             {
@@ -115,6 +116,7 @@ namespace Start
                 control.maxValue = max;
                 control.onValueChanged.AddListener(_ => typeof(T).GetMethod(method).Invoke(controller, new object[] { control }));
             }
+            return controller;
         }
     }
 }

@@ -63,6 +63,28 @@ namespace Tests
         }
 
         [Fact]
+        public void ATamedAnimalStaysOnOrderGetsHungryEatsWhenFedAndFollowsThePlayer()
+        {
+            using var game = new Game();
+            const string Deer = "DeerHerd/Deer(Clone)", Place = Deer + " Transform.position=(0, 0, 1)", Tap = "Canvas/ScreenTouch SimpleButton.Touch 960 166 0.1";
+            string played = game.Play("Boulder Transform.position=(30, 1.5, -30)", "Bandit Transform.position=(-30, 2, 30)", Place, Deer + " SmartAI.GetDamage 39 -1 @Player",
+                Deer + " SmartAITame.Tame", Place, Tap, "Player Transform.position=(15, 1, -15)", "wait 20", Deer + " Transform.position",
+                "Player Transform.position=(0, 1, 0)", Deer + " SmartAITame.Hunger.CurrentValue", Place, Tap, "wait 1", Place, Tap, "wait 3",
+                Deer + " SmartAITame.Hunger.CurrentValue", "Player Transform.position=(15, 1, -15)", "wait 12", Deer + " Transform.position");
+            string stayed = Game.After(played, "wait 20"), fed = Game.After(played, "wait 3");
+            Assert.Contains("Deer(Clone) Stay", played);
+            Assert.Contains("Transform.position = (0.0, 0.0, 1.0)", stayed);
+            Assert.Contains("Hunger.CurrentValue = 7", stayed);
+            Assert.Contains("Event: Game | AnimalFeed", stayed);
+            Assert.InRange(float.Parse(fed.Split("Hunger.CurrentValue = ")[1].Split('\n')[0], CultureInfo.InvariantCulture), 95f, 100f);
+            float[] followed = Vector(Game.After(fed, "wait 12").Split("position = (")[1].Split(')')[0]);
+            Assert.InRange(followed[0], 10f, 20f);
+            Assert.InRange(followed[2], -20f, -10f);
+        }
+
+        static float[] Vector(string text) => text.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+
+        [Fact]
         public void ALootDropGivesItsItemsPutsWhatDoesNotFitIntoASackAndComesBack()
         {
             using var game = new Game();

@@ -51,6 +51,7 @@ namespace Start
             BuildWeapons(Root);
             BuildWorld(Root);
             BuildStorage(Root, canvas.transform);
+            BuildSurvival(Root, canvas.transform);
             BuildListeners(Root);
 
             foreach (var root in roots)

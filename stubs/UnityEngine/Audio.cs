@@ -5,9 +5,12 @@ namespace UnityEngine
     {
     }
 
-    public partial class AudioSource : Behaviour
+    public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
+        public bool isPlaying { get; private set; }
+        public void Play() => isPlaying = clip != null;
+        public void Stop() => isPlaying = false;
         public float volume { get; set; } = 1f;
         /// <summary>The last clip played as a one-shot.</summary>
         public AudioClip lastOneShot { get; private set; }

@@ -125,7 +125,8 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            _scene = SceneManagement.SceneManager.Loading;
+            // An object made while a scene loads belongs to it; one made at run time to the active scene.
+            _scene = SceneManagement.SceneManager.Loading.IsValid() ? SceneManagement.SceneManager.Loading : SceneManagement.SceneManager.GetActiveScene();
             Engine.Register(this);
             var t = new Transform { _gameObject = this };
             _components.Add(t);

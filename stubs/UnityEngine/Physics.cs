@@ -135,11 +135,13 @@ namespace UnityEngine
     }
 
     /// <summary>The editor's scene-view drawing; nothing is drawn here.</summary>
-    public static partial class Gizmos
+    public static class Gizmos
     {
         public static Color color { get; set; } = Color.white;
         public static void DrawCube(Vector3 center, Vector3 size) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
     }
 
     public partial class Camera

@@ -22,7 +22,10 @@ namespace UnityEngine
     {
         readonly HashSet<string> _disabledPasses = new HashSet<string>();
         readonly Dictionary<string, float> _values = new Dictionary<string, float>();
+        readonly Dictionary<string, Vector4> _vectors = new Dictionary<string, Vector4>();
         public Shader shader { get; set; }
+        public Vector4 GetVector(string name) => _vectors.TryGetValue(name, out var v) ? v : default;
+        public void SetVector(string name, Vector4 value) => _vectors[name] = value;
         public Material(Shader shader) { this.shader = shader; name = shader ? shader.name : ""; }
         public Material(Material source) : this(source.shader) { foreach (var v in source._values) _values[v.Key] = v.Value; }
         public int passCount => 1;
@@ -52,9 +55,15 @@ namespace UnityEngine
         }
     }
 
-    public partial class Canvas : Behaviour
+    public class Canvas : Behaviour
     {
         public Camera worldCamera { get; set; }
+        public int sortingOrder { get; set; }
+    }
+
+    public static class RenderSettings
+    {
+        public static bool fog { get; set; }
     }
 
     /// <summary>Immediate-mode drawing: nothing is drawn.</summary>

@@ -24,7 +24,7 @@ namespace UnityEngine.SceneManagement
         public static bool operator !=(Scene a, Scene b) => !a.Equals(b);
     }
 
-    public static partial class SceneManager
+    public static class SceneManager
     {
         static readonly Dictionary<string, Action> _builders = new Dictionary<string, Action>();
         static readonly List<Action> _pending = new List<Action>();
@@ -62,7 +62,8 @@ namespace UnityEngine.SceneManagement
             Scene previous = Loading;
             Loading = scene;
             try { build(); } finally { Loading = previous; }
-            sceneLoaded?.Invoke(scene, mode);
+            // A listener's exception is logged and the frame goes on, as in the engine.
+            try { sceneLoaded?.Invoke(scene, mode); } catch (Exception ex) { Debug.LogException(ex); }
         }
 
         public static AsyncOperation LoadSceneAsync(string name) => LoadSceneAsync(name, LoadSceneMode.Single);
@@ -93,6 +94,14 @@ namespace UnityEngine.SceneManagement
             return op;
         }
         public static AsyncOperation UnloadSceneAsync(Scene scene) => UnloadSceneAsync(scene.name);
+
+        /// <summary>Moves a root object, and so its children, into the scene, as the engine does.</summary>
+        public static void MoveGameObjectToScene(GameObject go, Scene scene)
+        {
+            if (!scene.IsValid()) throw new ArgumentException("Scene to move to is invalid.");
+            if (go.transform.parent != null) throw new ArgumentException("Gameobject is not a root in a scene");
+            go._scene = scene;
+        }
 
         internal static void Reset() { _builders.Clear(); _pending.Clear(); Loaded.Clear(); _active = default; Loading = default; }
     }

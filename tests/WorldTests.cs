@@ -52,13 +52,16 @@ namespace Tests
         }
 
         [Fact]
-        public void AWeakenedAnimalTappedOpensTheFeedPanelAndTamingPutsItsCanvasOnIt()
+        public void AWeakenedAnimalTappedOpensTheFeedPanelAndFeedMovedThereTamesIt()
         {
             using var game = new Game();
-            string played = game.Play("DeerHerd/Deer(Clone) SmartAI.GetDamage 39 -1 @Player", "DeerHerd/Deer(Clone) Transform.position=(0, 0, 1)",
-                "Canvas/ScreenTouch SimpleButton.Touch 960 166 0.1", "wait 1.5", "DeerHerd/Deer(Clone) SmartAITame.Tame", "DeerHerd/Deer(Clone)/TameCanvas(Clone) Transform.name");
+            string played = game.Play("Items Items.Drop 14000003 2", "DeerHerd/Deer(Clone) SmartAI.GetDamage 39 -1 @Player", "DeerHerd/Deer(Clone) Transform.position=(0, 0, 1)",
+                "Canvas/ScreenTouch SimpleButton.Touch 960 166 0.1", "wait 1.5", "UI/PlayerCanvas/Inventory/Items/Grid/InventorySlot(Clone) SimpleUISlot.Click",
+                "UI/PlayerCanvas/Inventory/Farm FarmUIController.MoveItem", "DeerHerd/Deer(Clone)/TameCanvas(Clone) Transform.name");
             Assert.Contains("TameEnabled", played);
             Assert.Contains("[UI] UI/PlayerCanvas/Inventory/Farm/Title = Place Animal Feed here.", played);
+            // The feed chosen in the inventory and moved into the panel tames the animal.
+            Assert.Contains("AnimalTamed=Deer", Game.After(played, "UI/PlayerCanvas/Inventory/Farm FarmUIController.MoveItem"));
             Assert.Contains("TameCanvas(Clone) Transform.name = TameCanvas(Clone)", played);
         }
 

@@ -82,7 +82,6 @@ namespace Start
 
             BuildFishing(root);
             BuildBandit(root);
-            root("Arsenal").AddComponent<Arsenal>();
         }
 
         /// <summary>

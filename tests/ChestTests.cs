@@ -38,10 +38,10 @@ namespace Tests
             using var game = new Game();
             string[] add = Enumerable.Range(1, 5).Select(i => "DataBase DataBaseConsole.Add " + (19000000 + i) + " 1").ToArray();
             string[] fill = Enumerable.Repeat(new[] { ItemSlot + " SimpleUISlot.Click", ToChest }, 5).SelectMany(x => x).ToArray();
-            string played = game.Play(add.Append(Open(1)).Concat(fill).Append("Arsenal Arsenal.Drop 19000001 1").Append(ItemSlot + "[2] SimpleUISlot.Click").Append(ToChest).ToArray());
-            Assert.Equal(4, played.Split("> Arsenal")[0].Split("[ChestController] -> MoveToChest").Length - 1);
+            string played = game.Play(add.Append(Open(1)).Concat(fill).Append("/Items Items.Drop 19000001 1").Append(ItemSlot + "[2] SimpleUISlot.Click").Append(ToChest).ToArray());
+            Assert.Equal(4, played.Split("> /Items")[0].Split("[ChestController] -> MoveToChest").Length - 1);
             Assert.Contains("[ChestController] -> Chest is full", played);
-            Assert.Contains($"[UI] {ChestSlot}/Text = 2", Game.After(played, "Arsenal Arsenal.Drop 19000001 1"));
+            Assert.Contains($"[UI] {ChestSlot}/Text = 2", Game.After(played, "/Items Items.Drop 19000001 1"));
         }
     }
 }

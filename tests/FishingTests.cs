@@ -4,18 +4,18 @@ namespace Tests
 {
     public class FishingTests
     {
-        const string Rod = "Arsenal Arsenal.Use 13000706", Bait = "Arsenal Arsenal.Use 16000704";
+        const string Rod = "Items Items.Use 13000706", Bait = "Items Items.Use 16000704";
 
         /// <summary>At the pond with the rod: a tap without bait, then bait and a tap that casts.</summary>
-        static readonly string[] AtThePond = { "Player Transform.position=(-20, 1, 0)", "Arsenal Arsenal.Drop 13000706 1", Rod, "Player PlayerAttack.Attack",
-            "Arsenal Arsenal.Drop 16000704 2", Bait, "Player PlayerAttack.Attack" };
+        static readonly string[] AtThePond = { "Player Transform.position=(-20, 1, 0)", "Items Items.Drop 13000706 1", Rod, "Player PlayerAttack.Attack",
+            "Items Items.Drop 16000704 2", Bait, "Player PlayerAttack.Attack" };
 
         [Fact]
         public void CastNeedsBaitAndACatchAfterPullAndSwipeGivesAFishAndWearsTheRod()
         {
             using var game = new Game();
             string played = game.Play(AtThePond.Concat("wait 21", "UI/Fishing/Pull FishingPullUIController.Pull",
-                "UI/Fishing/Swipe/Touchpad Touchpad.Swipe 0 5 2", "wait 3", "Arsenal Arsenal.Show 14000002", "Arsenal Arsenal.Show 13000706"));
+                "UI/Fishing/Swipe/Touchpad Touchpad.Swipe 0 5 2", "wait 3", "Items Items.Show 14000002", "Items Items.Show 13000706"));
             Assert.Contains("[UI] Canvas/Tips/Text = Wrong Supply Equiped.", Game.After(played, Rod).Split(Bait)[0]);
             string cast = Game.After(played, Bait);
             Assert.Contains("[ArrowScript] -> Cork(Clone) hit Pond", cast);
@@ -43,7 +43,7 @@ namespace Tests
         {
             using var game = new Game();
             string played = game.Play(AtThePond.Concat("wait 21", "UI/Fishing/Pull FishingPullUIController.Pull", "wait 40",
-                "Player PlayerAttack.Attack", "UI/Fishing FishingUIController.Cancel", "Arsenal Arsenal.Show 14000002"));
+                "Player PlayerAttack.Attack", "UI/Fishing FishingUIController.Cancel", "Items Items.Show 14000002"));
             string missed = Game.After(played, "UI/Fishing/Pull FishingPullUIController.Pull");
             Assert.Contains("Game | Fishing | False", missed);
             string cancelled = Game.After(missed, "UI/Fishing FishingUIController.Cancel");

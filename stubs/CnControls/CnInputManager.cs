@@ -36,8 +36,7 @@ namespace CnControls
 
         /// <summary>The axis's value, -1 to 1; 0 while nothing tilts it.</summary>
         public static float GetAxis(string name) => _axes.TryGetValue(name, out var value) ? value : 0f;
-        internal static void SetAxis(string name, float value) => _axes[name] = Mathf.Clamp(value, -1f, 1f);
-        internal static void SetDelta(string name, float value) => _axes[name] = value;
+        internal static void SetAxis(string name, float value) => _axes[name] = value;
     }
 
     public class SimpleButton : MonoBehaviour
@@ -78,13 +77,16 @@ namespace CnControls
 
         IEnumerator Hold(float x, float y, float seconds)
         {
-            CnInputManager.SetAxis(HorizontalAxisName, x);
-            CnInputManager.SetAxis(VerticalAxisName, y);
+            CnInputManager.SetAxis(HorizontalAxisName, Bound(x));
+            CnInputManager.SetAxis(VerticalAxisName, Bound(y));
             Input.Touch(true);
             yield return new WaitForSeconds(seconds);
             Input.Touch(false);
             CnInputManager.SetAxis(HorizontalAxisName, 0);
             CnInputManager.SetAxis(VerticalAxisName, 0);
         }
+
+        /// <summary>A stick's axes stay within -1..1.</summary>
+        protected virtual float Bound(float value) => Mathf.Clamp(value, -1f, 1f);
     }
 }

@@ -1,33 +1,13 @@
-// Stand-in for CN Controls' Touchpad: a swipe over it sets its axes to the swipe's movement, not
-// bounded to -1..1 as a stick's are (Swipe, stand-in only, swipes at that speed for some seconds, a finger on the screen).
-using System.Collections;
-using System.Globalization;
-using UnityEngine;
-
+// Stand-in for CN Controls' Touchpad: a swipe over it sets its axes to the swipe's movement, which,
+// unlike a stick's, is not bounded to -1..1 (Swipe, stand-in only, swipes at that speed for some
+// seconds, a finger on the screen).
 namespace CnControls
 {
-    public class Touchpad : MonoBehaviour
+    public class Touchpad : SimpleJoystick
     {
-        public string HorizontalAxisName = "Horizontal";
-        public string VerticalAxisName = "Vertical";
-
         /// <summary>Stand-in only: "x y seconds", a swipe moving by (x, y) each frame for that long.</summary>
-        public void Swipe(string swipe)
-        {
-            string[] values = swipe.Split(' ');
-            float F(int i) => float.Parse(values[i], CultureInfo.InvariantCulture);
-            StartCoroutine(Hold(F(0), F(1), F(2)));
-        }
+        public void Swipe(string swipe) => Drag(swipe);
 
-        IEnumerator Hold(float x, float y, float seconds)
-        {
-            CnInputManager.SetDelta(HorizontalAxisName, x);
-            CnInputManager.SetDelta(VerticalAxisName, y);
-            Input.Touch(true);
-            yield return new WaitForSeconds(seconds);
-            Input.Touch(false);
-            CnInputManager.SetDelta(HorizontalAxisName, 0);
-            CnInputManager.SetDelta(VerticalAxisName, 0);
-        }
+        protected override float Bound(float value) => value;
     }
 }

@@ -14,8 +14,7 @@ namespace Tests
             string start = played.Substring(0, played.IndexOf("\n> "));
             Assert.Contains("[BillingManager] Connected", start);
             Assert.DoesNotContain("RestorePurchases: coins", start);
-            string failed = Game.After(played, "Callers Callers.Buy coins200.50");
-            failed = failed.Substring(0, failed.IndexOf("\n> "));
+            string failed = Game.Reply(played, "Callers Callers.Buy coins200.50");
             Assert.Contains("Result: False", failed);
             Assert.DoesNotContain("ProcessPurcachedProduct", failed);
             Assert.DoesNotContain("Exception", played);

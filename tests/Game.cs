@@ -42,6 +42,13 @@ namespace Tests
             return output.Substring(output.IndexOf("> " + line) + line.Length + 2);
         }
 
+        /// <summary>What the game showed after the typed line, up to the next typed line.</summary>
+        public static string Reply(string output, string line)
+        {
+            string after = After(output, line);
+            return after.Substring(0, after.IndexOf("\n> "));
+        }
+
         public void Dispose()
         {
             if (Directory.Exists(DataFolder)) Directory.Delete(DataFolder, true);

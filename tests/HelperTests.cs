@@ -17,7 +17,7 @@ namespace Tests
                 "UI/PlayerCanvas/Inventory/Items/Grid/InventorySlot(Clone) Transform.position", Close,
                 "UI/GameCanvas/Hud HudMenuUIContoller.SetActive True");
             Assert.Contains("[UI] UI/Helper/Panel/Message = Hold the stick to walk", played);
-            Assert.DoesNotContain("Complete", Game.After(played, "wait 3").Substring(0, Game.After(played, "wait 3").IndexOf("\n> ")));
+            Assert.DoesNotContain("Complete", Game.Reply(played, "wait 3"));
             Assert.Contains("Complete TutorialPhase1", Game.After(played, "wait 8"));
             Assert.Contains("[UI] UI/Helper/Panel/Message = Swipe the screen to look around", Game.After(played, "wait 8"));
             Assert.Contains("Complete TutorialPhase2", Game.After(played, "Look SimpleJoystick.Drag 1 1 6"));

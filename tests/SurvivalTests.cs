@@ -16,7 +16,7 @@ namespace Tests
                 "Player Transform.position", "Player PlayerStats.Health.CurrentValue");
             Assert.Contains("[UI] UI/GameOver/Timer = Respanw in: 00:02:59", played);
             Assert.Contains("[UI] UI/GameOver/Price = 89", played);
-            Assert.DoesNotContain("GameOver | false", Game.After(played, Pay).Split("> ")[0]);
+            Assert.DoesNotContain("GameOver | false", Game.Reply(played, Pay));
             string paid = Game.After(played, "Callers Callers.AddCurrency SOFT 100");
             Assert.Contains("OnCurrencyChanged SOFT 1", Game.After(paid, Pay));
             Assert.Contains("Event: Game | GameOver | false", paid);

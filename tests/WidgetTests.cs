@@ -58,8 +58,7 @@ namespace Tests
             Assert.Contains("[SaveController] -> SaveAll 1", output);
             Assert.Contains("[GooglePlaySavedGamesManager] -> Saved TEST_DATA: 5 bytes", output);
             Assert.Contains("[GooglePlaySavedGamesManager] -> Load TEST_DATA: found", output);
-            string setTime = Game.After(output, Panel + "SetTime");
-            Assert.DoesNotContain("Exception", setTime.Substring(0, setTime.IndexOf("> ")));
+            Assert.DoesNotContain("Exception", Game.Reply(output, Panel + "SetTime"));
         }
     }
 }

@@ -32,7 +32,6 @@ namespace Tests
             Assert.InRange(p[1], 0f, 2f);
             Assert.InRange(p[2], 18f, 22f);
         }
-    
 
         const string TapCrate = "Canvas/ScreenTouch SimpleButton.Touch 1397 166 0.1", TapPlot = "Canvas/ScreenTouch SimpleButton.Touch 523 166 0.1";
 

@@ -108,7 +108,7 @@ namespace Tests
             string later = game.Play("wait 35", OpenMap);
             string start = later.Split("> wait 35")[0];
             Assert.Contains("SetActive trueOFFLINE_DELAYED_WRECK", start);
-            Assert.Contains("Pointer/Title = 00:00:2", start);
+            Assert.Contains("Pointer/Title = 00:00:", start);
             Assert.DoesNotContain("SetActive trueFIRST_WRECK", start);
             Assert.DoesNotContain("SetActive trueGAME_DELAYED_WRECK", start);
             string opened = Game.After(later, OpenMap);

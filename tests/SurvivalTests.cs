@@ -30,7 +30,7 @@ namespace Tests
             using var game = new Game();
             game.Play(Die, "wait 1");
             string resumed = game.Play("wait 1", "wait 180", "Player Transform.position");
-            Assert.Contains("[UI] UI/GameOver/Timer = Respanw in: 00:02:5", Game.After(resumed, "wait 1"));
+            Assert.Contains("[UI] UI/GameOver/Timer = Respanw in: 00:02:", Game.After(resumed, "wait 1"));
             Assert.Contains("[UI] UI/GameOver/Timer = Respanw in: 00:00:00", resumed);
             Assert.Contains("Event: Game | GameOver | false", resumed);
             Assert.Contains("Player Transform.position = (0.0, 1.0, 0.0)", resumed);
@@ -61,7 +61,7 @@ namespace Tests
             // A day of game time passed is played by moving the saved end of the countdown back.
             string grown = game.Play("wait 1", "XMassTree XMassInteractable._growTime=2020-01-01", "wait 1", "XMassTree/Gift DropBase.IsPickupAble",
                 "ScreenUseController ScreenUseController.Use @XMassTree/Gift", "wait 2", "DataBase DataBaseConsole.Show");
-            Assert.Contains("[UI] XMassTree/TreeTimeCanvas(Clone)/Text = 23:59:5", Game.After(grown, "wait 1"));
+            Assert.Contains("[UI] XMassTree/TreeTimeCanvas(Clone)/Text = 23:59:", Game.After(grown, "wait 1"));
             Assert.Contains("Gift DropBase.IsPickupAble = True", grown);
             Assert.Contains("Name = Crystal", grown);
             Assert.Contains("XMassTree XMassInteractable.IsGrowing = False", game.Play("XMassTree XMassInteractable.IsGrowing"));

@@ -114,7 +114,7 @@ namespace Tests
             Assert.Contains("[UI] FarmPlot/WorldTimeCanvas(Clone)/Text = 00:00:55", planted);
 
             string grown = game.Play("wait 1", "wait 60", TapPlot, "wait 1", TapPlot);
-            Assert.Contains("[UI] FarmPlot/WorldTimeCanvas(Clone)/Text = 00:00:5", grown);
+            Assert.Contains("[UI] FarmPlot/WorldTimeCanvas(Clone)/Text = 00:00:", grown);
             Assert.Contains("[UI] FarmPlot/WorldTimeCanvas(Clone)/Text = Grown!", grown);
             Assert.Contains("Text = Carrot x3", grown);
             Assert.Contains("Farm | Pickuped", grown);

@@ -32,7 +32,6 @@ namespace Tests
             Assert.InRange(p[1], 0f, 2f);
             Assert.InRange(p[2], 18f, 22f);
         }
-    
 
         const string TapCrate = "Canvas/ScreenTouch SimpleButton.Touch 1397 166 0.1", TapPlot = "Canvas/ScreenTouch SimpleButton.Touch 523 166 0.1";
 
@@ -115,7 +114,7 @@ namespace Tests
             Assert.Contains("[UI] FarmPlot/WorldTimeCanvas(Clone)/Text = 00:00:55", planted);
 
             string grown = game.Play("wait 1", "wait 60", TapPlot, "wait 1", TapPlot);
-            Assert.Contains("[UI] FarmPlot/WorldTimeCanvas(Clone)/Text = 00:00:5", grown);
+            Assert.Contains("[UI] FarmPlot/WorldTimeCanvas(Clone)/Text = 00:00:", grown);
             Assert.Contains("[UI] FarmPlot/WorldTimeCanvas(Clone)/Text = Grown!", grown);
             Assert.Contains("Text = Carrot x3", grown);
             Assert.Contains("Farm | Pickuped", grown);

@@ -17,10 +17,9 @@ namespace Start
     {
         /// <summary>
         /// The screens of the UI root: the inventory (equipment tab, item grid with its info row),
-        /// the craft screen (recipes and the craft panel) and the shop on the player canvas, the
-        /// build menu on the game canvas, the HUD's inventory and build buttons; the pack opening,
-        /// the context menu, the build controller, the admin panel's inventory tool, and a workbench
-        /// and a campfire with their own recipes.
+        /// the craft screen (recipes and the craft panel) and the shop on the player canvas, wired
+        /// to the HUD's inventory and craft buttons; the pack opening, the context menu, the admin
+        /// panel's inventory tool, and a workbench and a campfire with their own recipes.
         /// </summary>
         static void BuildScreens(Func<string, GameObject> root, Transform canvas)
         {
@@ -30,7 +29,6 @@ namespace Start
             var game = (GameCanvasUIController)manager.UIControllers[0];
             var player = (PlayerCanvasUIController)manager.UIControllers[1];
             var hud = game.Hud.GetComponent<HudMenuUIContoller>();
-            hud.Inventory = Child(game.Hud.transform, "Inventory").AddComponent<GameButtonIndicator>();
             var resource = SlotObject(prefabs.transform, "ResourceSlot");
 
             var inventory = Child(player.transform, "Inventory").AddComponent<InventoryMenuUIController>();

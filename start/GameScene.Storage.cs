@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using GALMEZA.Game.Chests;
 using GALMEZA.Game.Chests.UI;
 using GALMEZA.Game.QuickSlots;
@@ -53,7 +54,7 @@ namespace Start
             chestUI.toInventory.onClick.AddListener(chestUI.MoveToInventory);
             chestUI.toChest = Child(panel.transform, "ToChest").AddComponent<Button>();
             chestUI.toChest.onClick.AddListener(chestUI.MoveToChest);
-            menu.UIControllers = Append(menu.UIControllers, chestUI);
+            menu.UIControllers = menu.UIControllers.Append(chestUI).ToArray();
 
             var quickSlot = SlotObject(prefabs.transform, "QuickSlot").GetComponent<SimpleUISlot>();
             var hudBar = Child(game.transform, "QuickSlots").AddComponent<QuickSlotsUIController>();

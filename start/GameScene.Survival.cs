@@ -33,7 +33,7 @@ namespace Start
             screen._crystalImage = Child(over.transform, "Crystal");
             Child(over.transform, "Respawn").AddComponent<Button>().onClick.AddListener(screen.RespawnNow);
             var manager = UI.GetComponent<GameUIManager>();
-            manager.UIControllers = Append(manager.UIControllers, screen);
+            manager.UIControllers = manager.UIControllers.Append(screen).ToArray();
             root("GameOverManager").AddComponent<GameOverManager>().GameOverUIConroller = screen;
 
             var fade = Child(canvas, "Fade");
@@ -65,7 +65,7 @@ namespace Start
 
             root("Render").AddComponent<Render>();
             var admin = canvas.Find("AdminPanel").GetComponent<AdminPanelUIContoller>();
-            admin.UIControllers = Append(Append(admin.UIControllers, Panel<GameAdminUIController>(admin.transform, "Game")), Panel<GameStatisticsUIController>(admin.transform, "Statistics"));
+            admin.UIControllers = admin.UIControllers.Append(Panel<GameAdminUIController>(admin.transform, "Game")).Append(Panel<GameStatisticsUIController>(admin.transform, "Statistics")).ToArray();
         }
 
         /// <summary>
@@ -85,13 +85,7 @@ namespace Start
             Set(xmass, "_instanceSave", save);
             var gift = Child(tree.transform, "Gift");
             xmass._dropBase = Interactable(gift).AddComponent<DropBase>();
-
-            var timer = Child(prefabs, "TreeTimeCanvas");
-            var canvas = timer.AddComponent<SimpleWorldCanvas>();
-            Set(canvas, "_canvas", timer.AddComponent<Canvas>());
-            Set(canvas, "_fillImage", Child(timer.transform, "Fill").AddComponent<Image>());
-            Set(canvas, "_text", Child(timer.transform, "Text").AddComponent<Text>());
-            xmass.worldTimeCanvas = timer;
+            xmass.worldTimeCanvas = TimeCanvas(prefabs, "TreeTimeCanvas");
         }
 
         /// <summary>

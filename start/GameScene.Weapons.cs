@@ -111,7 +111,7 @@ namespace Start
             screen.UIControllers = new UIController[] { pull, swipe };
             system.UiController = screen;
             var manager = UI.GetComponent<GameUIManager>();
-            manager.UIControllers = manager.UIControllers.Concat(new UIController[] { screen }).ToArray();
+            manager.UIControllers = manager.UIControllers.Append(screen).ToArray();
         }
 
         /// <summary>

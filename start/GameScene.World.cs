@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using GALMEZA.Game.AI;
 using GALMEZA.Game.AI.Tame;
 using GALMEZA.Game.DataBase;
@@ -128,12 +129,7 @@ namespace Start
             Set(farm, "_instanceSave", save);
             machine.allInteractable = new InteractableBase[] { farm, farm.DropBase };
 
-            var timer = Child(prefabs, "WorldTimeCanvas");
-            var canvas = timer.AddComponent<SimpleWorldCanvas>();
-            Set(canvas, "_canvas", timer.AddComponent<Canvas>());
-            Set(canvas, "_fillImage", Child(timer.transform, "Fill").AddComponent<Image>());
-            Set(canvas, "_text", Child(timer.transform, "Text").AddComponent<Text>());
-            farm.worldTimeCanvas = timer;
+            farm.worldTimeCanvas = TimeCanvas(prefabs, "WorldTimeCanvas");
 
             var player = UI.GetComponentInChildren<PlayerCanvasUIController>(true);
             var menu = player.GetController<InventoryMenuUIController>();
@@ -145,15 +141,18 @@ namespace Start
             farmUI.titleText = Child(panel.transform, "Title").AddComponent<Text>();
             farmUI.ActionButton = Child(panel.transform, "Action").AddComponent<Button>();
             farmUI.ActionButton.onClick.AddListener(farmUI.MoveItem);
-            menu.UIControllers = Append(menu.UIControllers, farmUI);
+            menu.UIControllers = menu.UIControllers.Append(farmUI).ToArray();
         }
 
-        static T[] Append<T>(T[] array, T item)
+        /// <summary>A countdown canvas over a world object: its fill and its text.</summary>
+        static GameObject TimeCanvas(Transform prefabs, string name)
         {
-            var longer = new T[array.Length + 1];
-            array.CopyTo(longer, 0);
-            longer[array.Length] = item;
-            return longer;
+            var timer = Child(prefabs, name);
+            var canvas = timer.AddComponent<SimpleWorldCanvas>();
+            Set(canvas, "_canvas", timer.AddComponent<Canvas>());
+            Set(canvas, "_fillImage", Child(timer.transform, "Fill").AddComponent<Image>());
+            Set(canvas, "_text", Child(timer.transform, "Text").AddComponent<Text>());
+            return timer;
         }
     }
 }

@@ -320,7 +320,6 @@ namespace UnityEngine
         internal static void Invoke(MonoBehaviour owner, string method, float time, float rate)
             => _timers.Add(new Timer { Owner = owner, Method = method, Time = UnityEngine.Time.time + time, Rate = rate });
         internal static void CancelInvoke(MonoBehaviour owner, string method) => _timers.RemoveAll(t => t.Owner == owner && (method == null || t.Method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => _timers.Any(t => t.Owner == owner && (method == null || t.Method == method));
 
         static void RunTimers()
         {
@@ -336,8 +335,6 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class Coroutine : YieldInstruction { internal bool IsDone; }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float Seconds; public WaitForSeconds(float seconds) { Seconds = seconds; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
         internal readonly float Seconds;
@@ -351,18 +348,6 @@ namespace UnityEngine
         public object Current => null;
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> _predicate;
-        public WaitUntil(Func<bool> predicate) { _predicate = predicate; }
-        public override bool keepWaiting => !_predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> _predicate;
-        public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
-        public override bool keepWaiting => _predicate();
     }
     public class AsyncOperation : YieldInstruction
     {

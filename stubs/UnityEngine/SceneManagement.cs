@@ -34,14 +34,12 @@ namespace UnityEngine.SceneManagement
         internal static Scene Loading { get; private set; }
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
 
         /// <summary>Stand-in only: what the start program builds when a scene of that name loads.</summary>
         public static void Register(string name, Action build) => _builders[name] = build;
 
         public static Scene GetActiveScene() => _active;
         public static Scene GetSceneByName(string name) => Loaded.Contains(name) ? new Scene(name) : default;
-        public static int sceneCount => Loaded.Count;
 
         public static void LoadScene(string name) => LoadScene(name, LoadSceneMode.Single);
         public static void LoadScene(string name, LoadSceneMode mode)
@@ -89,7 +87,6 @@ namespace UnityEngine.SceneManagement
             var scene = new Scene(name);
             foreach (var go in scene.GetRootGameObjects()) Object.DestroyImmediate(go);
             Loaded.Remove(name);
-            sceneUnloaded?.Invoke(scene);
             op.Complete();
             return op;
         }

@@ -17,7 +17,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Color m_Color = Color.white;
         public virtual Color color { get => m_Color; set => m_Color = value; }
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => GetComponent<RectTransform>();
     }
 
@@ -45,10 +44,8 @@ namespace UnityEngine.UI
         public enum Type { Simple, Sliced, Tiled, Filled }
         [SerializeField] private Sprite m_Sprite;
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public Sprite overrideSprite { get => m_Sprite; set => m_Sprite = value; }
         public Type type { get; set; }
         public float fillAmount { get; set; } = 1f;
-        public bool preserveAspect { get; set; }
     }
 
     public class Selectable : EventSystems.UIBehaviour
@@ -100,18 +97,14 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public float normalizedValue { get => Mathf.InverseLerp(m_MinValue, m_MaxValue, m_Value); set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
     }
 
     public class InputField : Selectable
     {
-        [System.Serializable] public class SubmitEvent : UnityEvent<string> { }
         [System.Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public Text textComponent;
         [SerializeField] private string m_Text = "";
-        public int characterLimit { get; set; }
         public string text
         {
             get => m_Text;
@@ -135,7 +128,6 @@ namespace UnityEngine.UI
     public class VertexHelper
     {
         readonly List<UIVertex> _vertices = new List<UIVertex>();
-        public int currentVertCount => _vertices.Count;
         public void GetUIVertexStream(List<UIVertex> stream) { stream.Clear(); stream.AddRange(_vertices); }
         public void AddUIVertexTriangleStream(List<UIVertex> stream) => _vertices.AddRange(stream);
         public void Clear() => _vertices.Clear();

@@ -3,7 +3,6 @@ using System.Linq;
 using GALMEZA.Game.Chests;
 using GALMEZA.Game.Chests.UI;
 using GALMEZA.Game.QuickSlots;
-using GALMEZA.Game.SaveLoadModule;
 using GALMEZA.Game.UI;
 using GALMEZA.Game.UI.Shop;
 using GALMEZA.Portable.UI;
@@ -35,8 +34,7 @@ namespace Start
             {
                 var chest = Interactable(root(name));
                 chest.transform.position = new Vector3(x, 0, -1.5f);
-                var save = chest.AddComponent<InstanceSave>();
-                save.InitializeEditor();
+                var save = Saved(chest);
                 var chestBase = chest.AddComponent<ChestBase>();
                 chestBase.capacity = 4;
                 Set(chestBase, "_instanceSave", save);

@@ -3,7 +3,6 @@ using System.Linq;
 using GALMEZA.Game.AI;
 using GALMEZA.Game.AI.Tame;
 using GALMEZA.Game.Interact;
-using GALMEZA.Game.SaveLoadModule;
 using GALMEZA.Game.UI;
 using GALMEZA.Portable.UI;
 using GALMEZA.Reusable.Scriptable;
@@ -80,9 +79,7 @@ namespace Start
             music.clips = new[] { new AudioClip { name = "JingleBells" } };
             xmass._AudioEvent = music;
             xmass.MaterialLerp = new Material(Shader.Find("Overlay"));
-            var save = tree.AddComponent<InstanceSave>();
-            save.InitializeEditor();
-            Set(xmass, "_instanceSave", save);
+            Set(xmass, "_instanceSave", Saved(tree));
             var gift = Child(tree.transform, "Gift");
             xmass._dropBase = Interactable(gift).AddComponent<DropBase>();
             xmass.worldTimeCanvas = TimeCanvas(prefabs, "TreeTimeCanvas");

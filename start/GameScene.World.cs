@@ -42,7 +42,7 @@ namespace Start
             var drop = Interactable(crate).AddComponent<DropBase>();
             drop.InitOnStart = true;
             drop.IsPickupAble = true;
-            crate.AddComponent<InstanceSave>().InitializeEditor();
+            Saved(crate);
             Set(drop, "_respawnModule", crate.AddComponent<RespawnModule>());
             // The editor's "Init Respawn" menu stores the respawn time with the scene.
             drop.InitRespawn();
@@ -97,9 +97,15 @@ namespace Start
             var group = herd.AddComponent<SmartAIGroup>();
             group.possibleCreeps = new[] { prefab };
             group.GroupMaxMembers = members;
-            var save = herd.AddComponent<InstanceSave>();
+            Set(group, "_instanceSave", Saved(herd));
+        }
+
+        /// <summary>An object saved with its scene: the id that the editor gives its InstanceSave.</summary>
+        static InstanceSave Saved(GameObject go)
+        {
+            var save = go.AddComponent<InstanceSave>();
             save.InitializeEditor();
-            Set(group, "_instanceSave", save);
+            return save;
         }
 
         /// <summary>An object that a tap reaches: a collider as tall as the player on layer 29, outlined when nearest.</summary>
@@ -124,9 +130,7 @@ namespace Start
             Interactable(plot);
             var machine = plot.AddComponent<InteractableStateMachine>();
             var farm = plot.AddComponent<FarmInteractable>();
-            var save = plot.AddComponent<InstanceSave>();
-            save.InitializeEditor();
-            Set(farm, "_instanceSave", save);
+            Set(farm, "_instanceSave", Saved(plot));
             machine.allInteractable = new InteractableBase[] { farm, farm.DropBase };
 
             farm.worldTimeCanvas = TimeCanvas(prefabs, "WorldTimeCanvas");

@@ -1,8 +1,8 @@
 using System;
+using System.Linq;
 using GALMEZA.Game.Chests;
 using GALMEZA.Game.Chests.UI;
 using GALMEZA.Game.QuickSlots;
-using GALMEZA.Game.SaveLoadModule;
 using GALMEZA.Game.UI;
 using GALMEZA.Game.UI.Shop;
 using GALMEZA.Portable.UI;
@@ -34,8 +34,7 @@ namespace Start
             {
                 var chest = Interactable(root(name));
                 chest.transform.position = new Vector3(x, 0, -1.5f);
-                var save = chest.AddComponent<InstanceSave>();
-                save.InitializeEditor();
+                var save = Saved(chest);
                 var chestBase = chest.AddComponent<ChestBase>();
                 chestBase.capacity = 4;
                 Set(chestBase, "_instanceSave", save);
@@ -53,7 +52,7 @@ namespace Start
             chestUI.toInventory.onClick.AddListener(chestUI.MoveToInventory);
             chestUI.toChest = Child(panel.transform, "ToChest").AddComponent<Button>();
             chestUI.toChest.onClick.AddListener(chestUI.MoveToChest);
-            menu.UIControllers = Append(menu.UIControllers, chestUI);
+            menu.UIControllers = menu.UIControllers.Append(chestUI).ToArray();
 
             var quickSlot = SlotObject(prefabs.transform, "QuickSlot").GetComponent<SimpleUISlot>();
             var hudBar = Child(game.transform, "QuickSlots").AddComponent<QuickSlotsUIController>();

@@ -3,7 +3,6 @@ using System.Linq;
 using GALMEZA.Game.AI;
 using GALMEZA.Game.AI.Tame;
 using GALMEZA.Game.Interact;
-using GALMEZA.Game.SaveLoadModule;
 using GALMEZA.Game.UI;
 using GALMEZA.Portable.UI;
 using GALMEZA.Reusable.Scriptable;
@@ -33,7 +32,7 @@ namespace Start
             screen._crystalImage = Child(over.transform, "Crystal");
             Child(over.transform, "Respawn").AddComponent<Button>().onClick.AddListener(screen.RespawnNow);
             var manager = UI.GetComponent<GameUIManager>();
-            manager.UIControllers = Append(manager.UIControllers, screen);
+            manager.UIControllers = manager.UIControllers.Append(screen).ToArray();
             root("GameOverManager").AddComponent<GameOverManager>().GameOverUIConroller = screen;
 
             var fade = Child(canvas, "Fade");
@@ -65,7 +64,7 @@ namespace Start
 
             root("Render").AddComponent<Render>();
             var admin = canvas.Find("AdminPanel").GetComponent<AdminPanelUIContoller>();
-            admin.UIControllers = Append(Append(admin.UIControllers, Panel<GameAdminUIController>(admin.transform, "Game")), Panel<GameStatisticsUIController>(admin.transform, "Statistics"));
+            admin.UIControllers = admin.UIControllers.Append(Panel<GameAdminUIController>(admin.transform, "Game")).Append(Panel<GameStatisticsUIController>(admin.transform, "Statistics")).ToArray();
         }
 
         /// <summary>
@@ -80,18 +79,10 @@ namespace Start
             music.clips = new[] { new AudioClip { name = "JingleBells" } };
             xmass._AudioEvent = music;
             xmass.MaterialLerp = new Material(Shader.Find("Overlay"));
-            var save = tree.AddComponent<InstanceSave>();
-            save.InitializeEditor();
-            Set(xmass, "_instanceSave", save);
+            Set(xmass, "_instanceSave", Saved(tree));
             var gift = Child(tree.transform, "Gift");
             xmass._dropBase = Interactable(gift).AddComponent<DropBase>();
-
-            var timer = Child(prefabs, "TreeTimeCanvas");
-            var canvas = timer.AddComponent<SimpleWorldCanvas>();
-            Set(canvas, "_canvas", timer.AddComponent<Canvas>());
-            Set(canvas, "_fillImage", Child(timer.transform, "Fill").AddComponent<Image>());
-            Set(canvas, "_text", Child(timer.transform, "Text").AddComponent<Text>());
-            xmass.worldTimeCanvas = timer;
+            xmass.worldTimeCanvas = TimeCanvas(prefabs, "TreeTimeCanvas");
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using GALMEZA.Game.AI;
 using GALMEZA.Game.AI.Tame;
 using GALMEZA.Game.DataBase;
@@ -41,7 +42,7 @@ namespace Start
             var drop = Interactable(crate).AddComponent<DropBase>();
             drop.InitOnStart = true;
             drop.IsPickupAble = true;
-            crate.AddComponent<InstanceSave>().InitializeEditor();
+            Saved(crate);
             Set(drop, "_respawnModule", crate.AddComponent<RespawnModule>());
             // The editor's "Init Respawn" menu stores the respawn time with the scene.
             drop.InitRespawn();
@@ -96,9 +97,15 @@ namespace Start
             var group = herd.AddComponent<SmartAIGroup>();
             group.possibleCreeps = new[] { prefab };
             group.GroupMaxMembers = members;
-            var save = herd.AddComponent<InstanceSave>();
+            Set(group, "_instanceSave", Saved(herd));
+        }
+
+        /// <summary>An object saved with its scene: the id that the editor gives its InstanceSave.</summary>
+        static InstanceSave Saved(GameObject go)
+        {
+            var save = go.AddComponent<InstanceSave>();
             save.InitializeEditor();
-            Set(group, "_instanceSave", save);
+            return save;
         }
 
         /// <summary>An object that a tap reaches: a collider as tall as the player on layer 29, outlined when nearest.</summary>
@@ -123,17 +130,10 @@ namespace Start
             Interactable(plot);
             var machine = plot.AddComponent<InteractableStateMachine>();
             var farm = plot.AddComponent<FarmInteractable>();
-            var save = plot.AddComponent<InstanceSave>();
-            save.InitializeEditor();
-            Set(farm, "_instanceSave", save);
+            Set(farm, "_instanceSave", Saved(plot));
             machine.allInteractable = new InteractableBase[] { farm, farm.DropBase };
 
-            var timer = Child(prefabs, "WorldTimeCanvas");
-            var canvas = timer.AddComponent<SimpleWorldCanvas>();
-            Set(canvas, "_canvas", timer.AddComponent<Canvas>());
-            Set(canvas, "_fillImage", Child(timer.transform, "Fill").AddComponent<Image>());
-            Set(canvas, "_text", Child(timer.transform, "Text").AddComponent<Text>());
-            farm.worldTimeCanvas = timer;
+            farm.worldTimeCanvas = TimeCanvas(prefabs, "WorldTimeCanvas");
 
             var player = UI.GetComponentInChildren<PlayerCanvasUIController>(true);
             var menu = player.GetController<InventoryMenuUIController>();
@@ -145,15 +145,18 @@ namespace Start
             farmUI.titleText = Child(panel.transform, "Title").AddComponent<Text>();
             farmUI.ActionButton = Child(panel.transform, "Action").AddComponent<Button>();
             farmUI.ActionButton.onClick.AddListener(farmUI.MoveItem);
-            menu.UIControllers = Append(menu.UIControllers, farmUI);
+            menu.UIControllers = menu.UIControllers.Append(farmUI).ToArray();
         }
 
-        static T[] Append<T>(T[] array, T item)
+        /// <summary>A countdown canvas over a world object: its fill and its text.</summary>
+        static GameObject TimeCanvas(Transform prefabs, string name)
         {
-            var longer = new T[array.Length + 1];
-            array.CopyTo(longer, 0);
-            longer[array.Length] = item;
-            return longer;
+            var timer = Child(prefabs, name);
+            var canvas = timer.AddComponent<SimpleWorldCanvas>();
+            Set(canvas, "_canvas", timer.AddComponent<Canvas>());
+            Set(canvas, "_fillImage", Child(timer.transform, "Fill").AddComponent<Image>());
+            Set(canvas, "_text", Child(timer.transform, "Text").AddComponent<Text>());
+            return timer;
         }
     }
 }

@@ -9,10 +9,11 @@ using UnityEngine;
 namespace Start
 {
     /// <summary>
-    /// Plays the part of the game's callers that are not in the build yet (the shop, crafting, the
-    /// player's sound and attack, the quiz, the push service): typed lines reach the game's static
-    /// API through it, and it logs the game's events that have no listener in the build or that
-    /// show no text (an island's loading, which holds the character).
+    /// Plays the part of the game's callers that no typed tap reaches (money that the shop or
+    /// crafting give or take, the store's purchase and the language menu, which the game lacks, the
+    /// quiz, the push service, a sound zone's lookup): typed lines reach the game's static API
+    /// through it, and it logs game events that show no text (an island's loading, which holds the
+    /// character, among them).
     /// </summary>
     public class Callers : MonoBehaviour
     {

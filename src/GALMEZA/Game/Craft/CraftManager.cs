@@ -344,10 +344,12 @@ namespace GALMEZA.Game.Craft
             }
         }
 
+        /// <summary>
+        /// Starts the selected recipe at the current multiplier: its resources are taken, the
+        /// craft is stored, saved under the hand or workbench key, and run.
+        /// </summary>
         public void StartCraft(CraftPivot[] pivots)
         {
-            // Starts the selected recipe at the current multiplier: its resources are taken, the
-            // craft is stored, saved under the hand or workbench key, and run.
             var records = DataBaseManager.BalanceDataBase.GetRecords<CraftRecord, CraftRecord>(x => x.RecepieId == pivots[0].RecepieId);
             if (HasActiveCraft || !HasEnoughResources(records, CurrentMultiplier))
             {

@@ -95,13 +95,7 @@ public class TimeEvent
     public bool Load()
     {
         IsInited = PlayerPrefs.HasKey(_key);
-        bool inForce = false;
-        if (IsInited)
-        {
-            DateTime start = DateTime.Parse(PlayerPrefs.GetString(_key), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind).AddMinutes(_delay);
-            DateTime now = TimeManager.CurrentDateTime;
-            inForce = now >= start && (_duration < 0 || now < start.AddMinutes(_duration));
-        }
+        bool inForce = IsInited && IsActive();
         Debug.Log($"[TimeEvent] -> Load {_key}: {inForce}");
         return inForce;
     }

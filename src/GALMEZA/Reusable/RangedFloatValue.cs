@@ -4,13 +4,11 @@ using UnityEngine;
 namespace GALMEZA.Reusable
 {
     /// <summary>
-    /// A float kept between a minimum and a maximum.
+    /// A float kept between the minimum and the maximum of its range.
     /// </summary>
     [Serializable]
-    public class RangedFloatValue
+    public class RangedFloatValue : RangedFloat
     {
-        public float MinValue;
-        public float MaxValue;
         [SerializeField] private float _value;
 
         /// <summary>
@@ -18,10 +16,8 @@ namespace GALMEZA.Reusable
         /// </summary>
         public event Action OnBecomeMin;
 
-        public RangedFloatValue(float minValue, float maxValue, float value)
+        public RangedFloatValue(float minValue, float maxValue, float value) : base(minValue, maxValue)
         {
-            MinValue = minValue;
-            MaxValue = maxValue;
             CurrentValue = value;
         }
 
@@ -46,14 +42,6 @@ namespace GALMEZA.Reusable
         {
             get { return Mathf.InverseLerp(MinValue, MaxValue, _value); }
             set { CurrentValue = Mathf.Lerp(MinValue, MaxValue, value); }
-        }
-
-        /// <summary>
-        /// A random value between the minimum and the maximum.
-        /// </summary>
-        public float RandomValue
-        {
-            get { return UnityEngine.Random.Range(MinValue, MaxValue); }
         }
 
         public void SetCurrentToMax()

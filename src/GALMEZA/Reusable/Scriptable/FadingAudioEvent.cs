@@ -10,7 +10,6 @@ namespace GALMEZA.Reusable.Scriptable
     /// </summary>
     public class FadingAudioEvent : AudioEvent
     {
-        public AudioClip[] clips = new AudioClip[0];
         public RangedFloat Volume = new RangedFloat(1f, 1f);
         public float FadeTime = 1f;
 
@@ -19,14 +18,7 @@ namespace GALMEZA.Reusable.Scriptable
 
         public override void Play(AudioSource source)
         {
-            if (clips.Length == 0)
-            {
-                return;
-            }
-
-            source.clip = clips[Random.Range(0, clips.Length)];
-            source.volume = Volume.RandomValue;
-            source.Play();
+            Play(source, Volume.RandomValue);
         }
 
         /// <summary>

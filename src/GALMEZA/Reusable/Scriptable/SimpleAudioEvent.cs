@@ -7,19 +7,11 @@ namespace GALMEZA.Reusable.Scriptable
     /// </summary>
     public class SimpleAudioEvent : AudioEvent
     {
-        public AudioClip[] clips = new AudioClip[0];
         public float volume = 1f;
 
         public override void Play(AudioSource source)
         {
-            if (clips.Length == 0)
-            {
-                return;
-            }
-
-            source.clip = clips[Random.Range(0, clips.Length)];
-            source.volume = volume;
-            source.Play();
+            Play(source, volume);
         }
     }
 }

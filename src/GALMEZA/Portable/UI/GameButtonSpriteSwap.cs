@@ -19,8 +19,6 @@ namespace GALMEZA.Portable.UI
         /// </summary>
         public GameButtonGroup Group { get; set; }
 
-        public bool IsSelected { get; private set; }
-
         private void Awake()
         {
             GetComponent<Button>().onClick.AddListener(() =>
@@ -34,7 +32,6 @@ namespace GALMEZA.Portable.UI
 
         public void SetSelected(bool state)
         {
-            IsSelected = state;
             if (_image)
             {
                 _image.sprite = state ? _selectedSprite : _normalSprite;

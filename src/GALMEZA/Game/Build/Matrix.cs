@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using GALMEZA.Game.Build.Extensions;
 using GALMEZA.Game.SaveLoadModule;
+using GALMEZA.Patterns;
 using UnityEngine;
 
 namespace GALMEZA.Game.Build
@@ -42,8 +43,8 @@ namespace GALMEZA.Game.Build
         public Matrix(SaveLoadMatrix.MatrixPivot pivot, SaveLoadMatrix.MatrixData[] rows, int matrixId)
         {
             Id = matrixId;
-            MatrixRotation = Quaternion.Euler(SaveLoadMatrix.ToVector3(pivot.Euler));
-            Elements = Create(SaveLoadMatrix.ToVector3(pivot.Size));
+            MatrixRotation = Quaternion.Euler(pivot.Euler.ToVector());
+            Elements = Create(pivot.Size.ToVector());
             var parts = new List<BuildObject>();
             foreach (var row in rows)
             {
@@ -53,14 +54,14 @@ namespace GALMEZA.Game.Build
                     Debug.LogError("[Matrix] -> No prefab " + row.Name);
                     continue;
                 }
-                var go = Object.Instantiate(prefab, SaveLoadMatrix.ToVector3(row.Position), Quaternion.Euler(SaveLoadMatrix.ToVector3(row.Euler)));
+                var go = Object.Instantiate(prefab, row.Position.ToVector(), Quaternion.Euler(row.Euler.ToVector()));
                 var save = go.GetComponent<InstanceSave>();
                 if (save)
                 {
                     save.HandlerId = row.InstanceId;
                 }
                 // The index is written as (z, x, y).
-                var index = SaveLoadMatrix.ToVector3(row.Index);
+                var index = row.Index.ToVector();
                 Place(go.GetComponent<T>(), new Vector3(index.y, index.z, index.x));
                 parts.Add(go.GetComponent<BuildObject>());
             }

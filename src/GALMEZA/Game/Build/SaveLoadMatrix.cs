@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using GALMEZA.Game.DataBase;
 using UnityEngine;
@@ -67,15 +66,6 @@ namespace GALMEZA.Game.Build
         {
             DataBaseManager.GameDataBase.Write(data);
             DataBaseManager.GameDataBase.Write(pivots.ToList());
-        }
-
-        /// <summary>
-        /// A vector written as "(x, y, z)".
-        /// </summary>
-        internal static Vector3 ToVector3(string text)
-        {
-            float[] v = text.Trim('(', ')').Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
-            return new Vector3(v[0], v[1], v[2]);
         }
     }
 }

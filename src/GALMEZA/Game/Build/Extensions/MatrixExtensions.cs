@@ -25,10 +25,7 @@ namespace GALMEZA.Game.Build.Extensions
         /// </summary>
         public static T GetElement<T>(this T[][][] matrix, Vector3 index) where T : class
         {
-            int x = Mathf.RoundToInt(index.x), y = Mathf.RoundToInt(index.y), z = Mathf.RoundToInt(index.z);
-            if (z < 0 || z >= matrix.Length || y < 0 || y >= matrix[z].Length || x < 0 || x >= matrix[z][y].Length)
-                return null;
-            return matrix[z][y][x];
+            return IsInside(matrix, index, out int x, out int y, out int z) ? matrix[z][y][x] : null;
         }
 
         /// <summary>
@@ -36,10 +33,19 @@ namespace GALMEZA.Game.Build.Extensions
         /// </summary>
         public static void SetElement<T>(this T[][][] matrix, T item, Vector3 index) where T : class
         {
-            int x = Mathf.RoundToInt(index.x), y = Mathf.RoundToInt(index.y), z = Mathf.RoundToInt(index.z);
-            if (z < 0 || z >= matrix.Length || y < 0 || y >= matrix[z].Length || x < 0 || x >= matrix[z][y].Length)
-                return;
-            matrix[z][y][x] = item;
+            if (IsInside(matrix, index, out int x, out int y, out int z))
+                matrix[z][y][x] = item;
+        }
+
+        /// <summary>
+        /// The cell of the index, rounded to whole cells, and whether it lies within the grid.
+        /// </summary>
+        private static bool IsInside<T>(T[][][] matrix, Vector3 index, out int x, out int y, out int z)
+        {
+            x = Mathf.RoundToInt(index.x);
+            y = Mathf.RoundToInt(index.y);
+            z = Mathf.RoundToInt(index.z);
+            return z >= 0 && z < matrix.Length && y >= 0 && y < matrix[z].Length && x >= 0 && x < matrix[z][y].Length;
         }
     }
 }

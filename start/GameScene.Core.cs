@@ -39,7 +39,6 @@ namespace Start
             root("DataBaseManager").AddComponent<DataBaseManager>();
             root("CraftManager").AddComponent<Craft.CraftManager>();
             root("EnvironmentManager").AddComponent<EnvironmentManager>();
-            root("InteractionTrigger").AddComponent<InteractionTrigger>();
             root("ScreenUseController").AddComponent<ScreenUseController>();
             var stealth = root("PostProcessManager");
             var volume = stealth.AddComponent<PostProcessVolume>();
@@ -50,6 +49,10 @@ namespace Start
             spawn.transform.position = new Vector3(0, 1, 0);
             spawn.AddComponent<PlayerSpawn>();
             BuildPlayer(root, spawn.transform);
+            // The interactables near the player are found around its feet, 1 below its root.
+            var trigger = Child(Player.transform, "InteractionTrigger");
+            trigger.transform.localPosition = new Vector3(0, -1, 0);
+            trigger.AddComponent<InteractionTrigger>();
             BuildUI(root, prefabs.transform);
             root("Items").AddComponent<Items>();
 

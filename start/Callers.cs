@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using Firebase.Messaging;
 using GALMEZA.Services.Analytics;
@@ -10,8 +9,8 @@ namespace Start
 {
     /// <summary>
     /// Plays the part of the game's callers that no typed tap reaches (money that the shop or
-    /// crafting give or take, the store's purchase and the language menu, which the game lacks, the
-    /// quiz, the push service, a sound zone's lookup): typed lines reach the game's static API
+    /// crafting take, the store's purchase and the language menu, which the game lacks, the
+    /// quiz, the push service): typed lines reach the game's static API
     /// through it, and it logs game events that show no text (an island's loading, which holds the
     /// character, among them).
     /// </summary>
@@ -52,9 +51,6 @@ namespace Start
         static string[] Words(string text) => text.Split(' ');
 
         /// <summary>"GOLD 10"</summary>
-        public void AddCurrency(string currency) => Wallet.AddCurrency(Words(currency)[0], int.Parse(Words(currency)[1]));
-
-        /// <summary>"GOLD 10"</summary>
         public void Spend(string currency)
             => Debug.Log($"[Callers] -> Spend {currency}: {Wallet.Spend(Words(currency)[0], int.Parse(Words(currency)[1]))}");
 
@@ -63,8 +59,6 @@ namespace Start
 
         /// <summary>"category action 5"</summary>
         public void SendValue(string text) => AnalyticsService.SendEvent(Words(text)[0], Words(text)[1], int.Parse(Words(text)[2]));
-
-        public void SendScreen(string screen) => AnalyticsService.SendScreen(screen);
 
         /// <summary>"page provider"</summary>
         public void SendPage(string text) => AnalyticsService.SendPage(Words(text)[0], Words(text)[1]);
@@ -84,18 +78,7 @@ namespace Start
         /// <summary>The shop's buy button of a store product.</summary>
         public void Buy(string productId) => UM_InAppPurchaseManager.Client.Purchase(productId);
 
-        /// <summary>A test's own call: from now on the store takes the payment of a purchase.</summary>
-        public void StorePays() => UM_InAppPurchaseManager.Client.Pays = true;
-
         /// <summary>The language menu's choice, e.g. "ru".</summary>
         public void SetLanguage(string locale) => Localization.SetLanguage(locale);
-
-        /// <summary>"x y z"</summary>
-        public void SoundZoneAt(string text)
-        {
-            float[] p = Words(text).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
-            SoundZone zone = SoundZoneManager.Instance.GetZone(new Vector3(p[0], p[1], p[2]));
-            Debug.Log($"[Callers] -> SoundZone at {text}: {(zone ? zone.name : "none")}");
-        }
     }
 }

@@ -8,7 +8,9 @@ using UnityEngine;
 namespace Start
 {
     /// <summary>
-    /// One typed line is the call that a tapped control makes through its inspector-wired event:
+    /// One typed line is the call that a tapped control makes through its inspector-wired event, and
+    /// reaches only what a tap or the editor reaches (public members, [SerializeField] fields and
+    /// [ContextMenu] methods):
     /// <c>&lt;object path&gt; &lt;Component&gt;.&lt;Method&gt; [arguments]</c> calls the method and shows what it
     /// gives back (an argument <c>@&lt;object path&gt;</c> passes that object's component of the
     /// parameter's type, <c>(x, y, z)</c> a position);
@@ -59,6 +61,10 @@ namespace Start
             {
                 Debug.LogException(ex.InnerException);
             }
+            catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException || ex is ArgumentException)
+            {
+                Debug.Log($"[Input] -> Not understood: {line}");
+            }
             return true;
         }
 
@@ -95,15 +101,15 @@ namespace Start
             object owner = Owner(component, path) ?? component;
             string member = path.Split('.').Last();
             PropertyInfo property = owner.GetType().GetProperty(member, Members);
-            if (property != null)
+            if (property?.GetSetMethod() != null)
             {
                 property.SetValue(owner, Convert(text, property.PropertyType));
                 return;
             }
             FieldInfo field = owner.GetType().GetField(member, Members);
-            if (field == null)
+            if (field == null || !field.IsPublic && !field.IsDefined(typeof(SerializeField)))
             {
-                Debug.Log($"[Input] -> {component.GetType().Name} has no {member}");
+                Debug.Log($"[Input] -> {component.GetType().Name} has no {member} that a tap or the editor sets");
                 return;
             }
             field.SetValue(owner, Convert(text, field.FieldType));
@@ -157,7 +163,7 @@ namespace Start
         static MethodInfo Find(Component component, string name, string[] arguments)
         {
             return component.GetType().GetMethods(Members)
-                .Where(m => m.Name == name)
+                .Where(m => m.Name == name && (m.IsPublic || m.IsDefined(typeof(ContextMenu))))
                 .Where(m => m.GetParameters().Length >= arguments.Length && m.GetParameters().Skip(arguments.Length).All(p => p.IsOptional))
                 .OrderBy(m => m.GetParameters().Length)
                 .FirstOrDefault(m => arguments.Select((a, i) => CanConvert(a, m.GetParameters()[i].ParameterType)).All(ok => ok));

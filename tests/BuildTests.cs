@@ -5,7 +5,7 @@ namespace Tests
 {
     public class BuildTests
     {
-        const string Stones = "DataBase DataBaseConsole.Add 12000001 ";
+        const string Stones = "Items Items.Drop 12000001 ";
         const string Show = "DataBase DataBaseConsole.Show";
         const string Menu = "UI/GameCanvas/Hud HudMenuUIContoller.OpenBuildMenu";
         const string Accept = "UI/GameCanvas/BuildingUI BuildingUIController.Accept";

@@ -17,7 +17,7 @@ namespace Tests
         public void ItemsMoveBetweenAChestAndTheInventoryAndEachChestKeepsItsOwnAfterARestart()
         {
             using var game = new Game();
-            string played = game.Play(Connect, "DataBase DataBaseConsole.Add 12000001 7", "DataBase DataBaseConsole.Add 14000002 2", Open(1),
+            string played = game.Play(Connect, "Items Items.Drop 12000001 7", "Items Items.Drop 14000002 2", Open(1),
                 ItemSlot + " SimpleUISlot.Click", ToChest, ItemSlot + " SimpleUISlot.Click", ToChest,
                 ChestSlot + " SimpleUISlot.Click", Chest + " ChestUIController.MoveToInventory",
                 Open(2), ItemSlot + " SimpleUISlot.Click", ToChest, "SaveController SaveController.SaveAll 1");
@@ -36,7 +36,7 @@ namespace Tests
         public void AFullChestTakesNoNewItemButStacksTheSameOne()
         {
             using var game = new Game();
-            string[] add = Enumerable.Range(1, 5).Select(i => "DataBase DataBaseConsole.Add " + (19000000 + i) + " 1").ToArray();
+            string[] add = Enumerable.Range(1, 5).Select(i => "Items Items.Drop " + (19000000 + i) + " 1").ToArray();
             string[] fill = Enumerable.Repeat(new[] { ItemSlot + " SimpleUISlot.Click", ToChest }, 5).SelectMany(x => x).ToArray();
             string played = game.Play(add.Append(Open(1)).Concat(fill).Append("/Items Items.Drop 19000001 1").Append(ItemSlot + "[2] SimpleUISlot.Click").Append(ToChest).ToArray());
             Assert.Equal(4, played.Split("> /Items")[0].Split("[ChestController] -> MoveToChest").Length - 1);

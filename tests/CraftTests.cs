@@ -16,7 +16,7 @@ namespace Tests
         public void RecipesAreListedByTabCraftedCancelledSpedUpTakenAndKeptOverARestartAndStationsHaveTheirOwn()
         {
             using var game = new Game();
-            string played = game.Play("DataBase DataBaseConsole.Add 12000001 20", "DataBase DataBaseConsole.Add 14000002 2", Open,
+            string played = game.Play("Items Items.Drop 12000001 20", "Items Items.Drop 14000002 2", Open,
                 Recipes + " CraftRecepiesUIController.CreateSlots 6", Recipes + "/Grid/RecipeSlot(Clone)/Icon Image.color",
                 Recipes + " CraftRecepiesUIController.CreateSlots 3", Recipe, "UI/PlayerCanvas/Craft/Panel/Check CraftCheckUIController.ChangeMultiplier 2",
                 Panel + "StartCraft", Show, Panel + "CancelCraft", Show, Panel + "StartCraft", "SaveController SaveController.SaveAll 1");
@@ -29,7 +29,8 @@ namespace Tests
             Assert.Contains("Id = 12000001, Count = 11,", Game.After(played, Show));
             Assert.Contains("Id = 12000001, Count = 20,", Game.After(played, Panel + "CancelCraft"));
 
-            string restart = game.Play(Open, "Callers Callers.AddCurrency SOFT 100", "ScreenUseController ScreenUseController.Use @Campfire", "wait 1", Recipe,
+            game.SaveWallet("SOFT", 100);
+            string restart = game.Play(Open, "ScreenUseController ScreenUseController.Use @Campfire", "wait 1", Recipe,
                 Panel + "AccelerateCraft", Close, Open, Panel + "AccelerateCraft", Panel + "TakeCrafted", Show,
                 "ScreenUseController ScreenUseController.Use @Workbench", "wait 1", Recipe, "Player PlayerLevelManager.AddExperience 10");
             Assert.Contains("[CraftProgressUIController] -> Set State Progress", restart);

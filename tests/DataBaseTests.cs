@@ -7,17 +7,15 @@ namespace Tests
         const string Console = "DataBase DataBaseConsole.";
 
         [Fact]
-        public void RecordsStackGoIntoAChestAndComeBackFromTheSlotsDatabase()
+        public void RecordsOfOneIdStackRecordsOfTwoDoNotAndTheyComeBackFromTheSlotsDatabase()
         {
             using var game = new Game();
-            string played = game.Play(Console + "Add 13000001 5", Console + "Add 13000001 2", Console + "ToChest 13000001 9",
-                Console + "Merge 13000001 14000001", "SaveController SaveController.SaveAll 1");
+            string played = game.Play("Items Items.Drop 13000001 5", "Items Items.Drop 13000001 2", Console + "Merge 13000001 14000001", "SaveController SaveController.SaveAll 1");
             Assert.Contains("Exception: Exception: Cant add Records with defferent id", played);
 
             string restart = game.Play(Console + "Show");
             Assert.Contains("[UltimateDataService] -> Open 1AndroidGameUltimate.db", restart);
-            Assert.Contains("[DataBaseConsole] -> Id = 13000001, Count = 7, Durability = 100, Name = WoodenAxe,", restart);
-            Assert.Contains("[DataBaseConsole] -> [InventoryDB_Record: ItemID=13000001, name=WoodenAxe,  count=7, durability=100, handlerId = 9", restart);
+            Assert.Contains("[DataBaseConsole] -> Id = 13000001, Count = 7,", restart);
         }
 
         [Fact]

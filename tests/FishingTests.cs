@@ -4,11 +4,11 @@ namespace Tests
 {
     public class FishingTests
     {
-        const string Rod = "Items Items.Use 13000706", Bait = "Items Items.Use 16000704";
+        const string Rod = "Items Items.Drop 13000706 1", Bait = "Items Items.Drop 16000704 2";
 
         /// <summary>At the pond with the rod: a tap without bait, then bait and a tap that casts.</summary>
-        static readonly string[] AtThePond = { "Player Transform.position=(-20, 1, 0)", "Items Items.Drop 13000706 1", Rod, "Player PlayerAttack.Attack",
-            "Items Items.Drop 16000704 2", Bait, "Player PlayerAttack.Attack" };
+        static readonly string[] AtThePond = Game.Lines("Player Transform.position=(-20, 1, 0)", Rod, Game.Use(13000706), "Player PlayerAttack.Attack",
+            Bait, Game.Use(16000704), "Player PlayerAttack.Attack");
 
         [Fact]
         public void CastNeedsBaitAndACatchAfterPullAndSwipeGivesAFishAndWearsTheRod()

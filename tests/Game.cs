@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.Json;
 
 namespace Tests
 {
@@ -35,6 +37,49 @@ namespace Tests
             process.WaitForExit();
             return output;
         }
+
+        /// <summary>
+        /// Money that an earlier game left in the wallet, saved into the data folder (its
+        /// PlayerPrefs) before the next start.
+        /// </summary>
+        public void SaveWallet(string currency, int value)
+        {
+            string file = Path.Combine(DataFolder, "PlayerPrefs.json");
+            var prefs = File.Exists(file) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
+            prefs[currency] = "i:" + value;
+            Directory.CreateDirectory(DataFolder);
+            File.WriteAllText(file, JsonSerializer.Serialize(prefs));
+        }
+
+        /// <summary>
+        /// The inventory screen's action on an item, as the player taps it: the HUD opens the
+        /// screen, the item's tab lists it, a tap on its slot (the n-th of the tab) shows the info
+        /// row, the row's button runs the action, and the game's canvas comes back.
+        /// </summary>
+        public static string[] Use(int id, int slot = 1)
+        {
+            const string Items = "UI/PlayerCanvas/Inventory/Items";
+            return new[]
+            {
+                "UI/GameCanvas/Hud HudMenuUIContoller.OpenInventoryMenu", $"{Items} InventoryUIController.CreateSlots {id / 1000000 - 10}",
+                $"{Items}/Grid/InventorySlot(Clone)[{slot}] SimpleUISlot.Click", Items + "/Grid/InfoSlot(Clone)/Actions/ActionButton(Clone) SimpleUISlot.Click",
+                "UI GameUIManager.SetActiveController GameCanvasUIController"
+            };
+        }
+
+        /// <summary>
+        /// The player's taming of an animal: feed in the inventory, the animal weakened and in front
+        /// of the player, a tap on it opens the feed panel and the feed chosen there is moved in.
+        /// </summary>
+        public static string[] Tame(string animal) => new[]
+        {
+            "Items Items.Drop 14000003 2", animal + " SmartAI.GetDamage 39 -1 @Player", animal + " Transform.position=(0, 0, 1)",
+            "Canvas/ScreenTouch SimpleButton.Touch 960 166 0.1", "wait 1.5", "UI/PlayerCanvas/Inventory/Items/Grid/InventorySlot(Clone) SimpleUISlot.Click",
+            "UI/PlayerCanvas/Inventory/Farm FarmUIController.MoveItem"
+        };
+
+        /// <summary>Typed lines put together from single lines and runs of lines.</summary>
+        public static string[] Lines(params object[] parts) => parts.SelectMany(p => p as string[] ?? new[] { (string)p }).ToArray();
 
         /// <summary>What the game showed after the typed line.</summary>
         public static string After(string output, string line)

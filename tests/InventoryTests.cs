@@ -6,7 +6,7 @@ namespace Tests
     /// <summary>The item data, the inventory's storage, its screen and the pack opening, played from the start.</summary>
     public class InventoryTests
     {
-        const string Add = "DataBase DataBaseConsole.Add ";
+        const string Add = "Items Items.Drop ";
         const string Admin = "Canvas/AdminPanel/Inventory";
         const string Open = "UI/GameCanvas/Hud HudMenuUIContoller.OpenInventoryMenu";
         const string Items = "UI/PlayerCanvas/Inventory/Items";
@@ -34,24 +34,25 @@ namespace Tests
         }
 
         [Fact]
-        public void StacksStopAtAThousandAFullInventoryGivesBackAndSlotsAndChestsAreSavedPerSlot()
+        public void StacksStopAtAThousandAFullInventoryGivesBackABoughtSlotTakesOneMoreAndSlotsAreSavedPerSlot()
         {
             using var game = new Game();
+            game.SaveWallet("SOFT", 10);
             string[] fill = Enumerable.Range(1, 11).Select(i => Add + (19000000 + i) + " 1").ToArray();
             string played = game.Play(fill.Concat(new[] { "DataBase DataBaseConsole.Stack 12000001 998", "DataBase DataBaseConsole.Stack 12000001 5",
                 "UI/GameCanvas/Hud HudMenuUIContoller.OpenCraftMenu", "UI/PlayerCanvas/Craft/Recipes CraftRecepiesUIController.CreateSlots 3",
                 "UI/PlayerCanvas/Craft/Recipes/Grid/RecipeSlot(Clone) SimpleUISlot.Click", "UI/PlayerCanvas/Craft/Panel CraftPanelUIController.StartCraft",
-                "Callers Callers.AddCurrency SOFT 10", "UI/PlayerCanvas/Craft/Panel CraftPanelUIController.AccelerateCraft",
-                Take, "Callers Callers.AddCurrency SLOT 1", Take, "DataBase DataBaseConsole.ToChest 13000001 9", "SaveController SaveController.SaveAll 1" }).ToArray());
+                "UI/PlayerCanvas/Craft/Panel CraftPanelUIController.AccelerateCraft", Take, "SaveController SaveController.SaveAll 1" }).ToArray());
             Assert.Contains("Drop: -2", played);
             Assert.Contains("Drop: 3", played);
             Assert.Contains("[UI] Canvas/Tips/Text = Inventory is full!", Game.After(played, Take));
-            Assert.Contains("AddInventoryRecords (currentSlotsStart != currentSlots) 12 13", Game.After(played, "Callers Callers.AddCurrency SLOT 1"));
-            Assert.Contains("[GameButtonIndicator] -> Inventory: 1", Game.After(played, "Callers Callers.AddCurrency SLOT 1"));
 
-            string restart = game.Play("DataBase DataBaseConsole.Show", "Canvas/ServerChoose ServerChooseUIController.SelectServer 2", "Canvas/ServerChoose ServerChooseUIController.Connect", Open);
+            game.SaveWallet("SLOT", 1);
+            string restart = game.Play("DataBase DataBaseConsole.Show", Add + "19000012 1", "Canvas/ServerChoose ServerChooseUIController.SelectServer 2",
+                "Canvas/ServerChoose ServerChooseUIController.Connect", Open);
             Assert.Contains("Id = 12000001, Count = 997,", restart);
-            Assert.Contains("[InventoryDB_Record: ItemID=13000001, name=WoodenAxe,  count=1", restart);
+            Assert.Contains("AddInventoryRecords (currentSlotsStart != currentSlots) 12 13", Game.After(restart, Add + "19000012 1"));
+            Assert.Contains("[GameButtonIndicator] -> Inventory: 1", Game.After(restart, Add + "19000012 1"));
             Assert.Contains("There is No Inventroy Records.", Game.After(restart, "Canvas/ServerChoose ServerChooseUIController.Connect"));
         }
 

@@ -22,9 +22,9 @@ namespace Tests
         public void StatsFallWithTimeHealthWithHungerAtZeroEatingRestoresArmourReducesAndTheyComeBack()
         {
             using var game = new Game();
-            string played = game.Play(Hunger, "wait 3", Hunger, Health, Hunger + "=0", "wait 3", Health,
-                "Items Items.Drop 14000002 1 11000001 1", "Items Items.Use 14000002", Hunger,
-                "Items Items.Use 11000001", Health, "Player PlayerStats.GetDamage 50 5", Health, "Player PlayerStats.GetDamage 50 5", Save, Hunger);
+            string played = game.Play(Game.Lines(Hunger, "wait 3", Hunger, Health, Hunger + "=0", "wait 3", Health,
+                "Items Items.Drop 14000002 1 11000001 1", Game.Use(14000002), Hunger,
+                Game.Use(11000001), Health, "Player PlayerStats.GetDamage 50 5", Health, "Player PlayerStats.GetDamage 50 5", Save, Hunger));
             float[] hunger = Values(played, Hunger + " = "), health = Values(played, Health + " = ");
             Assert.InRange(hunger[0] - hunger[1], 2f, 3f);
             Assert.Contains("[UI] Canvas/Tips/Text = Im so hungry", played);
@@ -64,9 +64,9 @@ namespace Tests
         public void WeaponArmourAndArrowsAreEquippedAndComeBackAndAWornOutWeaponBreaks()
         {
             using var game = new Game();
-            string played = game.Play("Items Items.Drop 13000001 1 11000001 1 16000001 20", "Items Items.Use 13000001", "Items Items.Use 11000001",
-                "Items Items.Use 16000001", "Player PlayerEquipManager.EquipedItems.Count", "DataBaseManager DataBaseManager.INVENTORY_LIMIT",
-                "Player PlayerEquipManager.UnequipItem Supply", "Player PlayerEquipManager.EquipedItems.Count", Save);
+            string played = game.Play(Game.Lines("Items Items.Drop 13000001 1 11000001 1 16000001 20", Game.Use(13000001), Game.Use(11000001),
+                Game.Use(16000001), "Player PlayerEquipManager.EquipedItems.Count", "DataBaseManager DataBaseManager.INVENTORY_LIMIT",
+                "Player PlayerEquipManager.UnequipItem Supply", "Player PlayerEquipManager.EquipedItems.Count", Save));
             Assert.Contains("OnWeaponEquiped", played);
             Assert.Equal(new[] { 3f, 2f }, Values(played, "EquipedItems.Count = "));
             Assert.Contains("INVENTORY_LIMIT = 14", played);
@@ -95,10 +95,10 @@ namespace Tests
         public void TapAttacksTheTargetInTheCrosshairWhichLosesHealthWearsTheWeaponAndCostsStamina()
         {
             using var game = new Game();
-            string played = game.Play("UI/GameCanvas/CrossHair CrossHairUIController.CurrentState", "Items Items.Drop 13000001 1", "Items Items.Use 13000001",
+            string played = game.Play(Game.Lines("UI/GameCanvas/CrossHair CrossHairUIController.CurrentState", "Items Items.Drop 13000001 1", Game.Use(13000001),
                 "UI/GameCanvas/CrossHair CrossHairUIController.CurrentState", Tap, "wait 0.3", Stamina, "wait 0.5",
                 "Player PlayerAttack.EquipedWeaponDurability.Durability", "Boulder EnvironmentObject.Health.CurrentValue", "Player Animator.GetBool IsAttack",
-                Controlls + "SetRun True", "UI/GameCanvas/Controlls/Stick SimpleJoystick.Drag 0 -1 1", "wait 1", "UI/GameCanvas/CrossHair CrossHairUIController.CurrentState");
+                Controlls + "SetRun True", "UI/GameCanvas/Controlls/Stick SimpleJoystick.Drag 0 -1 1", "wait 1", "UI/GameCanvas/CrossHair CrossHairUIController.CurrentState"));
             Assert.Equal(new[] { "Empty", "CanAttack", "Empty" }, Regex.Matches(played, @"CurrentState = (\w+)").Select(m => m.Groups[1].Value));
             Assert.Contains("[TargetInfoUIController] -> Rock: 88%", played);
             Assert.InRange(Values(played, Stamina + " = ")[0], 93f, 93.5f);
@@ -111,8 +111,8 @@ namespace Tests
         public void TapWithoutAWeaponOrWithTooLittleStaminaDoesNotAttack()
         {
             using var game = new Game();
-            string played = game.Play(Tap, "wait 1", "Items Items.Drop 13000001 1", "Items Items.Use 13000001", "Player PlayerStaminaManager.refillFactor=0", Stamina + "=4", Tap, "wait 1",
-                "Player PlayerAttack.EquipedWeaponDurability.Durability");
+            string played = game.Play(Game.Lines(Tap, "wait 1", "Items Items.Drop 13000001 1", Game.Use(13000001), "Player PlayerStaminaManager.refillFactor=0", Stamina + "=4", Tap, "wait 1",
+                "Player PlayerAttack.EquipedWeaponDurability.Durability"));
             Assert.DoesNotContain("OnAttackPeak", played);
             Assert.Contains("Durability = 100", played);
         }

@@ -15,7 +15,7 @@ namespace Tests
         public void AChosenItemFillsBothBarsATapUsesItArmourAddsASlotAndTheBarComesBack()
         {
             using var game = new Game();
-            string played = game.Play(Connect, "DataBase DataBaseConsole.Add 14000002 3", "DataBase DataBaseConsole.Add 11000051 1", Open,
+            string played = game.Play(Connect, "Items Items.Drop 14000002 3", "Items Items.Drop 11000051 1", Open,
                 Items + " InventoryUIController.CreateSlots 4", Items + "/Grid/InventorySlot(Clone) SimpleUISlot.Click",
                 "UI GameUIManager.SetActiveController GameCanvasUIController", "UI/GameCanvas/QuickSlots QuickSlotsUIController.Open",
                 // The first tap closes the menu that the inventory left open on the same item.

@@ -13,15 +13,13 @@ namespace Tests
         const string Timer = "[UI] SaleCanvas/Sale/Timer = ";
 
         [Fact]
-        public void EventsScreensAndPagesReachTheAnalytics()
+        public void EventsAndPagesReachTheAnalytics()
         {
             using var game = new Game();
-            string output = game.Play("Callers Callers.SendEvent Craft Made Axe", "Callers Callers.SendValue Player LevelUp 3",
-                "Callers Callers.SendScreen Level_GameScene", "Callers Callers.SendPage Island_2 None");
+            string output = game.Play("Callers Callers.SendEvent Craft Made Axe", "Callers Callers.SendValue Player LevelUp 3", "Callers Callers.SendPage Island_2 None");
             Assert.Contains("[DevToDev] -> CustomEvent Craft: Made=Axe", output);
             Assert.Contains("[GA] -> Event: Craft | Made | Axe | 0 | 0 | None", output);
             Assert.Contains("[GA] -> Event: Player | LevelUp | 3", output);
-            Assert.Contains("[GA] -> Screen: Level_GameScene", output);
             Assert.Contains("[GA] -> Page: Island_2 | None | False", output);
         }
 

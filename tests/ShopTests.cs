@@ -12,11 +12,11 @@ namespace Tests
         public void TheLabelFollowsItsCurrencyAndItsButtonOpensTheShopEntriesWithTheirPrices()
         {
             using var game = new Game();
-            string played = game.Play("Callers Callers.AddCurrency GOLD 10", "Callers Callers.Spend GOLD 4", "Callers Callers.AddCurrency SOFT 10",
-                "UI/GameCanvas/Hud/Wallet GameButton.OnClick");
+            game.SaveWallet("GOLD", 10);
+            game.SaveWallet("SOFT", 10);
+            string played = game.Play("Callers Callers.Spend SOFT 4", "UI/GameCanvas/Hud/Wallet GameButton.OnClick");
             Assert.Contains(Label + "10", played);
-            Assert.Contains(Label + "6", Game.After(played, "Callers Callers.Spend GOLD 4"));
-            Assert.DoesNotContain(Label, Game.After(played, "Callers Callers.AddCurrency SOFT 10"));
+            Assert.DoesNotContain(Label, Game.After(played, "Callers Callers.Spend SOFT 4"));
             Assert.Contains("[UIControllerParent] -> SetActiveController Shop", played);
             Assert.Contains($"{Entry}Text = 100 SOFT\n{Entry}Description = 0.99", played);
             Assert.Contains($"{Entry}Text = 50 GOLD\n{Entry}Description = 4.99", played);

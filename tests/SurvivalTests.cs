@@ -12,25 +12,25 @@ namespace Tests
         public void DeathShowsTheCountdownAndItsPriceAndPayingRespawnsAtTheSpawnPointWithAQuarterOfEachStat()
         {
             using var game = new Game();
-            string played = game.Play("Player Transform.position=(10, 1, 10)", Die, "wait 1", Pay, "Callers Callers.AddCurrency SOFT 100", Pay,
-                "Player Transform.position", "Player PlayerStats.Health.CurrentValue");
+            game.SaveWallet("SOFT", 100);
+            string played = game.Play("Player Transform.position=(10, 1, 10)", Die, "wait 1", Pay, "Player Transform.position", "Player PlayerStats.Health.CurrentValue");
             Assert.Contains("[UI] UI/GameOver/Timer = Respanw in: 00:02:59", played);
             Assert.Contains("[UI] UI/GameOver/Price = 89", played);
-            Assert.DoesNotContain("GameOver | false", Game.Reply(played, Pay));
-            string paid = Game.After(played, "Callers Callers.AddCurrency SOFT 100");
-            Assert.Contains("OnCurrencyChanged SOFT 1", Game.After(paid, Pay));
+            string paid = Game.After(played, Pay);
+            Assert.Contains("OnCurrencyChanged SOFT 11", paid);
             Assert.Contains("Event: Game | GameOver | false", paid);
             Assert.Contains("Player Transform.position = (0.0, 1.0, 0.0)", paid);
             Assert.InRange(Number(paid, "Health.CurrentValue = "), 150f, 152f);
         }
 
         [Fact]
-        public void ARestartDuringTheCountdownShowsItAgainAndItsEndRespawnsThePlayer()
+        public void ARestartDuringTheCountdownShowsItAgainPayingWithoutMoneyDoesNothingAndItsEndRespawnsThePlayer()
         {
             using var game = new Game();
             game.Play(Die, "wait 1");
-            string resumed = game.Play("wait 1", "wait 180", "Player Transform.position");
+            string resumed = game.Play("wait 1", Pay, "wait 180", "Player Transform.position");
             Assert.Contains("[UI] UI/GameOver/Timer = Respanw in: 00:02:", Game.After(resumed, "wait 1"));
+            Assert.DoesNotContain("GameOver | false", Game.Reply(resumed, Pay));
             Assert.Contains("[UI] UI/GameOver/Timer = Respanw in: 00:00:00", resumed);
             Assert.Contains("Event: Game | GameOver | false", resumed);
             Assert.Contains("Player Transform.position = (0.0, 1.0, 0.0)", resumed);
@@ -40,9 +40,10 @@ namespace Tests
         public void SleepingInABedFadesSkipsAQuarterOfTheDayMovesTheStatsAndMakesItTheRespawnPoint()
         {
             using var game = new Game();
+            game.SaveWallet("SOFT", 100);
             string played = game.Play("Player Transform.position=(-1.5, 1, -2)", "ScreenUseController ScreenUseController.Use @Bed", "wait 1", "Canvas/Fade Transform.name",
                 "wait 2", "Canvas/Fade Transform.name", "DayCycleManager DayCycleManager.DayCycle.CurrentValue", "Player PlayerStats.Hunger.CurrentValue",
-                "Player Transform.position=(10, 1, 10)", Die, "Callers Callers.AddCurrency SOFT 100", Pay, "Player Transform.position");
+                "Player Transform.position=(10, 1, 10)", Die, Pay, "Player Transform.position");
             Assert.Contains("Canvas/Fade Transform.name = Fade", played);
             string slept = Game.After(played, "wait 2");
             Assert.Contains("No active object Canvas/Fade", slept);
@@ -72,7 +73,7 @@ namespace Tests
         {
             using var game = new Game();
             const string Deer = "Island1/Deer/Deer(Clone)", Save = "SaveController SaveController.SaveAll 1", Count = "Player/TamedAnimals SmartAIGroup.ActiveAIs.Count";
-            string[] tame = { Deer + " Transform.position=(0, 0, 1)", Deer + " SmartAI.GetDamage 39 -1 @Player", Deer + " SmartAITame.Tame", "wait 1", Save };
+            string[] tame = Game.Tame(Deer).Concat("wait 1", Save);
             game.Play(tame.Append("Player/TamedAnimals SmartAITameManager.RemoveTame @" + Deer).Append(Save).ToArray());
             string released = game.Play(tame.Prepend(Count).ToArray());
             Assert.DoesNotContain("[SmartAITameManager] Load", released);

@@ -15,26 +15,25 @@ namespace Tests
         public void BowAndCrossbowNeedTheirAmmunitionAndTheirShotSpendsOneAndHitsTheBandit()
         {
             using var game = new Game();
-            string played = game.Play(new[] { Aside, InFront, "Items Items.Drop 13000701 1", "Items Items.Use 13000701", "Player PlayerAttack.Attack",
-                "Items Items.Drop 16000001 3", "Items Items.Use 16000001" }.Concat(Shot).Concat("Items Items.Show 16000001", "Items Items.Show 13000701",
-                "Items Items.Drop 13000702 1", "Items Items.Use 13000702", "Player PlayerAttack.Attack"));
+            string played = game.Play(Game.Lines(Aside, InFront, "Items Items.Drop 13000701 1", Game.Use(13000701), "Player PlayerAttack.Attack",
+                "Items Items.Drop 16000001 3", Game.Use(16000001), Shot, "Items Items.Show 16000001", "Items Items.Show 13000701",
+                "Items Items.Drop 13000702 1", Game.Use(13000702), "Player PlayerAttack.Attack"));
             Assert.Contains("[UI] Canvas/Tips/Text = There is no Arrows equiped.", played);
-            string shot = Game.After(played, "Items Items.Use 16000001");
+            string shot = Game.After(played, "Items Items.Drop 16000001 3");
             // 15 of the bow and 5 of the arrow out of the bandit's 100.
             Assert.Contains("[ArrowScript] -> Arrow(Clone) hit Bandit", shot);
             Assert.Contains("[TargetInfoUIController] -> Bandit: 80%", shot);
             Assert.Contains("Id = 16000001, Count = 2,", shot);
             Assert.Contains("Id = 13000701, Count = 1, Durability = 49,", shot);
-            Assert.Contains("[UI] Canvas/Tips/Text = There is no Bolts equiped.", Game.After(played, "Items Items.Use 13000702"));
+            Assert.Contains("[UI] Canvas/Tips/Text = There is no Bolts equiped.", Game.After(played, "Items Items.Drop 13000702 1"));
         }
 
         [Fact]
         public void SpearThrustHitsWhatIsInFrontWithinItsReach()
         {
             using var game = new Game();
-            string played = game.Play(new[] { Aside, InFront, "Items Items.Drop 13000703 1", "Items Items.Use 13000703" }.Concat(Shot)
-                .Concat("Bandit Transform.position=(0, 2, 5)").Concat(Shot));
-            string first = Game.After(played, "Items Items.Use 13000703");
+            string played = game.Play(Game.Lines(Aside, InFront, "Items Items.Drop 13000703 1", Game.Use(13000703), Shot, "Bandit Transform.position=(0, 2, 5)", Shot));
+            string first = Game.After(played, "Items Items.Drop 13000703 1");
             Assert.Contains("[TargetInfoUIController] -> Bandit: 82%", first);
             Assert.DoesNotContain("TargetInfoUIController", Game.After(first, "Bandit Transform.position=(0, 2, 5)"));
         }
@@ -43,10 +42,10 @@ namespace Tests
         public void FirearmNeedsItsBulletsAndAShotSpendsOneAndDamages()
         {
             using var game = new Game();
-            string played = game.Play(new[] { Aside, InFront, "Items Items.Drop 13000704 1", "Items Items.Use 13000704", "Player PlayerAttack.Attack",
-                "Items Items.Drop 16000703 5", "Items Items.Use 16000703" }.Concat(Shot).Concat("Items Items.Show 16000703", "Items Items.Show 13000704"));
+            string played = game.Play(Game.Lines(Aside, InFront, "Items Items.Drop 13000704 1", Game.Use(13000704), "Player PlayerAttack.Attack",
+                "Items Items.Drop 16000703 5", Game.Use(16000703), Shot, "Items Items.Show 16000703", "Items Items.Show 13000704"));
             Assert.Contains("[UI] Canvas/Tips/Text = Wrong Supply Equiped.", played);
-            string shot = Game.After(played, "Items Items.Use 16000703");
+            string shot = Game.After(played, "Items Items.Drop 16000703 5");
             Assert.Contains("[TargetInfoUIController] -> Bandit: 60%", shot);
             Assert.Contains("Id = 16000703, Count = 4,", shot);
             Assert.Contains("Id = 13000704, Count = 1, Durability = 99,", shot);
@@ -56,9 +55,9 @@ namespace Tests
         public void BucketScoopsWaterAtThePondAndWears()
         {
             using var game = new Game();
-            string played = game.Play(new[] { Aside, InFront, "Player Transform.position=(-20, 1, 0)", "Items Items.Drop 13000705 1", "Items Items.Use 13000705" }.Concat(Shot)
-                .Concat("Items Items.Show 14000001", "Items Items.Show 13000705"));
-            string scooped = Game.After(played, "Items Items.Use 13000705");
+            string played = game.Play(Game.Lines(Aside, InFront, "Player Transform.position=(-20, 1, 0)", "Items Items.Drop 13000705 1", Game.Use(13000705), Shot,
+                "Items Items.Show 14000001", "Items Items.Show 13000705"));
+            string scooped = Game.After(played, "Items Items.Drop 13000705 1");
             Assert.Contains("LogSlot(Clone)/Text = BadWater x1", scooped);
             Assert.Contains("Id = 14000001, Count = 1,", scooped);
             Assert.Contains("Id = 13000705, Count = 1, Durability = 19,", scooped);
@@ -68,13 +67,13 @@ namespace Tests
         public void AShotAtNothingSpendsTheArrowButNotTheBullet()
         {
             using var game = new Game();
-            string played = game.Play(new[] { Aside, "Bandit Transform.position=(10, 2, 10)", "Items Items.Drop 13000701 1", "Items Items.Use 13000701",
-                "Items Items.Drop 16000001 3", "Items Items.Use 16000001" }.Concat(Shot).Concat("wait 5", "Items Items.Show 16000001",
-                "Items Items.Drop 13000704 1", "Items Items.Use 13000704", "Items Items.Drop 16000703 5", "Items Items.Use 16000703")
-                .Concat(Shot).Concat("Items Items.Show 16000703"));
+            string played = game.Play(Game.Lines(Aside, "Bandit Transform.position=(10, 2, 10)", "Items Items.Drop 13000701 1", Game.Use(13000701),
+                "Items Items.Drop 16000001 3", Game.Use(16000001), Shot, "wait 5", "Items Items.Show 16000001",
+                "Items Items.Drop 13000704 1", Game.Use(13000704), "Items Items.Drop 16000703 5", Game.Use(16000703), Shot, "Items Items.Show 16000703"));
             Assert.Contains("[ArrowScript] -> Arrow(Clone) hit nothing", played);
             Assert.Contains("Id = 16000001, Count = 2,", played);
             Assert.Contains("Id = 16000703, Count = 5,", played);
+            Assert.DoesNotContain("Wrong Supply Equiped", played);
             Assert.DoesNotContain("TargetInfoUIController", played);
         }
 

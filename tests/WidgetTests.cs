@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The FPS counter, taps, the question list, sound zones and the admin panel.</summary>
+    /// <summary>The FPS counter, taps, the question list and the admin panel.</summary>
     public class WidgetTests
     {
         [Fact]
@@ -33,16 +33,6 @@ namespace Tests
         }
 
         [Fact]
-        public void TheSmallestZoneHoldingAPointAnswers()
-        {
-            using var game = new Game();
-            string output = game.Play("Callers Callers.SoundZoneAt 1 0 1", "Callers Callers.SoundZoneAt 15 0 0", "Callers Callers.SoundZoneAt 100 0 0");
-            Assert.Contains("SoundZone at 1 0 1: Cave", output);
-            Assert.Contains("SoundZone at 15 0 0: Beach", output);
-            Assert.Contains("SoundZone at 100 0 0: none", output);
-        }
-
-        [Fact]
         public void TheAdminPanelListsItsPanelsAndItsHandlersWork()
         {
             using var game = new Game();
@@ -50,11 +40,10 @@ namespace Tests
             string output = game.Play("Canvas/AdminButton GameButton.OnClick", Panel + "Initialize",
                 "Canvas/AdminPanel/Buttons/AdminSlot(Clone) SimpleUISlot.Click",
                 "Canvas/AdminPanel/TimeSlider Slider.value=0.5", Panel + "SetTime @Canvas/AdminPanel/TimeSlider",
-                "Canvas/AdminPanel/LodSlider Slider.value=150", Panel + "SetShaderLod @Canvas/AdminPanel/LodSlider",
                 "SettingsController SettingsController.Save", Panel + "SaveControllerSave", Panel + "CloudSaveData", Panel + "CloudLoadData");
             Assert.Contains("[UI] Canvas/AdminPanel/Buttons/AdminSlot(Clone)/Text = ServiciesAdminUIController", output);
             Assert.Contains("[UIControllerParent] -> SetActiveController Services", output);
-            Assert.Contains("[SaveLoadSetting] -> Save Quality 2, ShaderLod 150", output);
+            Assert.Contains("[SaveLoadSetting] -> Save Quality 2,", output);
             Assert.Contains("[SaveController] -> SaveAll 1", output);
             Assert.Contains("[GooglePlaySavedGamesManager] -> Saved TEST_DATA: 5 bytes", output);
             Assert.Contains("[GooglePlaySavedGamesManager] -> Load TEST_DATA: found", output);

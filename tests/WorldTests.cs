@@ -54,13 +54,13 @@ namespace Tests
         public void AWeakenedAnimalTappedOpensTheFeedPanelAndFeedMovedThereTamesIt()
         {
             using var game = new Game();
-            string played = game.Play("Items Items.Drop 14000003 2", "DeerHerd/Deer(Clone) SmartAI.GetDamage 39 -1 @Player", "DeerHerd/Deer(Clone) Transform.position=(0, 0, 1)",
-                "Canvas/ScreenTouch SimpleButton.Touch 960 166 0.1", "wait 1.5", "UI/PlayerCanvas/Inventory/Items/Grid/InventorySlot(Clone) SimpleUISlot.Click",
-                "UI/PlayerCanvas/Inventory/Farm FarmUIController.MoveItem", "DeerHerd/Deer(Clone)/TameCanvas(Clone) Transform.name");
+            string played = game.Play(Game.Tame("DeerHerd/Deer(Clone)").Concat("DeerHerd/Deer(Clone)/TameCanvas(Clone) Transform.name"));
             Assert.Contains("TameEnabled", played);
             Assert.Contains("[UI] UI/PlayerCanvas/Inventory/Farm/Title = Place Animal Feed here.", played);
             // The feed chosen in the inventory and moved into the panel tames the animal.
-            Assert.Contains("AnimalTamed=Deer", Game.After(played, "UI/PlayerCanvas/Inventory/Farm FarmUIController.MoveItem"));
+            string tamed = Game.After(played, "UI/PlayerCanvas/Inventory/Farm FarmUIController.MoveItem");
+            Assert.Contains("AnimalTamed=Deer", tamed);
+            Assert.Contains("[GA] -> Event: Game | AnimalTamed | Deer", tamed);
             Assert.Contains("TameCanvas(Clone) Transform.name = TameCanvas(Clone)", played);
         }
 
@@ -69,10 +69,10 @@ namespace Tests
         {
             using var game = new Game();
             const string Deer = "DeerHerd/Deer(Clone)", Place = Deer + " Transform.position=(0, 0, 1)", Tap = "Canvas/ScreenTouch SimpleButton.Touch 960 166 0.1";
-            string played = game.Play("Boulder Transform.position=(30, 1.5, -30)", "Bandit Transform.position=(-30, 2, 30)", Place, Deer + " SmartAI.GetDamage 39 -1 @Player",
-                Deer + " SmartAITame.Tame", Place, Tap, "Player Transform.position=(15, 1, -15)", "wait 20", Deer + " Transform.position",
+            string played = game.Play(Game.Lines("Boulder Transform.position=(30, 1.5, -30)", "Bandit Transform.position=(-30, 2, 30)", Game.Tame(Deer),
+                "UI GameUIManager.SetActiveController GameCanvasUIController", Place, Tap, "Player Transform.position=(15, 1, -15)", "wait 20", Deer + " Transform.position",
                 "Player Transform.position=(0, 1, 0)", Deer + " SmartAITame.Hunger.CurrentValue", Place, Tap, "wait 1", Place, Tap, "wait 3",
-                Deer + " SmartAITame.Hunger.CurrentValue", "Player Transform.position=(15, 1, -15)", "wait 12", Deer + " Transform.position");
+                Deer + " SmartAITame.Hunger.CurrentValue", "Player Transform.position=(15, 1, -15)", "wait 12", Deer + " Transform.position"));
             string stayed = Game.After(played, "wait 20"), fed = Game.After(played, "wait 3");
             Assert.Contains("Deer(Clone) Stay", played);
             Assert.Contains("Transform.position = (0.0, 0.0, 1.0)", stayed);
@@ -98,7 +98,7 @@ namespace Tests
             Assert.Contains("Crate Transform.name = Crate", Game.After(taken, "wait 30"));
 
             using var full = new Game();
-            full.Play(Enumerable.Range(101, 12).Select(i => "DataBase DataBaseConsole.Add 120001" + i + " 1").Append("SaveController SaveController.SaveAll 1").ToArray());
+            full.Play(Enumerable.Range(101, 12).Select(i => "Items Items.Drop 120001" + i + " 1").Append("SaveController SaveController.SaveAll 1").ToArray());
             string overflow = full.Play(TapCrate, "wait 1", "Sack(Clone) DropBase.IsPickupAble");
             Assert.Contains("Text = Fish x2 dropped.", overflow);
             Assert.Contains("Text = Inventory is full!", overflow);

@@ -1,7 +1,8 @@
 // Stand-in for Stan's Assets Ultimate Mobile in-app purchases: the store's products (the catalogue
 // that the plug-in's settings hold; the start program fills it), the billing connection and
 // purchases. It answers unpaid: nothing is owned, nothing is restored and a purchase fails; only a
-// test's own call (Pays) makes the store take the payment, and a paid purchase finishes once.
+// test's own call in the test's code (Pays, which no typed line reaches) makes the store take the
+// payment, and a paid purchase finishes once. A product not in the catalogue is refused.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -58,10 +59,18 @@ public class UM_InAppClient
 
     public bool IsProductPurchased(UM_InAppProduct product) => false;
 
-    /// <summary>Buys the product: unpaid unless the store pays, then with a receipt of its own.</summary>
+    /// <summary>
+    /// Buys the product: unpaid unless the store pays, then with a receipt of its own; an id that
+    /// is not in the catalogue is refused and nobody hears of it.
+    /// </summary>
     public void Purchase(string productId)
     {
         var result = new UM_PurchaseResult { product = UM_InAppPurchaseManager.GetProductById(productId), isSuccess = Pays };
+        if (result.product == null)
+        {
+            Debug.Log($"[UM_InAppPurchaseManager] -> Purchase {productId}: no such product");
+            return;
+        }
         if (Pays)
         {
             _orders++;

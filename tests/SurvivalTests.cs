@@ -63,7 +63,7 @@ namespace Tests
                 "ScreenUseController ScreenUseController.Use @XMassTree/Gift", "wait 2", "DataBase DataBaseConsole.Show");
             Assert.Contains("[UI] XMassTree/TreeTimeCanvas(Clone)/Text = 23:59:", Game.After(grown, "wait 1"));
             Assert.Contains("Gift DropBase.IsPickupAble = True", grown);
-            Assert.Contains("Name = Crystal", grown);
+            Assert.Contains("Count = 1, Durability = 100, Name = Crystal", grown);
             Assert.Contains("XMassTree XMassInteractable.IsGrowing = False", game.Play("XMassTree XMassInteractable.IsGrowing"));
         }
 

@@ -20,6 +20,7 @@ namespace Tests
             Assert.Contains("[UIControllerParent] -> SetActiveController Shop", played);
             Assert.Contains($"{Entry}Text = 100 SOFT\n{Entry}Description = 0.99", played);
             Assert.Contains($"{Entry}Text = 50 GOLD\n{Entry}Description = 4.99", played);
+            Assert.Contains($"{Entry}Text = 100 SOFT", game.Play("UI/GameCanvas/Hud HudMenuUIContoller.OpenShopMenu"));
         }
     }
 }

@@ -19,6 +19,17 @@ namespace GALMEZA.Game.UI.Shop
         [SerializeField] private GameObject _slotPrefab;
 
         /// <summary>
+        /// The screen lays out its entries each time it is shown, whichever control opened it.
+        /// </summary>
+        public override void OnActivate(bool state)
+        {
+            if (state)
+            {
+                CreateShopSlots();
+            }
+        }
+
+        /// <summary>
         /// Scrolls the list so that the header is at its top.
         /// </summary>
         public void ScrollToHeader(RectTransform header)

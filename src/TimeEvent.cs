@@ -3,8 +3,8 @@ using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// A timed window kept in PlayerPrefs under its key: it starts a delay after its stored start time
-/// and lasts its duration, both in minutes; a negative duration never ends.
+/// A timed window kept in PlayerPrefs under its key: its start is stored a delay after the time it
+/// is first initialised, and it lasts its duration, both in minutes; a negative duration never ends.
 /// </summary>
 [Serializable]
 public class TimeEvent
@@ -26,18 +26,18 @@ public class TimeEvent
         IsInited = PlayerPrefs.HasKey(key);
     }
 
-    private DateTime Start => DateTime.Parse(PlayerPrefs.GetString(_key), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind).AddMinutes(_delay);
+    private DateTime Start => DateTime.Parse(PlayerPrefs.GetString(_key), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
 
     private DateTime End => Start.AddMinutes(_duration);
 
     /// <summary>
-    /// Stores now as the start unless a start is stored; notify schedules the start's notification.
+    /// Stores now plus the delay as the start unless one is stored; notify schedules its notification.
     /// </summary>
     public void Initialization(bool notify)
     {
         if (!PlayerPrefs.HasKey(_key))
         {
-            PlayerPrefs.SetString(_key, TimeManager.CurrentDateTime.ToString("o", CultureInfo.InvariantCulture));
+            PlayerPrefs.SetString(_key, TimeManager.CurrentDateTime.AddMinutes(_delay).ToString("o", CultureInfo.InvariantCulture));
         }
         IsInited = true;
         _notify = notify;

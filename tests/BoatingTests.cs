@@ -102,6 +102,7 @@ namespace Tests
             Assert.Contains("SetActive trueGAME_DELAYED_WRECK", first);
             Assert.DoesNotContain("OFFLINE_DELAYED_WRECK", first);
             Assert.Contains("Pointer/Title = 00:59:5", first);
+            Assert.Contains("SetActive trueGAME_DELAYED_WRECK", game.Play(OpenMap));
 
             // A day and 59.5 minutes pass while the game is closed: the offline wreck has 30 s left.
             ShiftWreckStarts(game, TimeSpan.FromMinutes(24 * 60 + 59.5));

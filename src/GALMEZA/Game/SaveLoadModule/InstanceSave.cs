@@ -31,7 +31,12 @@ namespace GALMEZA.Game.SaveLoadModule
         {
             Scene = gameObject.scene.name;
             int hash = 17;
-            foreach (char c in Scene + "/" + Engine.PathOf(gameObject) + transform.position)
+            string path = name;
+            for (var parent = transform.parent; parent; parent = parent.parent)
+            {
+                path = parent.name + "/" + path;
+            }
+            foreach (char c in Scene + "/" + path + transform.position)
             {
                 hash = hash * 31 + c;
             }

@@ -51,6 +51,8 @@ namespace Start
             ui.Panel.SetActive(false);
             ui.MessageText = Child(ui.Panel.transform, "Message").AddComponent<Text>();
             ui.OptionalBlock = Child(ui.Panel.transform, "Block");
+            ui.OptionalBlock.AddComponent<Button>().onClick.AddListener(ui.HideMessage);
+            ui.OptionalBlock.AddComponent<GameButton>();
             ui.HighlightBG = Child(ui.transform, "Highlight").transform;
             ui.GestureRoot = Child(ui.transform, "Gesture").transform;
             helper.UIController = ui;

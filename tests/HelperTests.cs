@@ -15,7 +15,7 @@ namespace Tests
                 "UI/GameCanvas/Controlls/Look SimpleJoystick.Drag 1 1 6", "wait 6", "UI/GameCanvas/Hud HudMenuUIContoller.OpenInventoryMenu",
                 Close, "Items Items.Drop 13000001 1", "UI/GameCanvas/Hud HudMenuUIContoller.OpenInventoryMenu", "wait 1", "UI/Helper/Highlight Transform.position",
                 "UI/PlayerCanvas/Inventory/Items/Grid/InventorySlot(Clone) Transform.position", Close,
-                "UI/GameCanvas/Hud HudMenuUIContoller.SetActive True");
+                "UI/GameCanvas/Hud HudMenuUIContoller.SetActive True", "UI/Helper/Panel/Block GameButton.OnClick", "UI/Helper/Panel Transform.name");
             Assert.Contains("[UI] UI/Helper/Panel/Message = Hold the stick to walk", played);
             Assert.DoesNotContain("Complete", Game.Reply(played, "wait 3"));
             Assert.Contains("Complete TutorialPhase1", Game.After(played, "wait 8"));
@@ -29,6 +29,7 @@ namespace Tests
             Assert.Contains("InventorySlot(Clone) Transform.position = (0.0, 0.0, 0.0)", Game.After(played, "wait 1"));
             Assert.DoesNotContain("Step OpenGameMenu", Game.After(played, "wait 1").Substring(0, Game.After(played, "wait 1").IndexOf("HudMenuUIContoller.SetActive")));
             Assert.Contains("[UI] UI/Helper/Panel/Message = Craft, build and sail from the menu", Game.After(played, "HudMenuUIContoller.SetActive True"));
+            Assert.Contains("No active object UI/Helper/Panel", Game.After(played, "Block GameButton.OnClick"));
         }
     }
 }

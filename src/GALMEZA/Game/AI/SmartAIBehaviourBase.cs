@@ -123,12 +123,13 @@ namespace GALMEZA.Game.AI
         }
 
         /// <summary>
-        /// Runs straight away from the target, out of its reaction radius.
+        /// Runs straight away from the target along the ground, out of its reaction radius.
         /// </summary>
         private void Flee()
         {
-            Vector3 away = (transform.position - Target.transform.position).normalized;
-            _entity.Move.MoveTo(transform.position + away * _entity.Data.ReactionRadius, true);
+            Vector3 away = transform.position - Target.transform.position;
+            away.y = 0f;
+            _entity.Move.MoveTo(transform.position + away.normalized * _entity.Data.ReactionRadius, true);
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Linq;
 using GALMEZA.Game.Build;
 using GALMEZA.Game.Craft;
 using GALMEZA.Game.Craft.UI;
+using GALMEZA.Game.Environment;
 using GALMEZA.Game.Packs;
 using GALMEZA.Game.Person.Equip.UI;
 using GALMEZA.Game.UI;
@@ -96,6 +97,7 @@ namespace Start
                 var station = root(name);
                 station.transform.position = new Vector3(x, 1, 1);
                 station.AddComponent<BoxCollider>();
+                station.AddComponent<OutlineEffector>();
                 station.AddComponent<GameWorkbench>();
             }
         }

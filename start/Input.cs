@@ -61,7 +61,7 @@ namespace Start
             {
                 Debug.LogException(ex.InnerException);
             }
-            catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException || ex is ArgumentException)
+            catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException || ex is ArgumentException || ex is IndexOutOfRangeException)
             {
                 Debug.Log($"[Input] -> Not understood: {line}");
             }

@@ -68,12 +68,13 @@ namespace Tests
         }
 
         /// <summary>
-        /// The player's taming of an animal: feed in the inventory, the animal weakened and in front
-        /// of the player, a tap on it opens the feed panel and the feed chosen there is moved in.
+        /// The player's taming of an animal: feed in the inventory, the animal brought down by the
+        /// player's blows and in front of the player, a tap on it opens the feed panel and the feed
+        /// chosen there is moved in.
         /// </summary>
         public static string[] Tame(string animal) => new[]
         {
-            "Items Items.Drop 14000003 2", animal + " SmartAI.GetDamage 39 -1 @Player", animal + " Transform.position=(0, 0, 1)",
+            "Items Items.Drop 14000003 2", animal + " SmartAI.GetDamage 39 -1 @Player", animal + " SmartAI.GetDamage 39 -1 @Player", animal + " Transform.position=(0, 0, 1)",
             "Canvas/ScreenTouch SimpleButton.Touch 960 166 0.1", "wait 1.5", "UI/PlayerCanvas/Inventory/Items/Grid/InventorySlot(Clone) SimpleUISlot.Click",
             "UI/PlayerCanvas/Inventory/Farm FarmUIController.MoveItem"
         };

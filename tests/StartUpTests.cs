@@ -19,6 +19,21 @@ namespace Tests
         }
 
         [Fact]
+        public void TypedLinesReachOnlyWhatATapOrTheEditorReachesAndAnUnreadableValueIsNotUnderstood()
+        {
+            using var game = new Game();
+            string played = game.Play("PremiumAccount PremiumAccount.IsPremium=True", "PremiumAccount PremiumAccount.IsPremium",
+                "DataBaseManager DataBaseManager.SyncDataBaseVersions", "DataBaseManager DataBaseManager.Weapon",
+                "Player PlayerStaminaManager.refillFactor=abc", "Player Transform.position=(1, 2)", "Player PlayerStaminaManager.refillFactor");
+            Assert.Contains("PremiumAccount.IsPremium = False", played);
+            Assert.Contains("[Input] -> DataBaseManager has no SyncDataBaseVersions", played);
+            Assert.Contains("Stopwatch", Game.After(played, "DataBaseManager DataBaseManager.Weapon"));
+            Assert.Contains("[Input] -> Not understood: Player PlayerStaminaManager.refillFactor=abc", played);
+            Assert.Contains("[Input] -> Not understood: Player Transform.position=(1, 2)", played);
+            Assert.Contains("PlayerStaminaManager.refillFactor = 10", played);
+        }
+
+        [Fact]
         public void ChosenServerSetsSlotAndIsClickedAtTheNextStart()
         {
             using var game = new Game();

@@ -68,6 +68,17 @@ namespace Tests
         }
 
         [Fact]
+        public void DeletingAPartDropsWhatItHeldBesideItsOwnColumn()
+        {
+            using var game = new Game();
+            string played = game.Play(new[] { "Items Items.Drop 12000001 40" }.Concat(House).Concat(new[] { Choose(3), Stand(0, 5, 0), Accept,
+                "BuildController BuildController.DeleteItem @Wall(Clone)[2]", "Floor(Clone) Transform.position",
+                "BuildController BuildController.DeleteItem @Foundation(Clone)", "Wall(Clone)[2] Transform.position" }).ToArray());
+            Assert.Contains("[Input] -> No active object Floor(Clone)", Game.After(played, "@Wall(Clone)[2]"));
+            Assert.Contains("Wall(Clone)[2] Transform.position = (-2.0, -4.0, 6.0)", Game.After(played, "@Foundation(Clone)"));
+        }
+
+        [Fact]
         public void PlacedPartsComeBackWithTheirGridAfterARestart()
         {
             using var game = new Game();

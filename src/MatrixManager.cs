@@ -532,8 +532,10 @@ public class MatrixManager : GALMEZA.Patterns.Singleton<MatrixManager>
         Debug.Log("[MatrixManager] -> LOADING PIVOT: " + matrixPivots.Count);
         Debug.Log("[MatrixManager] -> LOADING DATA: " + matrixes.Count);
 
-        // Existing grids are thrown away before the load; if either table is empty the method
-        // returns earlier and the current grids are kept.
+        // Existing grids and their standing parts are thrown away before the load; if either table
+        // is empty the method returns earlier and the current grids are kept.
+        foreach (var part in MatrixList.SelectMany(x => x.NotNullElements(Vector3.zero, x.Size - Vector3.one)))
+            Destroy(part.gameObject);
         MatrixList.Clear();
         foreach (var matrix in matrixPivots)
         {

@@ -92,6 +92,16 @@ namespace Tests
         }
 
         [Fact]
+        public void LoadingASaveWhilePartsStandPutsThemUpOnce()
+        {
+            using var game = new Game();
+            string played = game.Play("Items Items.Drop 12000001 40", Choose(1), Accept, "SaveController SaveController.SaveAll 1",
+                "Canvas/ServerChoose ServerChooseUIController.SetServer 1", "Foundation(Clone)[2] Transform.position");
+            Assert.Contains("[MatrixManager] -> LOADING DATA: 1", played);
+            Assert.Contains("[Input] -> No active object Foundation(Clone)[2]", played);
+        }
+
+        [Fact]
         public void RewrittenCarcassDotsAreWhereTheMarkersAre()
         {
             using var game = new Game();

@@ -52,6 +52,19 @@ namespace Tests
         }
 
         [Fact]
+        public void TheInventorysBuildPlacesTheConstructionAndTakesTheItemInsteadOfResources()
+        {
+            using var game = new Game();
+            string played = game.Play("Items Items.Drop 15000001 1", "UI/GameCanvas/Hud HudMenuUIContoller.OpenInventoryMenu",
+                "UI/PlayerCanvas/Inventory/Items InventoryUIController.CreateSlots 5",
+                "UI/PlayerCanvas/Inventory/Items/Grid/InventorySlot(Clone) SimpleUISlot.Click",
+                "UI/PlayerCanvas/Inventory/Items/Grid/InfoSlot(Clone)/Actions/ActionButton(Clone) SimpleUISlot.Click", Accept, Show);
+            string accepted = Game.After(played, Accept);
+            Assert.Contains("[BuildController] -> Placed Foundation at (0.0, 0.0, 4.0)", accepted);
+            Assert.Contains("Id = 15000001, Count = 0,", accepted);
+        }
+
+        [Fact]
         public void WallsAndFloorsJoinWhereHeldAndAFloorFallsWithTheWallUnderIt()
         {
             using var game = new Game();

@@ -12,9 +12,10 @@ using UnityEngine;
 namespace GALMEZA.Game.Build
 {
     /// <summary>
-    /// Places constructions: the build menu hands it the recipe that the player has chosen. The part
-    /// is shown at the aim point, or at the nearest free joining point of a root part that takes its
-    /// kind; accept takes the recipe's resources and puts it in the grid, cancel drops it.
+    /// Places constructions: the build menu hands it the recipe that the player has chosen, the
+    /// inventory's "Build" a construction item. The part is shown at the aim point, or at the nearest
+    /// free joining point of a root part that takes its kind; accept takes the recipe's resources (or
+    /// the item) and puts it in the grid, cancel drops it.
     /// </summary>
     public class BuildController : Singleton<BuildController>
     {
@@ -35,6 +36,25 @@ namespace GALMEZA.Game.Build
         /// The name of the construction being placed, or empty when none is.
         /// </summary>
         public string CurrentConstructionName { get; private set; } = string.Empty;
+
+        private void OnEnable()
+        {
+            ContextMenuUIController.OnBuild += BuildItem;
+        }
+
+        private void OnDisable()
+        {
+            ContextMenuUIController.OnBuild -= BuildItem;
+        }
+
+        /// <summary>
+        /// Starts placing the construction item of the inventory; a pivot of no recipe (RecepieId 0)
+        /// makes accept take the item itself.
+        /// </summary>
+        private void BuildItem(InventoryRecord record)
+        {
+            BuildResources(new CraftPivot { ResultId = record.Id });
+        }
 
         /// <summary>
         /// Starts placing the result of the recipe; the caller has checked the resources.
@@ -71,7 +91,9 @@ namespace GALMEZA.Game.Build
                 return;
             }
             MovePreview();
-            var records = DataBaseManager.BalanceDataBase.GetRecords<CraftRecord, CraftRecord>(rec => rec.RecepieId == _pivot.RecepieId);
+            var records = _pivot.RecepieId == 0
+                ? new[] { new CraftRecord { ResourceId = _pivot.ResultId, ResourceCount = 1 } }
+                : DataBaseManager.BalanceDataBase.GetRecords<CraftRecord, CraftRecord>(rec => rec.RecepieId == _pivot.RecepieId);
             if (!CraftManager.HasEnoughResources(records))
             {
                 AutoSingletonMonoBehaviour<TipsManager>.Instance.AddTip("Not enought resources!");

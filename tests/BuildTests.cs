@@ -52,6 +52,19 @@ namespace Tests
         }
 
         [Fact]
+        public void TheInventorysBuildPlacesTheConstructionAndTakesTheItemInsteadOfResources()
+        {
+            using var game = new Game();
+            string played = game.Play("Items Items.Drop 15000001 1", "UI/GameCanvas/Hud HudMenuUIContoller.OpenInventoryMenu",
+                "UI/PlayerCanvas/Inventory/Items InventoryUIController.CreateSlots 5",
+                "UI/PlayerCanvas/Inventory/Items/Grid/InventorySlot(Clone) SimpleUISlot.Click",
+                "UI/PlayerCanvas/Inventory/Items/Grid/InfoSlot(Clone)/Actions/ActionButton(Clone) SimpleUISlot.Click", Accept, Show);
+            string accepted = Game.After(played, Accept);
+            Assert.Contains("[BuildController] -> Placed Foundation at (0.0, 0.0, 4.0)", accepted);
+            Assert.Contains("Id = 15000001, Count = 0,", accepted);
+        }
+
+        [Fact]
         public void WallsAndFloorsJoinWhereHeldAndAFloorFallsWithTheWallUnderIt()
         {
             using var game = new Game();
@@ -68,6 +81,17 @@ namespace Tests
         }
 
         [Fact]
+        public void DeletingAPartDropsWhatItHeldBesideItsOwnColumn()
+        {
+            using var game = new Game();
+            string played = game.Play(new[] { "Items Items.Drop 12000001 40" }.Concat(House).Concat(new[] { Choose(3), Stand(0, 5, 0), Accept,
+                "BuildController BuildController.DeleteItem @Wall(Clone)[2]", "Floor(Clone) Transform.position",
+                "BuildController BuildController.DeleteItem @Foundation(Clone)", "Wall(Clone)[2] Transform.position" }).ToArray());
+            Assert.Contains("[Input] -> No active object Floor(Clone)", Game.After(played, "@Wall(Clone)[2]"));
+            Assert.Contains("Wall(Clone)[2] Transform.position = (-2.0, -4.0, 6.0)", Game.After(played, "@Foundation(Clone)"));
+        }
+
+        [Fact]
         public void PlacedPartsComeBackWithTheirGridAfterARestart()
         {
             using var game = new Game();
@@ -78,6 +102,16 @@ namespace Tests
             Assert.Contains("[MatrixManager] -> LOADING DATA: 4", restart);
             Assert.Contains("Wall(Clone)[3] Transform.position = (-2.0, 0.0, 6.0)", restart);
             Assert.Contains("[BuildController] -> Placed Floor at (0.0, 4.0, 4.0)", restart);
+        }
+
+        [Fact]
+        public void LoadingASaveWhilePartsStandPutsThemUpOnce()
+        {
+            using var game = new Game();
+            string played = game.Play("Items Items.Drop 12000001 40", Choose(1), Accept, "SaveController SaveController.SaveAll 1",
+                "Canvas/ServerChoose ServerChooseUIController.SetServer 1", "Foundation(Clone)[2] Transform.position");
+            Assert.Contains("[MatrixManager] -> LOADING DATA: 1", played);
+            Assert.Contains("[Input] -> No active object Foundation(Clone)[2]", played);
         }
 
         [Fact]

@@ -316,6 +316,8 @@ public class MatrixManager : GALMEZA.Patterns.Singleton<MatrixManager>
     Vector3 matrixPosition
     )
     {
+        // The search boxes start where IsStable looks for the support of what stands on the part.
+        Vector3 from = matrixPosition + buildObject.Size - (Vector3.right + Vector3.forward);
         switch (buildObject.BuildType)
         {
             case BuildType.Null:
@@ -325,13 +327,13 @@ public class MatrixManager : GALMEZA.Patterns.Singleton<MatrixManager>
 
             // Dependents of a foundation or floor are looked for in the 1x1x1 block just past the
             // object's far corner.
-            List<BuildObject> temp = matrix.NotNullElements(matrixPosition + buildObject.Size - (Vector3.right + Vector3.forward), Vector3.one);
+            List<BuildObject> temp = matrix.NotNullElements(from, Vector3.one);
             Debug.Log(buildObject.BuildType + " " + temp);
             return temp;
 
             case BuildType.Floor:
 
-            var result = matrix.NotNullElements(matrixPosition + buildObject.Size - (Vector3.right + Vector3.forward), Vector3.one);
+            var result = matrix.NotNullElements(from, Vector3.one);
             Debug.Log(buildObject.BuildType + " " + result);
             return result;
 
@@ -339,7 +341,7 @@ public class MatrixManager : GALMEZA.Patterns.Singleton<MatrixManager>
 
             // Walls and poles pass a zero height for the search box, unlike foundations and
             // floors.
-            var walls = matrix.NotNullElements(matrixPosition + buildObject.Size - (Vector3.right + Vector3.forward), Vector3.one - Vector3.up);
+            var walls = matrix.NotNullElements(from, Vector3.one - Vector3.up);
             Debug.Log(buildObject.BuildType + " " + walls);
             return walls;
 
@@ -348,7 +350,7 @@ public class MatrixManager : GALMEZA.Patterns.Singleton<MatrixManager>
             return null;
 
             case BuildType.Pole:
-            var result4 = matrix.NotNullElements(matrixPosition + buildObject.Size - (Vector3.right + Vector3.forward), Vector3.one - Vector3.up);
+            var result4 = matrix.NotNullElements(from, Vector3.one - Vector3.up);
             Debug.Log(buildObject.BuildType + " "
              + result4.Count + " "
               + (matrixPosition + buildObject.Size + Vector3.up));

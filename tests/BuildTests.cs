@@ -84,7 +84,7 @@ namespace Tests
         public void DeletingAPartDropsWhatItHeldBesideItsOwnColumn()
         {
             using var game = new Game();
-            string played = game.Play(new[] { "Items Items.Drop 12000001 40" }.Concat(House).Concat(new[] { Choose(3), Stand(0, 5, 0), Accept,
+            string played = game.Play(new[] { Stones + "40" }.Concat(House).Concat(new[] { Choose(3), Stand(0, 5, 0), Accept,
                 "BuildController BuildController.DeleteItem @Wall(Clone)[2]", "Floor(Clone) Transform.position",
                 "BuildController BuildController.DeleteItem @Foundation(Clone)", "Wall(Clone)[2] Transform.position" }).ToArray());
             Assert.Contains("[Input] -> No active object Floor(Clone)", Game.After(played, "@Wall(Clone)[2]"));
@@ -108,7 +108,7 @@ namespace Tests
         public void LoadingASaveWhilePartsStandPutsThemUpOnce()
         {
             using var game = new Game();
-            string played = game.Play("Items Items.Drop 12000001 40", Choose(1), Accept, "SaveController SaveController.SaveAll 1",
+            string played = game.Play(Stones + "40", Choose(1), Accept, "SaveController SaveController.SaveAll 1",
                 "Canvas/ServerChoose ServerChooseUIController.SetServer 1", "Foundation(Clone)[2] Transform.position");
             Assert.Contains("[MatrixManager] -> LOADING DATA: 1", played);
             Assert.Contains("[Input] -> No active object Foundation(Clone)[2]", played);

@@ -51,21 +51,22 @@ namespace Tests
             File.WriteAllText(file, JsonSerializer.Serialize(prefs));
         }
 
+        const string Inventory = "UI/PlayerCanvas/Inventory/Items";
+
+        /// <summary>The tap on the inventory screen's info row's button, which runs the item's action.</summary>
+        public const string Action = Inventory + "/Grid/InfoSlot(Clone)/Actions/ActionButton(Clone) SimpleUISlot.Click";
+
+        /// <summary>The inventory screen's tab of a category, and a tap on its n-th slot, which shows the info row.</summary>
+        public static string[] Tab(int type, int slot = 1)
+            => new[] { $"{Inventory} InventoryUIController.CreateSlots {type}", $"{Inventory}/Grid/InventorySlot(Clone)[{slot}] SimpleUISlot.Click" };
+
         /// <summary>
         /// The inventory screen's action on an item, as the player taps it: the HUD opens the
         /// screen, the item's tab lists it, a tap on its slot (the n-th of the tab) shows the info
         /// row, the row's button runs the action, and the game's canvas comes back.
         /// </summary>
         public static string[] Use(int id, int slot = 1)
-        {
-            const string Items = "UI/PlayerCanvas/Inventory/Items";
-            return new[]
-            {
-                "UI/GameCanvas/Hud HudMenuUIContoller.OpenInventoryMenu", $"{Items} InventoryUIController.CreateSlots {id / 1000000 - 10}",
-                $"{Items}/Grid/InventorySlot(Clone)[{slot}] SimpleUISlot.Click", Items + "/Grid/InfoSlot(Clone)/Actions/ActionButton(Clone) SimpleUISlot.Click",
-                "UI GameUIManager.SetActiveController GameCanvasUIController"
-            };
-        }
+            => Lines("UI/GameCanvas/Hud HudMenuUIContoller.OpenInventoryMenu", Tab(id / 1000000 - 10, slot), Action, "UI GameUIManager.SetActiveController GameCanvasUIController");
 
         /// <summary>
         /// The player's taming of an animal: feed in the inventory, the animal brought down by the

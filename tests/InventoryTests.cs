@@ -10,21 +10,17 @@ namespace Tests
         const string Admin = "Canvas/AdminPanel/Inventory";
         const string Open = "UI/GameCanvas/Hud HudMenuUIContoller.OpenInventoryMenu";
         const string Items = "UI/PlayerCanvas/Inventory/Items";
-        const string Slot = Items + "/Grid/InventorySlot(Clone)";
         const string Take = "UI/PlayerCanvas/Craft/Panel CraftPanelUIController.TakeCrafted";
-        const string Action = Items + "/Grid/InfoSlot(Clone)/Actions/ActionButton(Clone)";
-
-        static string[] Tab(int type) => new[] { Items + " InventoryUIController.CreateSlots " + type, Slot + " SimpleUISlot.Click" };
 
         /// <summary>The first item of the category is tapped, then its action.</summary>
-        static string[] Use(int type) => Tab(type).Append(Action + " SimpleUISlot.Click").ToArray();
+        static string[] Use(int type) => Game.Tab(type).Append(Game.Action).ToArray();
 
         [Fact]
         public void AnItemIsFoundByItsNameShowsItsTypeAndAnUnknownNameIsRefused()
         {
             using var game = new Game();
             string played = game.Play("Canvas/AdminButton GameButton.OnClick", Admin + "/Name InputField.text=Stone", Admin + "/Count InputField.text=5",
-                Admin + " InventoryAdminUIController.Add", Admin + "/Name InputField.text=Cake", Admin + " InventoryAdminUIController.Add", Open, Tab(2)[0], Tab(2)[1]);
+                Admin + " InventoryAdminUIController.Add", Admin + "/Name InputField.text=Cake", Admin + " InventoryAdminUIController.Add", Open, Game.Tab(2)[0], Game.Tab(2)[1]);
             Assert.Contains("AddInventoryRecord: 12000001", played);
             Assert.Contains("[UI] UI/GameCanvas/ItemsLog/LogSlot(Clone)/Text = Stone x5", played);
             Assert.Contains("[DataBaseManager] Cant Find Name : Cake", Game.After(played, Admin + "/Name InputField.text=Cake"));
@@ -62,16 +58,16 @@ namespace Tests
             using var game = new Game();
             string[] items = { "11000051", "12000001", "13000001", "14000002", "15000001", "16000001", "18000051" };
             string played = game.Play(items.Select(id => Add + id + (id == "12000001" ? " 9" : " 2")).Append(Open)
-                .Concat(Tab(2)).Append(Items + " InventoryUIController.DeleteRecord")
+                .Concat(Game.Tab(2)).Append(Items + " InventoryUIController.DeleteRecord")
                 .Concat(Use(1)).Concat(Use(3)).Concat(Use(4)).Concat(Use(6)).Concat(Use(8)).Concat(Use(5)).ToArray());
             Assert.Contains("Grid/InventorySlot(Clone)/Text = 7/12", played);
             Assert.Contains("InfoSlot(Clone)/Description = Stone", played);
-            Assert.Contains("Grid/InventorySlot(Clone)/Text = 6/14", Game.After(played, Tab(3)[0]));
-            Assert.DoesNotContain("Text = 9", Game.After(played, Items + " InventoryUIController.DeleteRecord").Split(Tab(1)[0])[0]);
+            Assert.Contains("Grid/InventorySlot(Clone)/Text = 6/14", Game.After(played, Game.Tab(3)[0]));
+            Assert.DoesNotContain("Text = 9", Game.After(played, Items + " InventoryUIController.DeleteRecord").Split(Game.Tab(1)[0])[0]);
             foreach (var use in new[] { "Use Armour 11000051", "Use Weapon 13000001", "Use Consumable 14000002", "Use Supply 16000001", "Use Crystels 18000051", "Use Constructions 15000001" })
                 Assert.Contains(use, played);
             Assert.Contains("[ShopManager] -> Activate: ADS_CRYSTAL x300", played);
-            Assert.Contains("[UIControllerParent] -> SetActiveController GameCanvas", Game.After(played, Tab(5)[0]));
+            Assert.Contains("[UIControllerParent] -> SetActiveController GameCanvas", Game.After(played, Game.Tab(5)[0]));
         }
 
         [Fact]

@@ -78,10 +78,14 @@ namespace Tests
             string released = game.Play(tame.Prepend(Count).ToArray());
             Assert.DoesNotContain("[SmartAITameManager] Load", released);
             Assert.Contains("ActiveAIs.Count = 0", released);
-            string loaded = game.Play("wait 1", Count, "Player/TamedAnimals SmartAIGroup.Leader");
+            string loaded = game.Play("wait 1", Count, "Player/TamedAnimals SmartAIGroup.Leader", "Player Transform.position=(500, 1, 0)", "wait 1", Save);
             Assert.Contains("[SmartAITameManager] Load: Deer(Clone) Island1", loaded);
             Assert.Contains("ActiveAIs.Count = 1", loaded);
             Assert.Contains("SmartAIGroup.Leader = Player", loaded);
+            // Saved while its island was unloaded, it comes back with the island.
+            string back = game.Play("Player Transform.position=(0, 1, 0)", "wait 1", Count);
+            Assert.Contains("[SmartAITameManager] Load: Deer(Clone) Island1", back);
+            Assert.Contains("ActiveAIs.Count = 1", back);
         }
 
         [Fact]

@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 
 namespace GALMEZA.Game.AI.Tame
@@ -77,12 +78,14 @@ namespace GALMEZA.Game.AI.Tame
         }
 
         /// <summary>
-        /// Only hitable members are written, and Rewrite replaces the stored records with this set.
+        /// Hitable members are written with the stored animals of scenes not loaded now, and
+        /// Rewrite replaces the stored records with this set.
         /// </summary>
         private void Save( int id )
         {
             IEnumerable<SmartAITame.TamedAnimalState> saves =
-                TamedGroup.ActiveAIs.Where( x => x.IsHitable ).Select( x => new SmartAITame.TamedAnimalState( x._smartAiTame ) );
+                TamedGroup.ActiveAIs.Where( x => x.IsHitable ).Select( x => new SmartAITame.TamedAnimalState( x._smartAiTame ) )
+                    .Concat( DataBaseManager.GameDataBase.GetTable<SmartAITame.TamedAnimalState, SmartAITame.TamedAnimalState>().Where( x => !SceneManager.GetSceneByName( x.Scene ).isLoaded ) );
 
             DataBaseManager.GameDataBase.Rewrite( saves );
         }
@@ -114,10 +117,12 @@ namespace GALMEZA.Game.AI.Tame
         private void Unload( string sceneName )
         {
             // Scene names are compared ignoring case. The list is copied first so members can be
-            // removed from ActiveAIs inside the loop.
+            // removed from ActiveAIs inside the loop. Each one's state is kept with the stored
+            // ones, so it is saved and comes back with its scene.
             List<SmartAI> unloadedAI = TamedGroup.ActiveAIs.Where( x => string.Equals( x.InstanceSave.Scene, sceneName, StringComparison.CurrentCultureIgnoreCase ) ).ToList();
             foreach ( SmartAI ai in unloadedAI )
             {
+                DataBaseManager.GameDataBase.InsertOrReplaceCache( new SmartAITame.TamedAnimalState( ai._smartAiTame ) );
                 AutoSingletonMonoBehaviour<SmartPool>.Instance.Despawn( ai.gameObject );
                 TamedGroup.ActiveAIs.Remove( ai );
             }

@@ -51,7 +51,7 @@ namespace GALMEZA.Game.AI
                     }
                 }
 
-                if (value != null)
+                if (value != null && value != _currentTame)
                 {
                     Game.Farm.UI.FarmUIController.OnItemMoved += value.Tame;
                 }

@@ -114,7 +114,7 @@ namespace GALMEZA.Game.Interact.Farm
                     }
                 }
 
-                if (value != null)
+                if (value != null && value != _activeFarm)
                 {
                     Debug.Log("Farm Subscribe");
                     FarmUIController.OnItemMoved += value.InitializeFarm;

@@ -137,6 +137,11 @@ namespace GALMEZA.Game.Interact.Farm
         public void OnEnable()
         {
             GALMEZA.Patterns.Base.SetLayer(gameObject, 29);
+            // OnDisable stopped the countdown of a plant already shown, so it goes on from here.
+            if (_canvas && IsGrowing)
+            {
+                PlayerStats.OnPlayerUpdate += UpdateProgress;
+            }
         }
 
         public override void Initialize()
@@ -203,9 +208,8 @@ namespace GALMEZA.Game.Interact.Farm
                 // Cuts the fractional seconds, so "00:00:42.1234567" shows as "00:00:42".
                 var str = span.ToString().Split('.')[0];
                 _canvas.SetText(str);
-                // The fill is scaled against one hour while the grow time is one minute, so it
-                // reads almost full from the start.
-                _canvas.SetFill(1f - ((float)span.TotalSeconds) / 3600f);
+                // The fill is scaled against the grow time of one minute.
+                _canvas.SetFill(1f - ((float)span.TotalSeconds) / 60f);
             }
             else
             {

@@ -40,7 +40,8 @@ namespace Tests
         {
             using var game = new Game();
             string hit = "WolfHerd/Wolf(Clone) SmartAI.GetDamage 10 -1 @Player";
-            string played = game.Play("WolfHerd SmartAIGroup.Leader", "wait 30", hit, "wait 1", "WolfHerd/Wolf(Clone) SmartAITargetModule.TargetObject");
+            string played = game.Play("WolfHerd SmartAIGroup.Leader", "wait 30", hit, "wait 1", "WolfHerd/Wolf(Clone) SmartAITargetModule.TargetObject",
+                "WolfHerd/Wolf(Clone) SmartAI.GetDamage 1000 -1 @Player", "WolfHerd SmartAIGroup.LeaderAI.Health.CurrentValue");
             Assert.Contains("WolfHerd SmartAIGroup.Leader = Wolf(Clone)", played);
             Assert.Contains("Wolf(Clone) Chase", played);
             Assert.Contains("Deer(Clone) Flee", played);
@@ -48,6 +49,8 @@ namespace Tests
             Assert.Contains("EnvironmentDestroy | Deer", played);
             Assert.Contains("Wolf(Clone) Patrol", played);
             Assert.Contains("TargetObject = Player", Game.After(played, hit));
+            // The dead leader gives way to a living member, or to none when it was alone.
+            Assert.Matches("LeaderAI.Health.CurrentValue = [1-9]|has no LeaderAI", Game.After(played, "GetDamage 1000"));
         }
 
         [Fact]

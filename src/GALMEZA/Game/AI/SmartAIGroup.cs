@@ -126,8 +126,13 @@ namespace GALMEZA.Game.AI
             ActiveAIs = ActiveAIs.Where(x => x != null && x.IsHitable).ToList();
             // A dead or disabled leader is replaced, but ChooseLeader returns early while _leader
             // is still set, so the old leader has to be cleared first.
-            if (!_leaderAI || !_leaderAI.gameObject.activeInHierarchy)
+            if (!_leaderAI || !_leaderAI.gameObject.activeInHierarchy || !_leaderAI.IsHitable)
             {
+                if (_leaderAI)
+                {
+                    Leader = null;
+                }
+
                 ChooseLeader();
             }
         }
@@ -139,9 +144,9 @@ namespace GALMEZA.Game.AI
             {
                 return;
             }
-            // The first living member becomes leader; if the list is empty the leader stays null
+            // The first living, active member becomes leader; if there is none the leader stays null
             // and State reports Undefined for members.
-            _leaderAI = ActiveAIs.FirstOrDefault(x => x.IsHitable);
+            _leaderAI = ActiveAIs.FirstOrDefault(x => x.IsHitable && x.gameObject.activeInHierarchy);
             if (_leaderAI == null)
             {
                 return;

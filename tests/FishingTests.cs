@@ -14,13 +14,16 @@ namespace Tests
         public void CastNeedsBaitAndACatchAfterPullAndSwipeGivesAFishAndWearsTheRod()
         {
             using var game = new Game();
-            string played = game.Play(AtThePond.Concat("wait 21", "UI/Fishing/Pull FishingPullUIController.Pull",
+            string played = game.Play(AtThePond.Concat("wait 21", "UI/Fishing/Pull/Ring Transform.localPosition", "UI/Fishing/Pull FishingPullUIController.Pull",
                 "UI/Fishing/Swipe/Touchpad Touchpad.Swipe 0 5 2", "wait 3", "Items Items.Show 14000002", "Items Items.Show 13000706"));
             Assert.Contains("[UI] Canvas/Tips/Text = Wrong Supply Equiped.", Game.After(played, Rod).Split(Bait)[0]);
             string cast = Game.After(played, Bait);
             Assert.Contains("[ArrowScript] -> Cork(Clone) hit Pond", cast);
             Assert.Contains("[UI] UI/Fishing/Title = Wait for the bite.", cast);
             Assert.Contains("[UI] UI/Fishing/Title = Fishing will end automatically in a minute.", Game.After(cast, "wait 21"));
+            // Before the tutorial is done the ring of the pull panel stands at a random offset.
+            Assert.DoesNotContain("Ring Transform.localPosition = (0.0, 0.0, 0.0)", cast);
+            Assert.Contains("Ring Transform.localPosition = (", cast);
             Assert.Contains("SetActiveController Swipe", Game.After(cast, "UI/Fishing/Pull FishingPullUIController.Pull"));
             string caught = Game.After(cast, "UI/Fishing/Swipe/Touchpad Touchpad.Swipe 0 5 2");
             Assert.Contains("Game | Fishing | True", caught);

@@ -61,10 +61,10 @@ namespace GALMEZA.Game.Fishing
         /// </summary>
         void Randomize()
         {
-            rotateImage.anchoredPosition = new Vector3(UnityEngine.Random.Range(randomLimitsVector2.x, randomLimitsVector2.y), UnityEngine.Random.Range(randomLimitsVector2.z, randomLimitsVector2.w));
-            // This resets localPosition right after anchoredPosition is set, so the random offset
-            // does not stay on the final position.
+            // This resets localPosition before anchoredPosition is set, so the random offset
+            // stays on the final position.
             rotateImage.localPosition = Vector3.zero;
+            rotateImage.anchoredPosition = new Vector3(UnityEngine.Random.Range(randomLimitsVector2.x, randomLimitsVector2.y), UnityEngine.Random.Range(randomLimitsVector2.z, randomLimitsVector2.w));
         }
     }
 }

@@ -12,12 +12,12 @@ namespace Tests
         const string Aside = "Boulder Transform.position=(10, 1.5, -10)", InFront = "Bandit Transform.position=(0, 2, 3)";
 
         [Fact]
-        public void BowAndCrossbowNeedTheirAmmunitionAndTheirShotSpendsOneAndHitsTheBandit()
+        public void BowAndCrossbowNeedTheirAmmunitionAndTheirShotSpendsOneAndHitsTheBanditTheLastOneToo()
         {
             using var game = new Game();
             string played = game.Play(Game.Lines(Aside, InFront, "Items Items.Drop 13000701 1", Game.Use(13000701), "Player PlayerAttack.Attack",
-                "Items Items.Drop 16000001 3", Game.Use(16000001), Shot, "Items Items.Show 16000001", "Items Items.Show 13000701",
-                "Items Items.Drop 13000702 1", Game.Use(13000702), "Player PlayerAttack.Attack"));
+                "Items Items.Drop 16000001 3", Game.Use(16000001), Shot, "Items Items.Show 16000001", "Items Items.Show 13000701", Shot, Shot,
+                "Items Items.Drop 13000702 1", Game.Use(13000702), "Player PlayerAttack.Attack", "Items Items.Drop 16000702 1", Game.Use(16000702), Shot));
             Assert.Contains("[UI] Canvas/Tips/Text = There is no Arrows equiped.", played);
             string shot = Game.After(played, "Items Items.Drop 16000001 3");
             // 15 of the bow and 5 of the arrow out of the bandit's 100.
@@ -26,6 +26,9 @@ namespace Tests
             Assert.Contains("Id = 16000001, Count = 2,", shot);
             Assert.Contains("Id = 13000701, Count = 1, Durability = 49,", shot);
             Assert.Contains("[UI] Canvas/Tips/Text = There is no Bolts equiped.", Game.After(played, "Items Items.Drop 13000702 1"));
+            // The last arrow and the last bolt add their damage too: 25 and 8 of the crossbow and the bolt.
+            Assert.Contains("[TargetInfoUIController] -> Bandit: 40%", played);
+            Assert.Contains("[TargetInfoUIController] -> Bandit: 7%", Game.After(played, "Items Items.Drop 16000702 1"));
         }
 
         [Fact]

@@ -87,14 +87,14 @@ namespace GALMEZA.Game.Person.Attack
             PlayerEquipManager.Instance.DiscardSupply(supply);
             PlayerEquipManager.Instance.Disdurable(PlayerAttack.EquipedWeaponDurability, PlayerAttack.EquipedWeapon);
             
-            activeArrow.LaunchTo(enemy, dir, ArrowSendDamage);
+            activeArrow.LaunchTo(enemy, dir, tr => ArrowSendDamage(tr, supply));
         }
         
         /// <summary>
-        /// Callback from the arrow on impact; damage is read again at impact, so a supply swapped
-        /// mid-flight changes the numbers.
+        /// Callback from the arrow on impact, with the supply it was shot with, so the last arrow
+        /// spent at release still adds its damage.
         /// </summary>
-        public void ArrowSendDamage(Transform tr)
+        public void ArrowSendDamage(Transform tr, DataBase.Supply supply)
         {
             if (tr == null)
             {   
@@ -107,8 +107,6 @@ namespace GALMEZA.Game.Person.Attack
                 Debug.LogError("EO == 0 | " + tr.gameObject.name);
                 return;
             }
-            
-            var supply = PlayerAttack.GetSupply(PlayerAttack.EquipedWeapon);
             
             // Same sum as melee: weapon plus base plus supply damage.
             var trueDamage = PlayerAttack.EquipedWeapon.Damage + PlayerAttack.BaseDamage;

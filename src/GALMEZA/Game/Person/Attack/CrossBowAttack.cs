@@ -81,14 +81,15 @@ namespace GALMEZA.Game.Person.Attack
                 PlayerEquipManager.Instance.DiscardSupply(supply);
                 PlayerEquipManager.Instance.Disdurable(PlayerAttack.EquipedWeaponDurability, PlayerAttack.EquipedWeapon);
             
-                activeArrow.LaunchTo(enemy, dir, ArrowSendDamage);
+                activeArrow.LaunchTo(enemy, dir, tr => ArrowSendDamage(tr, supply));
             }
         }
 
         /// <summary>
-        /// Impact callback; reads the current supply, so its stats at impact apply.
+        /// Impact callback, with the supply the bolt was shot with, so its stats apply even when it
+        /// was the last one.
         /// </summary>
-        public void ArrowSendDamage(Transform tr)
+        public void ArrowSendDamage(Transform tr, DataBase.Supply supply)
         {
             if (tr == null)
             {   
@@ -101,8 +102,6 @@ namespace GALMEZA.Game.Person.Attack
                 Debug.LogError("EO == 0 | " + tr.gameObject.name);
                 return;
             }
-            
-            var supply = PlayerAttack.GetSupply(PlayerAttack.EquipedWeapon);
             
             var trueDamage = PlayerAttack.EquipedWeapon.Damage + PlayerAttack.BaseDamage;
             var trueDefensePenetration = PlayerAttack.EquipedWeapon.DefensePenetration;

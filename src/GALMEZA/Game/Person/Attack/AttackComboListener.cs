@@ -37,6 +37,7 @@ namespace GALMEZA.Game.Person.Attack
 
         public void Revert()
         {
+            UserControl.OnClicked -= AttackComboListen;
             if (_playerAttack)
             {
                 _playerAttack.Animator.SetBool("IsAttack", false);
@@ -52,6 +53,7 @@ namespace GALMEZA.Game.Person.Attack
         {
             _playerAttack.Animator.SetBool("IsAttack", true);
             _playerAttack.Animator.SetInteger("Combo", 0);
+            Combo = 0;
         }
 
         public void OnAttackBegin()

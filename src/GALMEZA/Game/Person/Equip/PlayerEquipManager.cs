@@ -143,7 +143,7 @@ namespace GALMEZA.Game.Person.Equip
             
             if (OnEquipedRecord != null)
             {
-                OnEquipedRecord.Invoke(supply, EquipedItems[supply]);
+                OnEquipedRecord.Invoke(equipped, r);
             }
             
             if (r.Count == 0)

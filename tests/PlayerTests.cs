@@ -61,6 +61,18 @@ namespace Tests
         }
 
         [Fact]
+        public void RunningBackwardsAndSwimmingDrainStaminaToo()
+        {
+            using var game = new Game();
+            string played = game.Play(Controlls + "SetRun True", "UI/GameCanvas/Controlls/Stick SimpleJoystick.Drag 0 -1 1", "wait 1", Stamina,
+                "Player Transform.position=(0, -20, 0)", "wait 1", "Player PersonInput.ForceState", Stamina);
+            float[] stamina = Values(played, Stamina + " = ");
+            Assert.InRange(stamina[0], 98f, 99f);
+            Assert.Contains("PersonInput.ForceState = Swim", played);
+            Assert.InRange(stamina[0] - stamina[1], 1f, 3f);
+        }
+
+        [Fact]
         public void WeaponArmourAndArrowsAreEquippedAndComeBackAndAWornOutWeaponBreaks()
         {
             using var game = new Game();

@@ -42,9 +42,9 @@ namespace GALMEZA.Game.Person {
         }
 
         public bool IsStaminaDrowing() {
-            // Running drains stamina only when horizontal plus vertical input exceeds 0.8.
-            // Swimming always drains.
-            if ((SingletonMonoBehaviour<PersonInput>.Instance._moveState == PersonInput.PersonMoveState.Run) && (SingletonMonoBehaviour<PersonInput>.Instance.HorizontalInput + SingletonMonoBehaviour<PersonInput>.Instance.VerticalInput) > 0.8) {
+            // Running drains stamina only when horizontal plus vertical input, in any direction,
+            // exceeds 0.8. Swimming always drains.
+            if ((SingletonMonoBehaviour<PersonInput>.Instance._moveState == PersonInput.PersonMoveState.Run) && (Mathf.Abs(SingletonMonoBehaviour<PersonInput>.Instance.HorizontalInput) + Mathf.Abs(SingletonMonoBehaviour<PersonInput>.Instance.VerticalInput)) > 0.8) {
                 return true;
             }
 

@@ -96,10 +96,13 @@ namespace Tests
         {
             using var game = new Game();
             string played = game.Play("Items Items.Drop 12000001 1 14000001 1 14000002 1 14000003 1 11000001 1 16000001 1 13000001 1",
-                "Player PlayerLevelManager.CurrentLevel", "Items Items.Drop 12000001 1", "Player PlayerLevelManager.CurrentLevel", Save);
+                "Player PlayerLevelManager.CurrentLevel", "Items Items.Drop 12000001 1", "Player PlayerLevelManager.CurrentLevel",
+                "Player PlayerLevelManager.GetExpToNextLevel 8", Save);
             float[] level = Values(played, "CurrentLevel = ");
             Assert.Equal(1, (int)level[0]);
             Assert.Equal(2, (int)level[1]);
+            // The progress into a level is measured from its start: the fraction of the current level.
+            Assert.Equal(level[1] - 2, Values(played, "GetExpToNextLevel 8 = ")[0], 3);
             Assert.Equal(level[1], Values(game.Play("Player PlayerLevelManager.CurrentLevel"), "CurrentLevel = ")[0]);
         }
 

@@ -134,7 +134,7 @@ namespace GALMEZA.Game.Person.Level {
         }
 
         public float  GetExpToNextLevel(int experience) {
-            return (experience - ExpToLevel(CurrentLevel)) / (ExpToLevel(CurrentLevel + 1) - ExpToLevel(CurrentLevel));
+            return (experience - ExpToLevel((int)CurrentLevel)) / (ExpToLevel((int)CurrentLevel + 1) - ExpToLevel((int)CurrentLevel));
         }
     }
 }

@@ -107,10 +107,11 @@ namespace Tests
         }
 
         [Fact]
-        public void TapAttacksTheTargetInTheCrosshairWhichLosesHealthWearsTheWeaponAndCostsStamina()
+        public void TapAttacksTheLastTargetAlongTheCrosshairWhichLosesHealthWearsTheWeaponAndCostsStamina()
         {
             using var game = new Game();
-            string played = game.Play(Game.Lines("UI/GameCanvas/CrossHair CrossHairUIController.CurrentState", "Items Items.Drop 13000001 1", Game.Use(13000001),
+            // The bandit stands between the player and the boulder, which the sweep reaches last.
+            string played = game.Play(Game.Lines("Bandit Transform.position=(0, 2, 1.2)", "UI/GameCanvas/CrossHair CrossHairUIController.CurrentState", "Items Items.Drop 13000001 1", Game.Use(13000001),
                 "UI/GameCanvas/CrossHair CrossHairUIController.CurrentState", Tap, "wait 0.3", Stamina, "wait 0.5",
                 "Player PlayerAttack.EquipedWeaponDurability.Durability", "Boulder EnvironmentObject.Health.CurrentValue", "Player Animator.GetBool IsAttack",
                 Controlls + "SetRun True", "UI/GameCanvas/Controlls/Stick SimpleJoystick.Drag 0 -1 1", "wait 1", "UI/GameCanvas/CrossHair CrossHairUIController.CurrentState"));

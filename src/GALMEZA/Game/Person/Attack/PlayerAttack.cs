@@ -96,7 +96,7 @@ namespace GALMEZA.Game.Person.Attack {
             }
             // Sweep length is the weapon's AttackRange, and ~0 tests against every layer.
             var rays = Physics.SphereCastAll(ray, raduis, EquipedWeapon.AttackRange, ~0, qi);
-            foreach (var item in rays) {
+            foreach (var item in rays.OrderBy(x => x.distance)) {
                 // Without this check the player's own colliders would be returned as targets.
                 if(item.transform.root == transform.root) {
                     continue;

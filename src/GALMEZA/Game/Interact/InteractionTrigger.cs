@@ -121,9 +121,8 @@ namespace GALMEZA.Game.Interact
                 _dirtyInteractables.AddRange(finded);
             }      
 
-            // Disable removes from the list being walked, so the next entry is skipped until the
-            // following frame.
-            for (int i = 0; i < _spawned.Count; i++)
+            // Walked from the end, because Disable removes from the list being walked.
+            for (int i = _spawned.Count - 1; i >= 0; i--)
             {
                 if(!IsNear(_spawned[i]) || !_spawned[i].IsActive)
                     Disable(_spawned[i]);

@@ -232,8 +232,8 @@ namespace GALMEZA.Game.Person
             HorizontalInput = Mathf.Clamp(CnInputManager.GetAxis("Horizontal") * 2.0f, -1f, 1f);
             VerticalInput = Mathf.Clamp(CnInputManager.GetAxis("Vertical") * 2.0f, -1f, 1f);
             
-            Look.x = CnInputManager.GetAxis("Screen Touch X") * LookSensitivity * Time.deltaTime;
-            Look.y = CnInputManager.GetAxis("Screen Touch Y") * LookSensitivity * Time.deltaTime;
+            Look.x = CnInputManager.GetAxis(LookAxisX) * LookSensitivity * Time.deltaTime;
+            Look.y = CnInputManager.GetAxis(LookAxisY) * LookSensitivity * Time.deltaTime;
 
             // Water is checked only with no override or one at Walk or above, so an active Jump or
             // Swim is still re-evaluated, while Dead, Lay and Crouch overrides are left alone.

@@ -174,8 +174,8 @@ namespace GALMEZA.Game.Person.Attack
         }
 
         /// <summary>
-        /// Sets the rotation on _bendBones transforms up the parent chain and keeps the last parent
-        /// reached, so the next call starts higher in the chain.
+        /// Sets the rotation on _bendBones transforms up the parent chain from _bendTransform, or up
+        /// to the top of a shorter chain, so every call bends the same bones.
         /// </summary>
         private void BendFunc(float bendForce)
         {
@@ -184,10 +184,11 @@ namespace GALMEZA.Game.Person.Attack
                 return;
             }
             
-            for (int i = 0; i < _bendBones; i++)
+            var bone = _bendTransform;
+            for (int i = 0; i < _bendBones && bone; i++)
             {
-                _bendTransform.localEulerAngles = Vector3.forward * bendForce; 
-                _bendTransform = _bendTransform.parent;
+                bone.localEulerAngles = Vector3.forward * bendForce; 
+                bone = bone.parent;
             }
         }
     }

@@ -41,9 +41,10 @@ namespace GALMEZA.Game.Person.Equip
         [ContextMenu("Equip Random")]
         public void Equip()
         {
-            if (allWeapons.Count == 0)
+            if (!allWeapons.Any(x => x.Damage != 0))
             {
                 Debug.LogError("Initialize Weapons First");
+                return;
             }
             // Weapons with zero damage are never picked, so the AI always gets a damage score.
             var weapon = allWeapons.Where(x => x.Damage != 0).PeekRandom();

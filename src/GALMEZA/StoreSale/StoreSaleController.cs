@@ -88,11 +88,12 @@ namespace GALMEZA.StoreSale
                 // On error no event fires unless a cached config exists; an empty cache leaves the
                 // config null.
                 this.GetConfigFromPrefs();
+                www.Dispose();
                 yield break;
             }
 
             this._textConfig = www.text;
-            this._config = Newtonsoft.Json.JsonConvert.DeserializeObject<SaleConfigStorage>(this._textConfig);
+            this._config = JsonUtility.FromJson<SaleConfigStorage>(this._textConfig);
             // Stores the raw downloaded text, not a re-serialised object, so the cache holds
             // exactly what the server sent.
             this.WriteConfig();
@@ -111,7 +112,7 @@ namespace GALMEZA.StoreSale
             var strConfig = PlayerPrefs.GetString(SALE_CFG, string.Empty);
             if (!string.IsNullOrEmpty(strConfig))
             {
-                this._config = Newtonsoft.Json.JsonConvert.DeserializeObject<SaleConfigStorage>(strConfig);
+                this._config = JsonUtility.FromJson<SaleConfigStorage>(strConfig);
                 this.RaiseOnLoadedConfig();
             }
         }
@@ -123,24 +124,26 @@ namespace GALMEZA.StoreSale
         }
     }
 
+    [Serializable]
     public sealed class SaleConfigStorage
     {
         public SaleConfig[] ActionSurvival;
     }
 
+    [Serializable]
     public sealed class SaleConfig
     {
         public string SKU;
-        public bool Active;
-        public DateTime StartDate;
-        public DateTime EndDate;
+        public string Active;
+        public string StartDate;
+        public string EndDate;
 
         public SaleConfig(string sku, string active, string startDate, string endDate)
         {
             this.SKU = sku;
-            this.Active = active == "1";
-            this.StartDate = this.GetDate(startDate);
-            this.EndDate = this.GetDate(endDate);
+            this.Active = active;
+            this.StartDate = startDate;
+            this.EndDate = endDate;
         }
 
         private DateTime GetDate(string date)
@@ -160,13 +163,13 @@ namespace GALMEZA.StoreSale
         public bool IsAvailable()
         {
             // Start is inclusive and end is exclusive, both compared against local time.
-            return DateTime.Compare(DateTime.Now, this.StartDate) >= 0 &&
-            DateTime.Compare(DateTime.Now, this.EndDate) < 0;
+            return DateTime.Compare(DateTime.Now, this.GetDate(this.StartDate)) >= 0 &&
+            DateTime.Compare(DateTime.Now, this.GetDate(this.EndDate)) < 0;
         }
 
         public TimeSpan GetTimeToEnd()
         {
-            return this.EndDate - DateTime.Now;
+            return this.GetDate(this.EndDate) - DateTime.Now;
         }
 
         public string GetTimer()

@@ -1,5 +1,6 @@
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -127,6 +128,8 @@ namespace Tests
             using var game = new Game();
             string played = game.Play("Island1 Transform.name", "Player Transform.position=(500, 1, 0)", "Island2 Transform.name", "Island1 Transform.name", "Player CharacterController.enabled");
             Assert.Contains("Island1 Transform.name = Island1", played);
+            // The first load around the spawn point is made once, though the player starts after the manager.
+            Assert.Single(Regex.Matches(played.Substring(0, played.IndexOf("\n> ")), "OnLoadingStateChanged True"));
             // The character is held from the island's request until it has loaded.
             Assert.Matches(@"OnLoadingStateChanged True\n(.*\n)*\[SceneLoader\] -> LoadSceneAsync Island2 Additive\n(.*\n)*\[Callers\] -> OnLoadingStateChanged False", Game.After(played, "Player Transform.position=(500, 1, 0)"));
             Assert.Contains("Island2 Transform.name = Island2", played);

@@ -42,6 +42,7 @@ namespace GALMEZA.Game.SeamlessWorld
         public List<SeamlessWorld> ToLoadScenes = new List<SeamlessWorld>();
         List<string> _notLoadBundles = new List<string>();
         private int _toLoadCount;
+        IEnumerator _waitButton;
 
         /// <summary>
         /// Scene names are matched ignoring case, and every pending entry with that name is
@@ -84,7 +85,7 @@ namespace GALMEZA.Game.SeamlessWorld
             PlayerStats.OnPlayerStart += OnPlayerStart;
             SceneManager.sceneLoaded += SceneLoaded;
             // Called directly as well as subscribed, so a player that already started before this
-            // enable still gets its first load.
+            // enable still gets its first load; whichever comes first starts it, once per enable.
             OnPlayerStart();
         }
 
@@ -92,13 +93,14 @@ namespace GALMEZA.Game.SeamlessWorld
         {
             PlayerStats.OnPlayerStart -= OnPlayerStart;
             SceneManager.sceneLoaded -= SceneLoaded;
+            _waitButton = null;
         }
 
         private void OnPlayerStart()
         {
-            if (SingletonMonoBehaviour<PersonInput>.HasInstance)
+            if (SingletonMonoBehaviour<PersonInput>.HasInstance && _waitButton == null)
             {
-                StartCoroutine(WaitButton());
+                StartCoroutine(_waitButton = WaitButton());
             }
         }
 

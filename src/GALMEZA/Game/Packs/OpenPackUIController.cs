@@ -175,10 +175,10 @@ namespace GALMEZA.Game.Packs
 
             // Picks a copy of the chosen reward that sits to the right of the current position, so
             // the reel never scrolls backwards to reach it. If no copy qualifies the result is
-            // null and the loop below fails.
+            // null and the reel stops where it is.
             var target = FindLocalPosition(rnd, root.position.x);
 
-            while (Math.Abs(target.position.x - targetDot.position.x) > 25)
+            while (target != null && Math.Abs(target.position.x - targetDot.position.x) > 25)
             {
                 // The step shrinks with distance, one twenty-fifth of the gap and capped at the
                 // current speed. The reel therefore slows near the marker and stops within 25
@@ -252,7 +252,7 @@ namespace GALMEZA.Game.Packs
         /// <summary>
         /// Weighted pick. Chances are normalised by their sum, so they need not add up to 1. For
         /// example, chances 1, 1 and 2 give 25%, 25% and 50%. It returns null for a missing pack.
-        /// Rounding can leave the running total just below the roll, which also returns null.
+        /// Rounding can leave the running total just below the roll, which returns the last reward.
         /// </summary>
         public PairIntFloatArray.PairIntFloat PickRandom()
         {
@@ -274,7 +274,7 @@ namespace GALMEZA.Game.Packs
                 }
             }
 
-            return null;
+            return ActiveBalances.pairs.pairs.LastOrDefault();
         }
 
         public void ClosePanel()

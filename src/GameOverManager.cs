@@ -36,6 +36,7 @@ public class GameOverManager : SingletonMonoBehaviour<GameOverManager>
 
     void OnDisable()
     {
+        PlayerStats.OnPlayerStart -= PlayerStart;
         if (PlayerStats.Instance)
         {
             PlayerStats.Instance.Health.OnBecomeMin -= GameOver;

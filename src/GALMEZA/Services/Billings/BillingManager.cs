@@ -105,7 +105,8 @@ namespace GALMEZA.Services.Billings
 
             ShopManager.Activate(shopBalances);
 
-            if (OnProductProcessed != null)
+            // Only a purchase just made is reported; a restored one was reported when it was bought.
+            if (isProductPurchased && OnProductProcessed != null)
             {
                 OnProductProcessed(product);
             }

@@ -21,6 +21,7 @@ namespace GALMEZA.Game.ShipWreck
             else
             {
                 TimeEvent = new TimeEvent(EVENT_KEY, 0, 60);
+                TimeEvent.Initialization(false);
             }
         }
     }

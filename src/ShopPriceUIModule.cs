@@ -28,7 +28,7 @@ public class ShopPriceUIModule : SimpleUIModule
     {
         if (OldPrice)
         {
-            OldPrice.gameObject.SetActive(false);
+            OldPrice.gameObject.SetActive(!string.IsNullOrEmpty(text));
             OldPrice.text = text;
         }
     }

@@ -44,12 +44,12 @@ public class SimpleUISlot : MonoBehaviour
         _button.transition = Selectable.Transition.ColorTint;
     }
 
-    public void Init(string text = "", Sprite sprite = null, Color color = default(Color))
+    public void Init(string text = "", Sprite sprite = null, Color? color = null)
     {
         IsEmpty = false;
         SetText(text);
         SetIcon(sprite);
-        SetIconColor(color);
+        SetIconColor(color ?? Color.white);
     }
 
     public void SetCallback(Action<object> onClickCallback, object onClickData = null)

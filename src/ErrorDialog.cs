@@ -52,8 +52,7 @@ public class ErrorDialog : MonoBehaviour
 	#endregion
 
 	/// <summary>
-	/// Keys double as localization keys. NotEnoughtCrystalls has no entry here, so SetError with it
-	/// logs an error and passes a null message on to localization.
+	/// Keys double as localization keys.
 	/// </summary>
 	Dictionary<ErrorType, string> errorString = new Dictionary<ErrorType, string>() {
 		{ErrorType.CantSleep, "You can sleep only at night."},
@@ -68,7 +67,8 @@ public class ErrorDialog : MonoBehaviour
         { ErrorType.CraftSkip, "Are you sure you want to spend 5 GOLD to skip?"},
         { ErrorType.RewardNotReady, "Reward video not yet available."},
         { ErrorType.IslandLoad, "Island was loaded."},
-        { ErrorType.ServicesNotConnected, "Connect with your Google Play Services account to be able to make purchases."}
+        { ErrorType.ServicesNotConnected, "Connect with your Google Play Services account to be able to make purchases."},
+        { ErrorType.NotEnoughtCrystalls, "Not enough crystals!"}
 	};
 
     /// <summary>
@@ -98,8 +98,8 @@ public class ErrorDialog : MonoBehaviour
 	public static void CreateInstance(MonoBehaviour hand, Action onComplete = null)
 	{
 		// The _enumerator check keeps a second caller from starting another scene load while the
-		// first is still in progress. _enumerator is never reset, so after one load this path
-		// never loads the scene again.
+		// first is still in progress. _enumerator is reset once the load is done, so the scene is
+		// loaded again after a scene change has unloaded it.
 		if (!HasInstance)
 		{
 			if (_enumerator == null)
@@ -119,6 +119,7 @@ public class ErrorDialog : MonoBehaviour
 		// that scene assigns _instance.
 		AsyncOperation operation = SceneManager.LoadSceneAsync("ErrorScene", LoadSceneMode.Additive);
 		yield return operation;
+		_enumerator = null;
 
 		if (onComplete != null)
 		{

@@ -12,7 +12,7 @@ public class PathUIController : MonoBehaviour
     public void UpdateTimer(System.TimeSpan span)
     {
         // Cuts off fractional seconds from the TimeSpan text.
-        _timer.text = span.ToString().Split('.')[0];
+        _timer.text = new System.TimeSpan(span.Days, span.Hours, span.Minutes, span.Seconds).ToString();
     }
     public void SetActive(bool state)
     {

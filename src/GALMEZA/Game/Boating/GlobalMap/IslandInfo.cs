@@ -76,7 +76,7 @@ namespace GALMEZA.Game.Boating.GlobalMap
         public void SetTimer(TimeSpan span)
         {
             // Drops the fractional seconds, so "01:02:03.4567" shows as "01:02:03".
-            pointer.SetTitle(span.ToString().Split('.')[0]);
+            pointer.SetTitle(new TimeSpan(span.Days, span.Hours, span.Minutes, span.Seconds).ToString());
         }
     }
 }

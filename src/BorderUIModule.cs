@@ -31,7 +31,7 @@ public class BorderUIModule : SimpleUIModule
         Color.grey + Color.green,
         Color.grey + Color.yellow,
         Color.grey + Color.cyan,
-        Color.blue + Color.cyan / 2,
+        Color.grey + Color.blue  + Color.cyan / 2,
         Color.grey + Color.blue,
         Color.grey + Color.magenta,
         Color.grey + Color.red + Color.grey / 3,
@@ -49,7 +49,7 @@ public class BorderUIModule : SimpleUIModule
             if (!state)
                 return;
 
-            if (tir > 0)
+            if (tir >= 0)
             {
                 _border.color = this.TirColors[tir];
             }

@@ -25,7 +25,7 @@ public class RendererExtension: MonoBehaviour
         {
             renderer = GetComponent<Renderer>();
         }
-        mat = renderer.sharedMaterial;
+        mat = renderer ? renderer.sharedMaterial : null;
     }
 
     void Start()

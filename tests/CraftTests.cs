@@ -19,7 +19,8 @@ namespace Tests
             string played = game.Play("Items Items.Drop 12000001 20", "Items Items.Drop 14000002 2", Open,
                 Recipes + " CraftRecepiesUIController.CreateSlots 6", Recipes + "/Grid/RecipeSlot(Clone)/Icon Image.color",
                 Recipes + " CraftRecepiesUIController.CreateSlots 3", Recipe, "UI/PlayerCanvas/Craft/Panel/Check CraftCheckUIController.ChangeMultiplier 2",
-                Panel + "StartCraft", Show, Panel + "CancelCraft", Show, Panel + "StartCraft", "SaveController SaveController.SaveAll 1");
+                Panel + "StartCraft", Show, "CraftManager CraftManager.ChangeMultiplier 2", Panel + "CancelCraft", Show,
+                "UI/PlayerCanvas/Craft/Panel/Check CraftCheckUIController.ChangeMultiplier -2", Panel + "StartCraft", "SaveController SaveController.SaveAll 1");
             Assert.Contains("RecipeSlot(Clone)/Icon Image.color = RGBA(0.500, 0.500, 0.500, 1.000)", played);
             Assert.Contains("[UI] UI/PlayerCanvas/Craft/Panel/Name = Wooden Axe", played);
             Assert.Contains("Check/Resources/ResourceSlot(Clone)/Text = 20/9", played);

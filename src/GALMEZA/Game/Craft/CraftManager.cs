@@ -266,7 +266,7 @@ namespace GALMEZA.Game.Craft
             if (ActiveCraftingData != null)
             {
                 // Forshlag возвращаем перед отменой, но даем менять множитель :)
-                DiscardResources(ActiveCraftingData.Records, CurrentMultiplier, true);
+                DiscardResources(ActiveCraftingData.Records, ActiveCraftingData.Multiplier, true);
                 if(_activeWorkbench)
                 {
                     _activeWorkbench.WorkbenchData = null;

@@ -58,12 +58,16 @@ namespace Tests
             using var game = new Game();
             string[] items = { "11000051", "12000001", "13000001", "14000002", "15000001", "16000001", "18000051" };
             string played = game.Play(items.Select(id => Add + id + (id == "12000001" ? " 9" : " 2")).Append(Open)
-                .Concat(Game.Tab(2)).Append(Items + " InventoryUIController.DeleteRecord")
-                .Concat(Use(1)).Concat(Use(3)).Concat(Use(4)).Concat(Use(6)).Concat(Use(8)).Concat(Use(5)).ToArray());
+                .Concat(Game.Tab(2)).Append(Items + " InventoryUIController.DeleteRecord").Append(Game.Tab(2)[1])
+                .Concat(Use(1)).Concat(Use(3)).Concat(Use(4)).Concat(Use(6)).Concat(Use(8)).Concat(Use(5))
+                .Append(Open).Concat(Game.Tab(0, 2)).Append(Items + " InventoryUIController.DeleteRecord").Append(Game.Action).ToArray());
             Assert.Contains("Grid/InventorySlot(Clone)/Text = 7/12", played);
             Assert.Contains("InfoSlot(Clone)/Description = Stone", played);
             Assert.Contains("Grid/InventorySlot(Clone)/Text = 6/14", Game.After(played, Game.Tab(3)[0]));
             Assert.DoesNotContain("Text = 9", Game.After(played, Items + " InventoryUIController.DeleteRecord").Split(Game.Tab(1)[0])[0]);
+            Assert.DoesNotContain("InventorySlot(Clone)/Text = 2", Game.After(played, Items + " InventoryUIController.DeleteRecord").Split(Game.Tab(1)[0])[0]);
+            Assert.Contains("[Input] -> No active object " + Game.Tab(2)[1].Split(' ')[0], Game.After(played, Items + " InventoryUIController.DeleteRecord"));
+            Assert.Contains("[Input] -> No active object " + Game.Action.Split(' ')[0], Game.After(played, Game.Tab(0)[0]));
             foreach (var use in new[] { "Use Armour 11000051", "Use Weapon 13000001", "Use Consumable 14000002", "Use Supply 16000001", "Use Crystels 18000051", "Use Constructions 15000001" })
                 Assert.Contains(use, played);
             Assert.Contains("[ShopManager] -> Activate: ADS_CRYSTAL x300", played);

@@ -108,7 +108,7 @@ namespace GALMEZA.Game.UI
 
         public void ListenRecordDelete(InventoryRecord armour)
         {
-            ActiveSlot = null;
+            SetActiveSlot((SimpleUISlot) null);
             UpdateSlots();
         }
 
@@ -226,7 +226,7 @@ namespace GALMEZA.Game.UI
 
         /// <summary>
         /// Refreshes in place, reusing existing slots by index, and spawns new ones only when there
-        /// are more records than slots. It ignores lastType and lists every category.
+        /// are more records than slots. It keeps lastType, as CreateSlots does.
         /// </summary>
         public void UpdateSlots()
         {
@@ -234,10 +234,11 @@ namespace GALMEZA.Game.UI
 
             var items =
                 DataBaseManager.GameDataBase.GetRecords<InventoryRecord, InventoryRecord>(
-                    x => x != null && (x.Count - x.EquipedCount) > 0);
+                    x => x != null && (x.Count - x.EquipedCount) > 0 && (x.Id / 1000000 == (10 + lastType) || lastType == 0));
 
             if (items == null)
             {
+                ClearSlots();
                 Debug.LogWarning("There is No Inventroy Records. ");
                 return;
             }

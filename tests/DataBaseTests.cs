@@ -30,7 +30,9 @@ namespace Tests
             Assert.Contains("[DataBaseConsole] -> No item Cake", played);
             Assert.Contains("[ RecepieId : 1, ResultId 13000001] x1 in 5s", played);
             Assert.Contains("takes 12000001 x3", played);
-            Assert.DoesNotContain("Loaded BalanceUltimate", game.Play());
+            string restart = game.Play();
+            Assert.DoesNotContain("Loaded BalanceUltimate", restart);
+            Assert.Contains("[DataBaseManager] -> Connectiong loaded balance.", restart);
         }
     }
 }

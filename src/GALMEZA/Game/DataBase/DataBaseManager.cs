@@ -47,7 +47,7 @@ namespace GALMEZA.Game.DataBase
 				// Opened lazily on first access and kept until a drop method clears it.
 				if (_balanceDataBase == null)
 				{
-					if (File.Exists(Application.persistentDataPath))
+					if (File.Exists(Application.persistentDataPath + Path.DirectorySeparatorChar + "BalanceUltimate.db"))
 					{
 						Debug.LogWarning("[DataBaseManager] -> Connectiong loaded balance. ");
 						_balanceDataBase = new UltimateDataService(Application.persistentDataPath + Path.DirectorySeparatorChar, "BalanceUltimate.db");

@@ -113,11 +113,10 @@ namespace GALMEZA.Game.Craft
 			{
 				if(string.IsNullOrEmpty(_sourceName))
 				{
-					// This result is overwritten on the next line. Only the part of the name
-					// before '(' is kept, so a name like "Bench (1)" yields "Bench " with a
-					// trailing space.
+					// The part of the name before a space, then before '(', so "Bench (1)" and
+					// "Bench(Clone)" both yield "Bench".
 					_sourceName = gameObject.name.Split(' ')[0];
-					_sourceName = name.Split('(')[0];
+					_sourceName = _sourceName.Split('(')[0];
 				}
 				return _sourceName;
 			}

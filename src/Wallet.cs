@@ -105,6 +105,8 @@ public static class Wallet
         if (SafePlayerPrefs.GetInt(SOFT_PREFS_NAME) == 0)
         {
             SafePlayerPrefs.SetInt(SOFT_PREFS_NAME, data);
+            if (OnCurrencyChanged != null)
+                OnCurrencyChanged(SOFT_PREFS_NAME);
         }
     }
     static string FormatBytes(byte[] bytes)
@@ -126,6 +128,8 @@ public static class Wallet
         if (SafePlayerPrefs.GetInt(GOLD_PREFS_NAME) == 0)
         {
             SafePlayerPrefs.SetInt(GOLD_PREFS_NAME, data);
+            if (OnCurrencyChanged != null)
+                OnCurrencyChanged(GOLD_PREFS_NAME);
         }
     }
 }

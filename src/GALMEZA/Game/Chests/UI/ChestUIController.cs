@@ -129,9 +129,8 @@ namespace GALMEZA.Game.Chests.UI
                         slot.GetModule<BorderUIModule>().Border(true, tir);
                     }
                 }
-                _buttonGroup.Init(_chestSlots.Select(x => x.GetComponent<GameButtonSpriteSwap>()).ToArray());
-                // Empty slots are despawned after the button group is set up; the loop below then
-                // adds fresh empty slots until the chest's capacity is reached.
+                // Empty slots are despawned; the loop below then adds fresh empty slots until the
+                // chest's capacity is reached, and the button group is set up with them all.
                 DespawnEmpty();
             }
             else
@@ -146,6 +145,7 @@ namespace GALMEZA.Game.Chests.UI
                 _chestSlots.Add(slot);
                 slot.Clear();
             }
+            _buttonGroup.Init(_chestSlots.Select(x => x.GetComponent<GameButtonSpriteSwap>()).ToArray());
         }
 
         public void DespawnEmpty()

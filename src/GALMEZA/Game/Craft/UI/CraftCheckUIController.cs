@@ -101,7 +101,7 @@ namespace GALMEZA.Game.Craft.UI
 				ActivateButton.SetActive(false);
 				NotEnoughtText.enabled = true;
 				NotEnoughtText.color = Color.red + Color.gray;
-				NotEnoughtText.text = "I need a" + (Enums.Workbench) pivot.WorkbenchType;
+				NotEnoughtText.text = "I need a " + (Enums.Workbench) pivot.WorkbenchType;
 				break;
 				case CraftManager.CanCraftResult.PlayerLevel:
 				ActivateButton.SetActive(false);

@@ -70,7 +70,7 @@ public class MatrixManager : GALMEZA.Patterns.Singleton<MatrixManager>
                     switch (matrix[i][j][k].BuildType)
                     {
                         case BuildType.Null:
-                        break;
+                        continue;
                         case BuildType.Foundation:
                         temp = GameObject.CreatePrimitive(PrimitiveType.Cube);
                         break;
@@ -93,7 +93,7 @@ public class MatrixManager : GALMEZA.Patterns.Singleton<MatrixManager>
                         temp = GameObject.CreatePrimitive(PrimitiveType.Cube);
                         break;
                     }
-                    // A Null cell leaves temp null, so the position set below throws for it.
+                    // A Null cell is skipped above, so temp is set here.
                     debugPrimitives.Add(temp);
 
                     // The array is indexed [z][x][y], so the outer index goes to world z and the

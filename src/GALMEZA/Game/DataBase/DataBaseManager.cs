@@ -232,6 +232,7 @@ namespace GALMEZA.Game.DataBase
 					if (currentSlots > INVENTORY_LIMIT)
 					{
 						destroyList.Add(inventoryRecord);
+						currentSlots--;
 					}
 				}
 			}
@@ -466,7 +467,7 @@ namespace GALMEZA.Game.DataBase
 			if (string.IsNullOrEmpty(name)) return null;
 			foreach(var q in DataBaseManager.quality)
 			{
-				if(name.Contains(q))
+				if(name.StartsWith(q))
 				{
 					name = name.Substring(q.Length);
 					break;

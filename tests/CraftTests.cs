@@ -16,11 +16,11 @@ namespace Tests
         public void RecipesAreListedByTabCraftedCancelledSpedUpTakenAndKeptOverARestartAndStationsHaveTheirOwn()
         {
             using var game = new Game();
-            string played = game.Play("Items Items.Drop 12000001 20", "Items Items.Drop 14000002 2", Open,
+            string played = game.Play("Items Items.Drop 12000001 20 14000002 2", Open,
                 Recipes + " CraftRecepiesUIController.CreateSlots 6", Recipes + "/Grid/RecipeSlot(Clone)/Icon Image.color",
                 Recipes + " CraftRecepiesUIController.CreateSlots 3", Recipe, "UI/PlayerCanvas/Craft/Panel/Check CraftCheckUIController.ChangeMultiplier 2",
-                Panel + "StartCraft", Show, "CraftManager CraftManager.ChangeMultiplier 2", Panel + "CancelCraft", Show,
-                "UI/PlayerCanvas/Craft/Panel/Check CraftCheckUIController.ChangeMultiplier -2", Panel + "StartCraft", "SaveController SaveController.SaveAll 1");
+                Panel + "StartCraft", "CraftManager CraftManager.ChangeMultiplier 2", Panel + "CancelCraft", Show,
+                "UI/PlayerCanvas/Craft/Panel/Check CraftCheckUIController.ChangeMultiplier -2", Panel + "StartCraft", Show, "SaveController SaveController.SaveAll 1");
             Assert.Contains("RecipeSlot(Clone)/Icon Image.color = RGBA(0.500, 0.500, 0.500, 1.000)", played);
             Assert.Contains("[UI] UI/PlayerCanvas/Craft/Panel/Name = Wooden Axe", played);
             Assert.Contains("Check/Resources/ResourceSlot(Clone)/Text = 20/9", played);

@@ -33,7 +33,9 @@ namespace Tests
             game.SaveWallet("SOFT", 100);
             string restart = game.Play(Open, "ScreenUseController ScreenUseController.Use @Campfire", "wait 1", Recipe,
                 Panel + "AccelerateCraft", Close, Open, Panel + "AccelerateCraft", Panel + "TakeCrafted", Show,
-                "ScreenUseController ScreenUseController.Use @Workbench", "wait 1", Recipe, "Player PlayerLevelManager.AddExperience 10");
+                "ScreenUseController ScreenUseController.Use @Workbench", "wait 1", Recipe, "Player PlayerLevelManager.AddExperience 10",
+                "ScreenUseController ScreenUseController.Use @Campfire", "wait 1", Recipe, Panel + "StartCraft", Panel + "AccelerateCraft",
+                "Campfire GameWorkbench.OnSetHandler", "ScreenUseController ScreenUseController.Use @Campfire");
             Assert.Contains("[CraftProgressUIController] -> Set State Progress", restart);
             Assert.Contains("[UI] UI/PlayerCanvas/Craft/Panel/Name = Cooked Fish", restart);
             Assert.Contains("AccelerateCraft (_crafting == null)", Game.After(restart, Panel + "AccelerateCraft"));
@@ -43,6 +45,7 @@ namespace Tests
             Assert.Contains("Id = 13000001, Count = 3,", Game.After(restart, Show));
             Assert.Contains("[UI] UI/PlayerCanvas/Craft/Panel/Name = Leather Vest", restart);
             Assert.Contains("[GameButtonIndicator] -> Craft: 1", Game.After(restart, "Player PlayerLevelManager.AddExperience 10"));
+            Assert.Contains("[CraftProgressUIController] -> Set State Take", Game.After(restart, "Campfire GameWorkbench.OnSetHandler"));
         }
     }
 }

@@ -507,6 +507,9 @@ namespace GALMEZA.Game.Craft
                 Wallet.Spend("SOFT", Mathf.Abs((int)ActiveCraftingData.CurrentDeltaTime.TotalSeconds));
                 ActiveCraftingData.EndTime = ActiveCraftingData.EndTime.AddSeconds(-ActiveCraftingData.CurrentDeltaTime.TotalSeconds);
             }
+            // The new end time is saved as the start saved the craft, since a station's craft is
+            // written nowhere else.
+            SaveData(_activeWorkbench ? _activeWorkbench.SAVE_PATH : SAVE_DATA_KEY, ActiveCraftingData);
             _crafting = Craft(ActiveCraftingData);
             StartCoroutine(_crafting);
 

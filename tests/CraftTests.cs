@@ -16,10 +16,11 @@ namespace Tests
         public void RecipesAreListedByTabCraftedCancelledSpedUpTakenAndKeptOverARestartAndStationsHaveTheirOwn()
         {
             using var game = new Game();
-            string played = game.Play("Items Items.Drop 12000001 20", "Items Items.Drop 14000002 2", Open,
+            string played = game.Play("Items Items.Drop 12000001 20 14000002 2", Open,
                 Recipes + " CraftRecepiesUIController.CreateSlots 6", Recipes + "/Grid/RecipeSlot(Clone)/Icon Image.color",
                 Recipes + " CraftRecepiesUIController.CreateSlots 3", Recipe, "UI/PlayerCanvas/Craft/Panel/Check CraftCheckUIController.ChangeMultiplier 2",
-                Panel + "StartCraft", Show, Panel + "CancelCraft", Show, Panel + "StartCraft", "SaveController SaveController.SaveAll 1");
+                Panel + "StartCraft", "CraftManager CraftManager.ChangeMultiplier 2", Panel + "CancelCraft", Show,
+                "UI/PlayerCanvas/Craft/Panel/Check CraftCheckUIController.ChangeMultiplier -2", Panel + "StartCraft", Show, "SaveController SaveController.SaveAll 1");
             Assert.Contains("RecipeSlot(Clone)/Icon Image.color = RGBA(0.500, 0.500, 0.500, 1.000)", played);
             Assert.Contains("[UI] UI/PlayerCanvas/Craft/Panel/Name = Wooden Axe", played);
             Assert.Contains("Check/Resources/ResourceSlot(Clone)/Text = 20/9", played);
@@ -32,7 +33,9 @@ namespace Tests
             game.SaveWallet("SOFT", 100);
             string restart = game.Play(Open, "ScreenUseController ScreenUseController.Use @Campfire", "wait 1", Recipe,
                 Panel + "AccelerateCraft", Close, Open, Panel + "AccelerateCraft", Panel + "TakeCrafted", Show,
-                "ScreenUseController ScreenUseController.Use @Workbench", "wait 1", Recipe, "Player PlayerLevelManager.AddExperience 10");
+                "ScreenUseController ScreenUseController.Use @Workbench", "wait 1", Recipe, "Player PlayerLevelManager.AddExperience 10",
+                "ScreenUseController ScreenUseController.Use @Campfire", "wait 1", Recipe, Panel + "StartCraft", Panel + "AccelerateCraft",
+                "Campfire GameWorkbench.OnSetHandler", "ScreenUseController ScreenUseController.Use @Campfire");
             Assert.Contains("[CraftProgressUIController] -> Set State Progress", restart);
             Assert.Contains("[UI] UI/PlayerCanvas/Craft/Panel/Name = Cooked Fish", restart);
             Assert.Contains("AccelerateCraft (_crafting == null)", Game.After(restart, Panel + "AccelerateCraft"));
@@ -42,6 +45,7 @@ namespace Tests
             Assert.Contains("Id = 13000001, Count = 3,", Game.After(restart, Show));
             Assert.Contains("[UI] UI/PlayerCanvas/Craft/Panel/Name = Leather Vest", restart);
             Assert.Contains("[GameButtonIndicator] -> Craft: 1", Game.After(restart, "Player PlayerLevelManager.AddExperience 10"));
+            Assert.Contains("[CraftProgressUIController] -> Set State Take", Game.After(restart, "Campfire GameWorkbench.OnSetHandler"));
         }
     }
 }

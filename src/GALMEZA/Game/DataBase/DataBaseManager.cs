@@ -47,7 +47,7 @@ namespace GALMEZA.Game.DataBase
 				// Opened lazily on first access and kept until a drop method clears it.
 				if (_balanceDataBase == null)
 				{
-					if (File.Exists(Application.persistentDataPath))
+					if (File.Exists(Application.persistentDataPath + Path.DirectorySeparatorChar + "BalanceUltimate.db"))
 					{
 						Debug.LogWarning("[DataBaseManager] -> Connectiong loaded balance. ");
 						_balanceDataBase = new UltimateDataService(Application.persistentDataPath + Path.DirectorySeparatorChar, "BalanceUltimate.db");
@@ -232,6 +232,7 @@ namespace GALMEZA.Game.DataBase
 					if (currentSlots > INVENTORY_LIMIT)
 					{
 						destroyList.Add(inventoryRecord);
+						currentSlots--;
 					}
 				}
 			}
@@ -466,7 +467,7 @@ namespace GALMEZA.Game.DataBase
 			if (string.IsNullOrEmpty(name)) return null;
 			foreach(var q in DataBaseManager.quality)
 			{
-				if(name.Contains(q))
+				if(name.StartsWith(q))
 				{
 					name = name.Substring(q.Length);
 					break;
